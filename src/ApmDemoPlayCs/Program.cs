@@ -1,0 +1,31 @@
+using System;
+using ApmDll;
+
+namespace ApmDemoPlayCs
+{
+    class Program
+    {
+        /// <summary>
+        /// Console loop that runs the app until it reaches End.
+        /// </summary>
+        static void Main(string[] args)
+        {
+            //　カーソルの非表示
+            Console.CursorVisible = false;
+
+
+            App app = new App();
+
+            //　APM毎フレーム処理実施
+            while (app.IsRunning())
+            {
+                app.Execute();
+
+                //　60fpsにフレームレートを抑制
+                System.Threading.Thread.Sleep(16);
+            }
+        }
+    }
+
+
+}
