@@ -12,6 +12,11 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 	public GameObject				_plate;		// 実績通知盤
 	public GameObject[]				_views;		// アチーブゲット表示
 
+	// Achievement ids, the index of the text tables below.
+	public enum TYPE { BOSS_MINOTAULUS_TRIGER = 4, }
+	public static class TRIGER_0 { public const int ST1_BOOS = 2; }
+	public enum WATCH_MODE { ACHIVE_TRIGER_FALL_M_BOSS = 3, }
+	public enum WATCH_TRIGER { KILL_BITE = 5, BAT_WARP = 12, USE_BAT = 15, USE_MIST = 16, USE_WUPLU = 17, }
 	public struct ACHV_TXT_ST
 	{
 		public int		_id;

@@ -73,7 +73,7 @@ public class Controller2D : RaycastController
 	{
 
 		float skinWidth = 1.0f;
-		skinWidth = base.skinWidth;
+		skinWidth = RaycastController.skinWidth;
 
 		float dirX = Mathf.Sign(velocity.x);
 

@@ -32,19 +32,7 @@ public class EU_bezier : MonoBehaviour
 			float t = i * (1f / (g_parts.Length - 1));
 
 			// Cubic Bezier; t = 0 lands on point 0 and t = 1 on point 3.
-			Vector3 lerpPos = Vector3.zero;
-			lerpPos.x =
-				  Mathf.Pow(1 - t, 3) * cpos[0].x
-				+ Mathf.Pow(1 - t, 2) * 3f * t * cpos[1].x
-				+ (1 - t) * 3 * Mathf.Pow(t, 2) * cpos[2].x
-				+ Mathf.Pow(t, 3) * cpos[3].x;
-
-			lerpPos.y =
-				  Mathf.Pow(1 - t, 3) * cpos[0].y
-				+ Mathf.Pow(1 - t, 2) * 3f * t * cpos[1].y
-				+ (1 - t) * 3 * Mathf.Pow(t, 2) * cpos[2].y
-				+ Mathf.Pow(t, 3) * cpos[3].y;
-
+			Vector3 lerpPos = UnityCurveUtils.BezierCurve(cpos[0].x, cpos[0].y, cpos[1].x, cpos[1].y, cpos[2].x, cpos[2].y, cpos[3].x, cpos[3].y, t);
 
 			//	リズムに合わせて左右にゆらゆら〜してるよ
 			lerpPos.x += Mathf.Sin((Time.time - 0.1f * i) * 5) * 0.1f;

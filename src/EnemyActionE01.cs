@@ -20,6 +20,8 @@ public class EnemyActionE01 : MonoBehaviour
         ST_DEATH = 3,
         ST_STUN = 4,
         ST_SUCK = 5,
+        // No state: never set by the base class.
+        ST_NON = 6,
      }
 
     //=== 吸い込みアクション条件 ===

@@ -101,6 +101,18 @@ public class GameDirector : MonoBehaviour {
 		SINGLE = 0,
 		MULTI,
 	}
+	// GameEventData.DATA_ST._trigerType as GameEventManager handles it (TRIGER.TYPE names the rows).
+	public enum trigerID : int { NONE = 0, ITEM, INOUT, CAMERASHAKE, }
+	// GameEventData00's events are 0..18; GameEventManager sizes its seen flags by MAX.
+	public enum eventID : int { MAX = 19, }
+	// One player on every pad merged (InputREW), Lilinor alone with Zasha off (PlayerZasha).
+	public static class PlayMode { public const GAME_MODE MANUAL = GAME_MODE.SINGLE; }
+	public static class GameMode { public const GAME_MODE PLAY_L = GAME_MODE.SINGLE; }
+	public static class PLATFORM_ST { public const PLATFORM STEAM = PLATFORM.STEAM_PC; }
+	// _language values: the text tables' order (5-7 hold the Spanish, German and French texts).
+	public static class GameSkin { public const int USA = 0, JPN = 1, CHS = 2, CHT = 3, KOR = 4, POR = 5, IND = 6, IND_BAL = 7; }
+	// _resolutions values as Resolution() reads them; 3 is the always-full-screen mode.
+	public static class Resolutions { public const int WINDOW43p = 0, WINDOW11p = 1, FULLp = 3; }
 
 	public static PLATFORM	_platform = PLATFORM.SWITCH;
 	public static int _GSceneState = 0;

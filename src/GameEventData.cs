@@ -15,6 +15,15 @@ public class GameEventData
         public int _eventID;
         public string _text;
     };
+    // _trigerType: GameEventManager handles it by GameDirector.trigerID. CHARGE only keeps the
+    // event closed until its trigger reports done.
+    public static class TRIGER { public static class TYPE {
+        public const int ACTION_LOCK = (int)GameDirector.trigerID.NONE, SP_KARI = (int)GameDirector.trigerID.ITEM,
+            SP_MIST = (int)GameDirector.trigerID.INOUT, NON_ACTION = (int)GameDirector.trigerID.CAMERASHAKE, CHARGE = 4; } }
+    // _face indexes UIeventControler._faceImage; 0 hides the face.
+    public static class FACE { public static class ID { public const int FACE_NULL = 0, FACE_RI_00 = 1; } }
+    // _windowLayout: 0 centres the talk window, any other value lowers it.
+    public static class WINDOW { public static class LAYOUT { public const int LEFT0 = 0, LEFT4 = 4; } }
 
     public GameDirector _director;   //自分が所属しているゲームディレクター
 

@@ -166,7 +166,7 @@ public class InputREW
         return(true);
     }
 
-    Player Device0;
+    Rewired.Player Device0;
 
     /// <summary>
     /// Order matters here. Buffer 0 is rebuilt first, then its edges and repeats are computed, and

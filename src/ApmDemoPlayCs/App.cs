@@ -39,6 +39,10 @@ namespace ApmDemoPlayCs
             /// </summary>
             AimeLoginWait,
             /// <summary>
+            /// AIME連携処理（システム確認）: nothing enters it yet, so it has no handler
+            /// </summary>
+            AimeSystemCheck,
+            /// <summary>
             /// ゲームコンティニュー
             /// </summary>
             PlayContinue,

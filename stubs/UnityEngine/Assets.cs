@@ -1,0 +1,128 @@
+// Stand-in for Unity's asset loading (Resources, AssetBundle), text/font assets and audio.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { this.text = text; bytes = System.Text.Encoding.UTF8.GetBytes(text); }
+        public string text { get; }
+        public byte[] bytes { get; }
+        public override string ToString() => text;
+    }
+    public class Font : Object { public Font() { } public Font(string name) { this.name = name; } }
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Activator.CreateInstance(t, true);
+    }
+
+    public static class Resources
+    {
+        // Scenes are not written, so nothing is stored: loads give a blank placeholder of the asked type.
+        internal static Object Blank(Type type, string path)
+        {
+            var name = Path.GetFileName(path ?? "");
+            if (type == typeof(GameObject)) return new GameObject(name, new Transform(), true);
+            if (type == typeof(Sprite)) return Sprite.Blank(name);
+            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(4, 4) { name = name };
+            if (type == typeof(AudioClip)) return AudioClip.Create(name, 0, 1, 44100, false);
+            if (type == typeof(TextAsset)) return new TextAsset(ReadText(path)) { name = name };
+            if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) { var s = ScriptableObject.CreateInstance(type); s.name = name; return s; }
+            if (typeof(Component).IsAssignableFrom(type)) return ((GameObject)Blank(typeof(GameObject), path)).AddComponent(type);
+            return type == typeof(Object) ? new TextAsset("") { name = name } : null;
+        }
+        // A text asset reads <dataPath>/Resources/<path>.<any extension> when such a file exists.
+        static string ReadText(string path)
+        {
+            var dir = Path.Combine(Application.dataPath, "Resources", Path.GetDirectoryName(path ?? "") ?? "");
+            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+            return file == null ? "" : File.ReadAllText(file);
+        }
+        public static T Load<T>(string path) where T : Object => (T)Blank(typeof(T), path);
+        public static Object Load(string path) => Blank(typeof(Object), path);
+        public static Object Load(string path, Type systemTypeInstance) => Blank(systemTypeInstance, path);
+        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+        public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { var r = new ResourceRequest { asset = Load<T>(path) }; r.Complete(); return r; }
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true);
+    }
+    public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
+
+    public class AssetBundle : Object
+    {
+        // A real file is accepted as a bundle, but its contents are not read: assets come back blank.
+        static readonly List<AssetBundle> loaded = new List<AssetBundle>();
+        public bool isStreamedSceneAssetBundle { get; private set; }
+        static AssetBundle Open(string name) { var b = new AssetBundle { name = name }; loaded.Add(b); return b; }
+        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? Open(Path.GetFileName(path)) : null;
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
+        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null || binary.Length == 0 ? null : Open("memory");
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; r.Complete(); return r; }
+        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loaded.ToArray();
+        public T LoadAsset<T>(string name) where T : Object => (T)Resources.Blank(typeof(T), name);
+        public Object LoadAsset(string name) => Resources.Blank(typeof(Object), name);
+        public Object LoadAsset(string name, Type type) => Resources.Blank(type, name);
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { var r = new AssetBundleRequest { asset = LoadAsset<T>(name) }; r.Complete(); return r; }
+        public T[] LoadAllAssets<T>() where T : Object => new T[0];
+        public Object[] LoadAllAssets() => new Object[0];
+        public string[] GetAllAssetNames() => new string[0];
+        public string[] GetAllScenePaths() => new string[0];
+        public bool Contains(string name) => false;
+        public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) b.Unload(unloadAllObjects); }
+    }
+    public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
+    public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
+
+    public class AudioClip : Object
+    {
+        public float length { get; private set; }
+        public int samples { get; private set; }
+        public int channels { get; private set; }
+        public int frequency { get; private set; }
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
+    }
+    public class AudioSource : Behaviour
+    {
+        static readonly List<AudioSource> sources = new List<AudioSource>();
+        bool playing, paused;
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1;
+        public float pitch { get; set; } = 1;
+        public float time { get; set; }
+        public bool loop { get; set; }
+        public bool mute { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public float panStereo { get; set; }
+        public float spatialBlend { get; set; }
+        public int priority { get; set; } = 128;
+        public bool isPlaying => playing && !paused;
+        public int timeSamples { get => clip == null ? 0 : (int)(time * clip.frequency); set => time = clip == null || clip.frequency == 0 ? 0 : (float)value / clip.frequency; }
+        public void Play() { if (clip == null) return; if (!paused) time = 0; playing = true; paused = false; if (!sources.Contains(this)) sources.Add(this); }
+        public void PlayDelayed(float delay) => Play();
+        public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
+        public void Stop() { playing = paused = false; time = 0; sources.Remove(this); }
+        public void Pause() { if (playing) paused = true; }
+        public void UnPause() => paused = false;
+        internal static void Advance()
+        {
+            foreach (var s in sources.ToArray())
+            {
+                if (!s || s.clip == null) { sources.Remove(s); continue; }
+                if (!s.isPlaying) continue;
+                s.time += Time.deltaTime * s.pitch;
+                if (s.time >= s.clip.length) { if (s.loop && s.clip.length > 0) s.time %= s.clip.length; else s.Stop(); }
+            }
+        }
+    }
+    public class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
+}

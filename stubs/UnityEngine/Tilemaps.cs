@@ -1,0 +1,126 @@
+// Stand-in for Unity's Grid and Tilemaps: tiles kept by cell, cell/world conversion, a collider made of the tiles' cells.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class GridLayout : Behaviour
+    {
+        public Vector3 cellSize { get => Grid?.size ?? Vector3.one; set { if (Grid != null) Grid.size = value; } }
+        Grid Grid => this as Grid ?? GetComponentInParent<Grid>(true);
+        public virtual Vector3 CellToWorld(Vector3Int cell) => transform.TransformPoint(Vector3.Scale(cell, cellSize));
+        public Vector3Int WorldToCell(Vector3 world)
+        {
+            var l = transform.InverseTransformPoint(world); var s = cellSize;
+            return new Vector3Int(Mathf.FloorToInt(l.x / s.x), Mathf.FloorToInt(l.y / s.y), 0);
+        }
+        public Vector3 LocalToWorld(Vector3 local) => transform.TransformPoint(local);
+        public Vector3 WorldToLocal(Vector3 world) => transform.InverseTransformPoint(world);
+    }
+    public class Grid : GridLayout { internal Vector3 size = new Vector3(1, 1, 0); }
+}
+
+namespace UnityEngine.Tilemaps
+{
+    public abstract class TileBase : ScriptableObject { }
+    public enum TileFlags { None = 0, LockColor = 1, LockTransform = 2, InstantiateGameObjectRuntimeOnly = 4, LockAll = 3 }
+    public class Tile : TileBase
+    {
+        public enum ColliderType { None, Sprite, Grid }
+        public Sprite sprite;
+        public Color color = Color.white;
+        public Matrix4x4 transform = Matrix4x4.identity;
+        public GameObject gameObject;
+        public TileFlags flags = TileFlags.LockColor;
+        public ColliderType colliderType = ColliderType.Sprite;
+    }
+
+    public class Tilemap : GridLayout
+    {
+        readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
+        readonly Dictionary<Vector3Int, Color> colors = new Dictionary<Vector3Int, Color>();
+        public Color color { get; set; } = Color.white;
+        public Vector3 tileAnchor { get; set; } = new Vector3(0.5f, 0.5f, 0);
+        public Vector3Int origin { get; set; }
+        public Vector3Int size { get; set; }
+        internal IEnumerable<KeyValuePair<Vector3Int, TileBase>> All => tiles;
+        public BoundsInt cellBounds
+        {
+            get
+            {
+                if (tiles.Count == 0) return new BoundsInt(origin, size);
+                int x0 = tiles.Keys.Min(k => k.x), y0 = tiles.Keys.Min(k => k.y), x1 = tiles.Keys.Max(k => k.x), y1 = tiles.Keys.Max(k => k.y);
+                return new BoundsInt(new Vector3Int(x0, y0, 0), new Vector3Int(x1 - x0 + 1, y1 - y0 + 1, 1));
+            }
+        }
+        public int GetUsedTilesCount() => tiles.Values.Distinct().Count();
+        public TileBase GetTile(Vector3Int position) => tiles.TryGetValue(position, out var t) ? t : null;
+        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
+        public bool HasTile(Vector3Int position) => tiles.ContainsKey(position);
+        public void SetTile(Vector3Int position, TileBase tile) { if (tile) tiles[position] = tile; else { tiles.Remove(position); colors.Remove(position); } }
+        public void SetTiles(Vector3Int[] positions, TileBase[] tileArray) { for (int i = 0; i < positions.Length; i++) SetTile(positions[i], tileArray[i]); }
+        public Sprite GetSprite(Vector3Int position) => (GetTile(position) as Tile)?.sprite;
+        public Color GetColor(Vector3Int position) => colors.TryGetValue(position, out var c) ? c : (GetTile(position) as Tile)?.color ?? Color.white;
+        public void SetColor(Vector3Int position, Color c) { if (HasTile(position)) colors[position] = c; }
+        public void SetTileFlags(Vector3Int position, TileFlags flags) { }
+        public void ClearAllTiles() { tiles.Clear(); colors.Clear(); }
+        public void RefreshAllTiles() { }
+        public void RefreshTile(Vector3Int position) { }
+        public void CompressBounds() { var b = cellBounds; origin = b.position; size = b.size; }
+        public Vector3 GetCellCenterWorld(Vector3Int position) => transform.TransformPoint(Vector3.Scale((Vector3)position + tileAnchor, cellSize));
+        public Vector3 GetCellCenterLocal(Vector3Int position) => Vector3.Scale((Vector3)position + tileAnchor, cellSize);
+    }
+    public class TilemapRenderer : Renderer
+    {
+        public enum Mode { Chunk, Individual }
+        public Mode mode { get; set; }
+    }
+    public class TilemapCollider2D : Collider2D
+    {
+        // One box per tile cell that has a collider; raycasts and overlaps test each of them.
+        internal override Bounds WorldBounds()
+        {
+            var all = Shapes.ToArray();
+            if (all.Length == 0) return new Bounds(transform.position, Vector3.zero);
+            var b = all[0]; foreach (var s in all) { b.Encapsulate(s.min); b.Encapsulate(s.max); }
+            return b;
+        }
+        internal override IEnumerable<Bounds> Shapes
+        {
+            get
+            {
+                var map = GetComponent<Tilemap>();
+                if (map == null) yield break;
+                var cs = Vector3.Scale(map.cellSize, transform.lossyScale); cs.x = Mathf.Abs(cs.x); cs.y = Mathf.Abs(cs.y); cs.z = 0;
+                foreach (var t in map.All)
+                    if (!(t.Value is Tile tile) || tile.colliderType != Tile.ColliderType.None) yield return new Bounds(map.GetCellCenterWorld(t.Key) + (Vector3)offset, cs);
+            }
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public struct BoundsInt
+    {
+        public Vector3Int position, size;
+        public BoundsInt(Vector3Int position, Vector3Int size) { this.position = position; this.size = size; }
+        public int xMin => position.x;
+        public int yMin => position.y;
+        public int xMax => position.x + size.x;
+        public int yMax => position.y + size.y;
+        public Vector3Int min => position;
+        public Vector3Int max => position + size;
+        public bool Contains(Vector3Int p) => p.x >= xMin && p.y >= yMin && p.x < xMax && p.y < yMax;
+    }
+
+    public struct Matrix4x4
+    {
+        public Vector3 t, s; public Quaternion r;
+        public static Matrix4x4 identity => new Matrix4x4 { t = Vector3.zero, r = Quaternion.identity, s = Vector3.one };
+        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { t = pos, r = q, s = s };
+        public Vector3 MultiplyPoint3x4(Vector3 p) => t + r * Vector3.Scale(s, p);
+        public Vector3 MultiplyPoint(Vector3 p) => MultiplyPoint3x4(p);
+        public Vector3 MultiplyVector(Vector3 v) => r * Vector3.Scale(s, v);
+    }
+}

@@ -1,0 +1,502 @@
+// Stand-in for Unity's UI system (UnityEngine.UI, UnityEngine.EventSystems, Canvas): components keep their state and listeners.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public class Canvas : Behaviour
+    {
+        public RenderMode renderMode { get; set; }
+        public Camera worldCamera { get; set; }
+        public int sortingOrder { get; set; }
+        public string sortingLayerName { get; set; } = "Default";
+        public bool overrideSorting { get; set; }
+        public float scaleFactor { get; set; } = 1;
+        public float planeDistance { get; set; } = 100;
+        public static void ForceUpdateCanvases() { }
+    }
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha { get; set; } = 1;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+        public bool ignoreParentGroups { get; set; }
+    }
+    public class CanvasRenderer : Component { public void SetAlpha(float a) => alpha = a; public float GetAlpha() => alpha; float alpha = 1; }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum HorizontalWrapMode { Wrap, Overflow }
+    public enum VerticalWrapMode { Truncate, Overflow }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        public virtual bool IsActive() => isActiveAndEnabled;
+        public bool IsDestroyed() => destroyed;
+    }
+    public enum MoveDirection { Left, Up, Right, Down, None }
+    public class BaseEventData
+    {
+        protected EventSystem m_EventSystem;
+        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        public bool used { get; private set; }
+        public void Use() => used = true;
+        public void Reset() => used = false;
+        public GameObject selectedObject { get => m_EventSystem?.currentSelectedGameObject; set => m_EventSystem?.SetSelectedGameObject(value, this); }
+    }
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 moveVector { get; set; }
+        public MoveDirection moveDir { get; set; }
+    }
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position { get; set; }
+        public Vector2 delta { get; set; }
+        public InputButton button { get; set; }
+        public int clickCount { get; set; }
+        public GameObject pointerEnter { get; set; }
+        public GameObject pointerPress { get; set; }
+    }
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+        public static EventFunction<ISelectHandler> selectHandler => (h, e) => h.OnSelect(e);
+        public static EventFunction<IDeselectHandler> deselectHandler => (h, e) => h.OnDeselect(e);
+        public static EventFunction<ISubmitHandler> submitHandler => (h, e) => h.OnSubmit(e);
+        public static EventFunction<ICancelHandler> cancelHandler => (h, e) => h.OnCancel(e);
+        public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, e) => h.OnPointerClick((PointerEventData)e);
+        public static EventFunction<IMoveHandler> moveHandler => (h, e) => h.OnMove((AxisEventData)e);
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            if (target == null) return false;
+            var hs = target.GetComponents<T>().Where(h => h is Behaviour b && b.isActiveAndEnabled).ToArray();
+            foreach (var h in hs) functor(h, eventData);
+            return hs.Length > 0;
+        }
+    }
+
+    public abstract class BaseInputModule : UIBehaviour
+    {
+        protected EventSystem eventSystem => GetComponent<EventSystem>();
+        public abstract void Process();
+    }
+    public class StandaloneInputModule : BaseInputModule
+    {
+        // Navigation from the Input axes/buttons: a move on the axis's push, repeated while held.
+        Vector2 lastMove; float nextMove;
+        public string horizontalAxis { get; set; } = "Horizontal";
+        public string verticalAxis { get; set; } = "Vertical";
+        public string submitButton { get; set; } = "Submit";
+        public string cancelButton { get; set; } = "Cancel";
+        public float repeatDelay { get; set; } = 0.5f;
+        public float inputActionsPerSecond { get; set; } = 10;
+        GameObject Selected => eventSystem?.currentSelectedGameObject;
+        public override void Process()
+        {
+            bool used = SendUpdateEventToSelectedObject();
+            if (eventSystem.sendNavigationEvents)
+            {
+                if (!used) used |= SendMoveEventToSelectedObject();
+                if (!used) SendSubmitEventToSelectedObject();
+            }
+        }
+        protected bool SendUpdateEventToSelectedObject()
+        {
+            if (Selected == null) return false;
+            var data = new BaseEventData(eventSystem);
+            foreach (var h in Selected.GetComponents<IUpdateSelectedHandler>()) h.OnUpdateSelected(data);
+            return data.used;
+        }
+        protected bool SendMoveEventToSelectedObject()
+        {
+            var v = new Vector2(Input.GetAxisRaw(horizontalAxis), Input.GetAxisRaw(verticalAxis));
+            if (Input.GetButton(horizontalAxis) && v.x == 0) v.x = 1;
+            if (Input.GetButton(verticalAxis) && v.y == 0) v.y = 1;
+            bool fresh = v != lastMove; lastMove = v;
+            if (v == Vector2.zero || (!fresh && Time.unscaledTime < nextMove)) return false;
+            nextMove = Time.unscaledTime + (fresh ? repeatDelay : 1 / inputActionsPerSecond);
+            var data = new AxisEventData(eventSystem) { moveVector = v, moveDir = Mathf.Abs(v.x) > Mathf.Abs(v.y) ? (v.x > 0 ? MoveDirection.Right : MoveDirection.Left) : (v.y > 0 ? MoveDirection.Up : MoveDirection.Down) };
+            ExecuteEvents.Execute(Selected, data, ExecuteEvents.moveHandler);
+            return data.used;
+        }
+        protected bool SendSubmitEventToSelectedObject()
+        {
+            if (Selected == null) return false;
+            var data = new BaseEventData(eventSystem);
+            if (Input.GetButtonDown(submitButton)) ExecuteEvents.Execute(Selected, data, ExecuteEvents.submitHandler);
+            if (Input.GetButtonDown(cancelButton)) ExecuteEvents.Execute(Selected, data, ExecuteEvents.cancelHandler);
+            return data.used;
+        }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+        GameObject selected;
+        public bool sendNavigationEvents { get; set; } = true;
+        public GameObject firstSelectedGameObject { get; set; }
+        public GameObject currentSelectedGameObject => selected;
+        public bool alreadySelecting { get; private set; }
+        public bool isFocused => true;
+        protected virtual void OnEnable() { if (current == null) current = this; }
+        protected virtual void OnDisable() { if (current == this) current = null; }
+        protected virtual void Start() { if (selected == null && firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject); }
+        public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));
+        public void SetSelectedGameObject(GameObject obj, BaseEventData pointer)
+        {
+            if (alreadySelecting || obj == selected) return;
+            alreadySelecting = true;
+            ExecuteEvents.Execute(selected, pointer, ExecuteEvents.deselectHandler);
+            selected = obj;
+            ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
+            alreadySelecting = false;
+        }
+        public bool IsPointerOverGameObject() => false;
+        protected virtual void Update() { if (current == this) GetComponent<BaseInputModule>()?.Process(); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public virtual Material material { get; set; }
+        public bool raycastTarget { get; set; } = true;
+        public RectTransform rectTransform => transform as RectTransform;
+        public Canvas canvas => GetComponentInParent<Canvas>(true);
+        public CanvasRenderer canvasRenderer => GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>();
+        public virtual void SetAllDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetMaterialDirty() { }
+        public virtual void SetNativeSize() { }
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => color = targetColor;
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
+    }
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable { get; set; } = true;
+    }
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public Sprite sprite { get; set; }
+        public Sprite overrideSprite { get => _override ?? sprite; set => _override = value; }
+        Sprite _override;
+        public Type type { get; set; }
+        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
+        public float fillAmount { get => _fill; set => _fill = Mathf.Clamp01(value); }
+        float _fill = 1;
+        public bool fillClockwise { get; set; } = true;
+        public int fillOrigin { get; set; }
+        public bool preserveAspect { get; set; }
+        public override void SetNativeSize() { if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size; }
+    }
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+        public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
+    }
+    public class Text : MaskableGraphic
+    {
+        public virtual string text { get; set; } = "";
+        public Font font { get; set; }
+        public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public float lineSpacing { get; set; } = 1;
+        public bool supportRichText { get; set; } = true;
+        public bool resizeTextForBestFit { get; set; }
+        public HorizontalWrapMode horizontalOverflow { get; set; }
+        public VerticalWrapMode verticalOverflow { get; set; }
+        public float preferredWidth => text.Length * fontSize * 0.5f;
+        public float preferredHeight => fontSize;
+    }
+    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
+    public class RectMask2D : UIBehaviour { }
+    public class Shadow : UIBehaviour { public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f); public Vector2 effectDistance { get; set; } = new Vector2(1, -1); }
+    public class Outline : Shadow { }
+    public class ContentSizeFitter : UIBehaviour { }
+    public abstract class LayoutGroup : UIBehaviour { public RectOffset padding { get; set; } = new RectOffset(); }
+    public class HorizontalOrVerticalLayoutGroup : LayoutGroup { public float spacing { get; set; } }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize { get; set; } = new Vector2(100, 100); public Vector2 spacing { get; set; } }
+    public class LayoutElement : UIBehaviour { public float preferredWidth { get; set; } = -1; public float preferredHeight { get; set; } = -1; public bool ignoreLayout { get; set; } }
+    public static class LayoutRebuilder { public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { } public static void MarkLayoutForRebuild(RectTransform rect) { } }
+    public class CanvasScaler : UIBehaviour { public Vector2 referenceResolution { get; set; } = new Vector2(800, 600); }
+    public class GraphicRaycaster : UIBehaviour { }
+
+    public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
+        public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f), selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f };
+    }
+    public struct Navigation
+    {
+        [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public Mode mode { get; set; }
+        public Selectable selectOnUp { get; set; }
+        public Selectable selectOnDown { get; set; }
+        public Selectable selectOnLeft { get; set; }
+        public Selectable selectOnRight { get; set; }
+        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+    }
+    public class SpriteState { public Sprite highlightedSprite, pressedSprite, selectedSprite, disabledSprite; }
+
+    public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler, IMoveHandler, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public static readonly List<Selectable> allSelectablesArray = new List<Selectable>();
+        public bool interactable { get; set; } = true;
+        public Transition transition { get; set; } = Transition.ColorTint;
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public SpriteState spriteState { get; set; } = new SpriteState();
+        public Navigation navigation { get; set; } = Navigation.defaultNavigation;
+        public Graphic targetGraphic { get; set; }
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Animator animator => GetComponent<Animator>();
+        protected virtual void Awake() { if (targetGraphic == null) targetGraphic = GetComponent<Graphic>(); }
+        protected virtual void OnEnable() { allSelectablesArray.Add(this); }
+        protected virtual void OnDisable() { allSelectablesArray.Remove(this); }
+        public virtual bool IsInteractable() => interactable && isActiveAndEnabled;
+        public virtual void Select()
+        {
+            if (EventSystem.current != null && !EventSystem.current.alreadySelecting) EventSystem.current.SetSelectedGameObject(gameObject);
+        }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
+        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnMove(AxisEventData eventData)
+        {
+            var next = eventData.moveDir switch { MoveDirection.Up => FindSelectableOnUp(), MoveDirection.Down => FindSelectableOnDown(), MoveDirection.Left => FindSelectableOnLeft(), MoveDirection.Right => FindSelectableOnRight(), _ => null };
+            if (next != null) { next.Select(); eventData.Use(); }
+        }
+        Selectable Find(Vector3 dir, Selectable explicitTarget)
+        {
+            if (navigation.mode == Navigation.Mode.Explicit) return explicitTarget;
+            if (navigation.mode == Navigation.Mode.None) return null;
+            Selectable best = null; float bestScore = float.MaxValue;
+            foreach (var s in allSelectablesArray)
+            {
+                if (s == this || !s.IsInteractable() || s.navigation.mode == Navigation.Mode.None) continue;
+                var d = s.transform.position - transform.position; var dot = Vector3.Dot(dir, d);
+                if (dot <= 0) continue;
+                var score = d.sqrMagnitude / dot;
+                if (score < bestScore) { bestScore = score; best = s; }
+            }
+            return best;
+        }
+        public virtual Selectable FindSelectableOnUp() => Find(Vector3.up, navigation.selectOnUp);
+        public virtual Selectable FindSelectableOnDown() => Find(Vector3.down, navigation.selectOnDown);
+        public virtual Selectable FindSelectableOnLeft() => Find(Vector3.left, navigation.selectOnLeft);
+        public virtual Selectable FindSelectableOnRight() => Find(Vector3.right, navigation.selectOnRight);
+    }
+
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        void Press() { if (IsInteractable()) onClick.Invoke(); }
+        public virtual void OnPointerClick(PointerEventData eventData) => Press();
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public Graphic graphic { get; set; }
+        ToggleGroup _group;
+        public ToggleGroup group { get => _group; set { _group?.toggles.Remove(this); _group = value; _group?.toggles.Add(this); } }
+        bool _on;
+        public bool isOn { get => _on; set => Set(value, true); }
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+        void Set(bool value, bool notify)
+        {
+            if (_on == value) return;
+            _on = value;
+            if (value && _group != null) foreach (var t in _group.toggles.ToArray()) if (t != this) t.isOn = false;
+            if (notify) onValueChanged.Invoke(value);
+        }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) isOn = !isOn; }
+        public virtual void OnSubmit(BaseEventData eventData) { if (IsInteractable()) isOn = !isOn; }
+    }
+    public class ToggleGroup : UIBehaviour
+    {
+        internal readonly List<Toggle> toggles = new List<Toggle>();
+        public bool allowSwitchOff { get; set; }
+        public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
+        public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
+        public void SetAllTogglesOff(bool sendCallback = true) { foreach (var t in toggles) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
+    }
+
+    public class Slider : Selectable
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public class SliderEvent : UnityEvent<float> { }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public Direction direction { get; set; }
+        public RectTransform fillRect { get; set; }
+        public RectTransform handleRect { get; set; }
+        float _min, _max = 1, _value;
+        bool _whole;
+        public float minValue { get => _min; set { _min = value; Set(_value, true); } }
+        public float maxValue { get => _max; set { _max = value; Set(_value, true); } }
+        public bool wholeNumbers { get => _whole; set { _whole = value; Set(_value, true); } }
+        public float value { get => _value; set => Set(value, true); }
+        public float normalizedValue { get => _max == _min ? 0 : (_value - _min) / (_max - _min); set => value = Mathf.Lerp(_min, _max, value); }
+        public void SetValueWithoutNotify(float input) => Set(input, false);
+        void Set(float v, bool notify)
+        {
+            v = Mathf.Clamp(v, Mathf.Min(_min, _max), Mathf.Max(_min, _max));
+            if (_whole) v = Mathf.Round(v);
+            if (v == _value) return;
+            _value = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+        public override void OnMove(AxisEventData eventData)
+        {
+            if (!IsInteractable()) { base.OnMove(eventData); return; }
+            float step = _whole ? 1 : (_max - _min) * 0.1f;
+            bool horizontal = direction == Direction.LeftToRight || direction == Direction.RightToLeft;
+            bool reverse = direction == Direction.RightToLeft || direction == Direction.TopToBottom;
+            var dir = eventData.moveDir;
+            if (horizontal && (dir == MoveDirection.Left || dir == MoveDirection.Right)) value += (dir == MoveDirection.Right ^ reverse) ? step : -step;
+            else if (!horizontal && (dir == MoveDirection.Up || dir == MoveDirection.Down)) value += (dir == MoveDirection.Up ^ reverse) ? step : -step;
+            else base.OnMove(eventData);
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public class ScrollEvent : UnityEvent<float> { }
+        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
+        float _v;
+        public float value { get => _v; set { var v = Mathf.Clamp01(value); if (v == _v) return; _v = v; onValueChanged.Invoke(v); } }
+        public float size { get; set; } = 0.2f;
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public RectTransform content { get; set; }
+        public RectTransform viewport { get; set; }
+        public bool horizontal { get; set; } = true;
+        public bool vertical { get; set; } = true;
+        public float scrollSensitivity { get; set; } = 1;
+        public Scrollbar verticalScrollbar { get; set; }
+        public Scrollbar horizontalScrollbar { get; set; }
+        Vector2 _pos = new Vector2(0, 1);
+        public Vector2 normalizedPosition { get => _pos; set { var v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y)); if (v == _pos) return; _pos = v; onValueChanged.Invoke(v); } }
+        public float verticalNormalizedPosition { get => _pos.y; set => normalizedPosition = new Vector2(_pos.x, value); }
+        public float horizontalNormalizedPosition { get => _pos.x; set => normalizedPosition = new Vector2(value, _pos.y); }
+        public Vector2 velocity { get; set; }
+        public void StopMovement() => velocity = Vector2.zero;
+    }
+
+    public class Dropdown : Selectable
+    {
+        public class OptionData
+        {
+            public string text { get; set; }
+            public Sprite image { get; set; }
+            public OptionData() { }
+            public OptionData(string text) { this.text = text; }
+            public OptionData(Sprite image) { this.image = image; }
+            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
+        }
+        public class DropdownEvent : UnityEvent<int> { }
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
+        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public Text captionText { get; set; }
+        public Image captionImage { get; set; }
+        int _value;
+        public int value { get => _value; set => Set(value, true); }
+        public void SetValueWithoutNotify(int input) => Set(input, false);
+        void Set(int v, bool notify)
+        {
+            v = Mathf.Clamp(v, 0, Mathf.Max(0, options.Count - 1));
+            if (v == _value) return;
+            _value = v; RefreshShownValue();
+            if (notify) onValueChanged.Invoke(v);
+        }
+        public void RefreshShownValue() { if (captionText != null) captionText.text = _value < options.Count ? options[_value].text : ""; }
+        public void AddOptions(List<string> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
+        public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
+        public void ClearOptions() { options.Clear(); _value = 0; RefreshShownValue(); }
+        public void Show() { }
+        public void Hide() { }
+    }
+
+    public class InputField : Selectable, ISubmitHandler
+    {
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public class SubmitEvent : UnityEvent<string> { }
+        public class OnChangeEvent : UnityEvent<string> { }
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public SubmitEvent onSubmit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
+        public Text textComponent { get; set; }
+        public Graphic placeholder { get; set; }
+        public ContentType contentType { get; set; }
+        public LineType lineType { get; set; }
+        public int characterLimit { get; set; }
+        public int caretPosition { get; set; }
+        public bool readOnly { get; set; }
+        public bool isFocused { get; private set; }
+        string _text = "";
+        public string text { get => _text; set => Set(value, true); }
+        public void SetTextWithoutNotify(string input) => Set(input, false);
+        void Set(string v, bool notify)
+        {
+            v ??= "";
+            if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+            if (v == _text) return;
+            _text = v; if (textComponent != null) textComponent.text = v;
+            if (notify) onValueChanged.Invoke(v);
+        }
+        public void ActivateInputField() => isFocused = true;
+        public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(_text); }
+        public virtual void OnSubmit(BaseEventData eventData) { onSubmit.Invoke(_text); DeactivateInputField(); }
+        public override void OnSelect(BaseEventData eventData) => ActivateInputField();
+        public override void OnDeselect(BaseEventData eventData) => DeactivateInputField();
+    }
+}
+
+namespace UnityEngine
+{
+    public class RectOffset { public int left, right, top, bottom; public RectOffset() { } public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; } }
+}
