@@ -5,6 +5,7 @@ using TMPro;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Rendering.PostProcessing;
+using QP2;
 
 public class GameDirector : MonoBehaviour {
 	public enum GAME_ST : int {

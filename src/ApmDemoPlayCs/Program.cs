@@ -20,6 +20,8 @@ namespace ApmDemoPlayCs
             while (app.IsRunning())
             {
                 app.Execute();
+                // EndIdle waits for the host to confirm the end: the console has no record to upload.
+                if (app.isEndIdle()) app.CallEndOK();
 
                 //　60fpsにフレームレートを抑制
                 System.Threading.Thread.Sleep(16);

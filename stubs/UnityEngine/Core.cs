@@ -8,9 +8,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Object
     {
@@ -19,7 +17,6 @@ namespace UnityEngine
         internal bool destroyed;
         string _name;
         public virtual string name { get => _name ?? ""; set => _name = value; }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object o) => ReferenceEquals(this, o) || (o == null && destroyed);
@@ -126,7 +123,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) || ((type.IsSubclassOf(typeof(EventSystems.UIBehaviour)) || type == typeof(Canvas)) && !(transform is RectTransform)))
+            if (type == typeof(RectTransform) || (type.IsSubclassOf(typeof(EventSystems.UIBehaviour)) && !(transform is RectTransform)))
             {
                 if (transform is RectTransform r) return r;
                 var rt = new RectTransform();
@@ -186,7 +183,6 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => all.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
 
         internal static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {

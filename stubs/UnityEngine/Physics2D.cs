@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public Vector2 offset = Vector2.zero;
         public bool isTrigger;
-        public bool usedByEffector { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal virtual Vector2 LocalExtents => Vector2.zero;
         internal virtual Vector2 LocalCenter => offset;
@@ -36,11 +35,6 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         internal override Vector2 LocalExtents => Vector2.one * radius;
-    }
-    public class CapsuleCollider2D : Collider2D
-    {
-        public Vector2 size = new Vector2(0.5f, 1);
-        internal override Vector2 LocalExtents => size / 2;
     }
     public abstract class PointsCollider2D : Collider2D
     {
@@ -70,19 +64,16 @@ namespace UnityEngine
         public int GetTotalPointCount() => paths.Sum(p => p.Length);
         internal override IEnumerable<Vector2> Points => paths.SelectMany(p => p);
     }
-    public class CompositeCollider2D : Collider2D { }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
     public enum ForceMode2D { Force, Impulse }
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-    public enum CollisionDetectionMode2D { Discrete, Continuous }
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
         public float angularVelocity, gravityScale = 1, mass = 1, drag, angularDrag = 0.05f;
         public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
-        public CollisionDetectionMode2D collisionDetectionMode;
         public bool simulated = true, freezeRotation;
         public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
@@ -123,12 +114,6 @@ namespace UnityEngine
         public Transform transform => collider?.transform;
         public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public Vector2 relativeVelocity { get; internal set; }
-    }
-    public struct ContactFilter2D
-    {
-        public bool useTriggers, useLayerMask;
-        public LayerMask layerMask;
-        public void SetLayerMask(LayerMask mask) { layerMask = mask; useLayerMask = true; }
     }
 
     public static class Physics2D

@@ -25,10 +25,7 @@ namespace UnityEngine
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
         public void Apply() { }
-        public bool LoadImage(byte[] data) => data != null && data.Length > 0;
-        public static Texture2D whiteTexture => new Texture2D(4, 4);
     }
-    public class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
 
     public class Sprite : Object
     {
@@ -37,8 +34,6 @@ namespace UnityEngine
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit));
-        public Rect textureRect => rect;
-        public Vector4 border { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
             new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture?.name };
         internal static Sprite Blank(string name) => Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
@@ -70,8 +65,6 @@ namespace UnityEngine
         public void SetTexture(string n, Texture v) => props[n] = v;
         public Texture GetTexture(string n) => Get<Texture>(n, null);
         public bool HasProperty(string n) => props.ContainsKey(n);
-        public void EnableKeyword(string k) => props["kw:" + k] = true;
-        public void DisableKeyword(string k) => props.Remove("kw:" + k);
     }
 
     public class Renderer : Component
@@ -103,22 +96,6 @@ namespace UnityEngine
         public SpriteMaskInteraction maskInteraction { get; set; }
         public new Bounds bounds => sprite == null ? new Bounds(transform.position, Vector3.zero) : new Bounds(transform.position + sprite.bounds.center, Vector3.Scale(sprite.bounds.size, transform.lossyScale));
     }
-    public class SpriteMask : Renderer { public Sprite sprite { get; set; } }
-    public class Gradient
-    {
-        public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
-        public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-        public void SetKeys(GradientColorKey[] c, GradientAlphaKey[] a) { colorKeys = c; alphaKeys = a; }
-        public Color Evaluate(float t)
-        {
-            Color c = Color.white; float a = 1;
-            for (int i = 0; i < colorKeys.Length; i++) if (i == colorKeys.Length - 1 || t <= colorKeys[i + 1].time) { c = i == colorKeys.Length - 1 || t <= colorKeys[i].time ? colorKeys[i].color : Color.Lerp(colorKeys[i].color, colorKeys[i + 1].color, (t - colorKeys[i].time) / (colorKeys[i + 1].time - colorKeys[i].time)); break; }
-            for (int i = 0; i < alphaKeys.Length; i++) if (i == alphaKeys.Length - 1 || t <= alphaKeys[i + 1].time) { a = i == alphaKeys.Length - 1 || t <= alphaKeys[i].time ? alphaKeys[i].alpha : Mathf.Lerp(alphaKeys[i].alpha, alphaKeys[i + 1].alpha, (t - alphaKeys[i].time) / (alphaKeys[i + 1].time - alphaKeys[i].time)); break; }
-            c.a = a; return c;
-        }
-    }
-    public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color col, float time) { color = col; this.time = time; } }
-    public struct GradientAlphaKey { public float alpha, time; public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; } }
     public class LineRenderer : Renderer
     {
         Vector3[] points = new Vector3[2];
@@ -128,7 +105,6 @@ namespace UnityEngine
         public float widthMultiplier { get; set; } = 1;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public Gradient colorGradient { get; set; } = new Gradient();
         public bool useWorldSpace { get; set; } = true;
         public bool loop { get; set; }
         public void SetPosition(int index, Vector3 p) => points[index] = p;
@@ -136,18 +112,8 @@ namespace UnityEngine
         public void SetPositions(Vector3[] p) { if (p.Length > points.Length) Array.Resize(ref points, p.Length); Array.Copy(p, points, p.Length); }
         public int GetPositions(Vector3[] p) { var n = Math.Min(p.Length, points.Length); Array.Copy(points, p, n); return n; }
     }
-    public class TrailRenderer : Renderer
-    {
-        public float time { get; set; } = 5;
-        public float startWidth { get; set; } = 1;
-        public float endWidth { get; set; } = 1;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-        public bool emitting { get; set; } = true;
-        public void Clear() { }
-    }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public class TrailRenderer : Renderer { public float time { get; set; } = 5; }
     public class Camera : Behaviour
     {
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.isActiveAndEnabled);
@@ -159,34 +125,20 @@ namespace UnityEngine
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000;
         public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.SolidColor;
         public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public RenderTexture targetTexture { get; set; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z));
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            var l = transform.InverseTransformPoint(p); var h = orthographicSize * 2;
-            return new Vector3(l.x / (h * aspect) + 0.5f, l.y / h + 0.5f, l.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 v) { var h = orthographicSize * 2; return transform.TransformPoint(new Vector3((v.x - 0.5f) * h * aspect, (v.y - 0.5f) * h, v.z)); }
-        public void Render() { }
     }
-    public enum LightType { Spot, Directional, Point, Area }
     public class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1;
         public float range { get; set; } = 10;
         public float spotAngle { get; set; } = 30;
-        public LightType type { get; set; } = LightType.Point;
     }
 
-    public class RuntimeAnimatorController : Object { }
     public class AnimationClip : Object { public float length { get; set; } }
     public struct AnimatorStateInfo
     {
@@ -202,9 +154,7 @@ namespace UnityEngine
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         readonly Dictionary<int, (int hash, float time)> states = new Dictionary<int, (int, float)>();
         public float speed { get; set; } = 1;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
         public static int StringToHash(string name) { unchecked { int h = (int)2166136261; foreach (var c in name) h = (h ^ c) * 16777619; return h; } }
         T Get<T>(int id) => parameters.TryGetValue(id, out var v) && v is T t ? t : default;
         public void SetBool(string n, bool v) => parameters[StringToHash(n)] = v;
@@ -225,29 +175,12 @@ namespace UnityEngine
         public void ResetTrigger(int id) => parameters.Remove(id);
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => Play(StringToHash(stateName), layer, normalizedTime);
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) { states[Math.Max(layer, 0)] = (stateNameHash, float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime); playStart = Time.time; }
-        public void CrossFade(string stateName, float duration, int layer = -1, float normalizedTime = 0) => Play(stateName, layer, normalizedTime);
-        public void Rebind() { states.Clear(); parameters.Clear(); }
-        public void Update(float deltaTime) { playStart -= deltaTime; }
         float playStart;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             states.TryGetValue(layerIndex, out var s) ? new AnimatorStateInfo { hash = s.hash, time = s.time + (Time.time - playStart) * speed, len = 1 } : default;
         public bool IsInTransition(int layerIndex) => false;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
         public int layerCount => 1;
-    }
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-    public class Animation : Behaviour, System.Collections.IEnumerable
-    {
-        string playing;
-        public AnimationClip clip { get; set; }
-        public bool isPlaying => playing != null;
-        public bool playAutomatically { get; set; } = true;
-        public bool Play() { playing = clip?.name ?? ""; return true; }
-        public bool Play(string animation) { playing = animation; return true; }
-        public void Stop() => playing = null;
-        public void Stop(string name) { if (playing == name) playing = null; }
-        public bool IsPlaying(string name) => playing == name;
-        public System.Collections.IEnumerator GetEnumerator() { yield break; }
     }
 
     public class ParticleSystem : Component
@@ -285,30 +218,6 @@ namespace UnityEngine
         }
     }
 
-    public struct Keyframe
-    {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
-    }
-    public class AnimationCurve
-    {
-        public Keyframe[] keys;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
-        public Keyframe this[int i] => keys[i];
-        public int AddKey(float time, float value) { keys = keys.Append(new Keyframe(time, value)).OrderBy(k => k.time).ToArray(); return Array.FindIndex(keys, k => k.time == time); }
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => Linear(t0, v0, t1, v1);
-        public float Evaluate(float t)
-        {
-            if (keys.Length == 0) return 0;
-            if (t <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-                if (t <= keys[i].time) return Mathf.Lerp(keys[i - 1].value, keys[i].value, (t - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
-            return keys[keys.Length - 1].value;
-        }
-    }
 }
 
 namespace UnityEngine

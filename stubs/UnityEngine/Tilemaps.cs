@@ -29,7 +29,6 @@ namespace UnityEngine.Tilemaps
         public enum ColliderType { None, Sprite, Grid }
         public Sprite sprite;
         public Color color = Color.white;
-        public Matrix4x4 transform = Matrix4x4.identity;
         public GameObject gameObject;
         public TileFlags flags = TileFlags.LockColor;
         public ColliderType colliderType = ColliderType.Sprite;
@@ -114,13 +113,4 @@ namespace UnityEngine
         public bool Contains(Vector3Int p) => p.x >= xMin && p.y >= yMin && p.x < xMax && p.y < yMax;
     }
 
-    public struct Matrix4x4
-    {
-        public Vector3 t, s; public Quaternion r;
-        public static Matrix4x4 identity => new Matrix4x4 { t = Vector3.zero, r = Quaternion.identity, s = Vector3.one };
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { t = pos, r = q, s = s };
-        public Vector3 MultiplyPoint3x4(Vector3 p) => t + r * Vector3.Scale(s, p);
-        public Vector3 MultiplyPoint(Vector3 p) => MultiplyPoint3x4(p);
-        public Vector3 MultiplyVector(Vector3 v) => r * Vector3.Scale(s, v);
-    }
 }

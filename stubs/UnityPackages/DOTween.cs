@@ -6,9 +6,9 @@ using UnityEngine;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, InSine, InCubic, InCirc, OutQuad, OutBounce }
+    public enum Ease { Linear, InSine, InCubic, InCirc, OutQuad, OutBounce }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D, Sidescroller2D }
 
     public abstract class Tween
     {

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Game
+{
+    [CollectionDefinition("Engine", DisableParallelization = true)]
+    public class EngineCollection { }
+
+    /// <summary>
+    /// Base of the game's tests: one engine stand-in per process, reset around each test; the
+    /// platform stand-in's control file, backup folder and the cloud folder in a folder of their own.
+    /// </summary>
+    [Collection("Engine")]
+    public abstract class EngineTest : IDisposable
+    {
+        protected static readonly string Dir = Directory.CreateTempSubdirectory("game-test").FullName;
+        protected static readonly string Ctl = Path.Combine(Dir, "apm.ctl");
+
+        static EngineTest()
+        {
+            File.WriteAllText(Ctl, "");
+            Environment.SetEnvironmentVariable("APM_CTL", Ctl);
+            Environment.SetEnvironmentVariable("APM_BACKUP_DIR", Path.Combine(Dir, "backup"));
+            Environment.SetEnvironmentVariable("ABAASGS_DIR", Path.Combine(Dir, "cloud"));
+        }
+
+        protected EngineTest() { EngineLoop.Reset(); }
+
+        public virtual void Dispose() { EngineLoop.Reset(); }
+
+        /// <summary>Appends a line to the platform stand-in's control file (read on its next Core_execute).</summary>
+        protected static void Control(string line) => File.AppendAllText(Ctl, line + "\n");
+
+        protected static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) EngineLoop.Frame();
+        }
+    }
+}
