@@ -160,7 +160,7 @@ public class AssetBundleMN : SingletonMonoBehaviour<AssetBundleMN>
         int _sz;
 
         _buf = _RWinterface.GetBuffer();
-        _sz = _buf.Length;
+        _sz = _RWinterface.GetDataSize();
         // An empty read adds no entry, so GetASB later returns null for that name.
         if(_sz > 0)
         {

@@ -58,26 +58,27 @@ namespace UnityEngine
 
     public class AssetBundle : Object
     {
-        // A real file is accepted as a bundle, but its contents are not read: assets come back blank.
+        // A stand-in bundle is UTF-8 text naming one asset a line ('#' starts a comment, a name
+        // ending in .unity is a scene); data that is not such text fails to load, as a damaged
+        // bundle does. Its assets come back as blank placeholders of their kind.
         static readonly List<AssetBundle> loaded = new List<AssetBundle>();
-        public bool isStreamedSceneAssetBundle { get; private set; }
-        static AssetBundle Open(string name) { var b = new AssetBundle { name = name }; loaded.Add(b); return b; }
-        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? Open(Path.GetFileName(path)) : null;
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
-        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null || binary.Length == 0 ? null : Open("memory");
+        string[] names = new string[0];
+        public static AssetBundle LoadFromMemory(byte[] binary)
+        {
+            if (binary == null || binary.Length == 0 || Array.IndexOf(binary, (byte)0) >= 0) return null;
+            var b = new AssetBundle { name = "memory", names = System.Text.Encoding.UTF8.GetString(binary).Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && l[0] != '#').ToArray() };
+            loaded.Add(b);
+            return b;
+        }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; r.Complete(); return r; }
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => loaded.ToArray();
-        public T LoadAsset<T>(string name) where T : Object => (T)Resources.Blank(typeof(T), name);
-        public Object LoadAsset(string name) => Resources.Blank(typeof(Object), name);
-        public Object LoadAsset(string name, Type type) => Resources.Blank(type, name);
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { var r = new AssetBundleRequest { asset = LoadAsset<T>(name) }; r.Complete(); return r; }
-        public T[] LoadAllAssets<T>() where T : Object => new T[0];
-        public Object[] LoadAllAssets() => new Object[0];
-        public string[] GetAllAssetNames() => new string[0];
-        public string[] GetAllScenePaths() => new string[0];
-        public bool Contains(string name) => false;
+        static Type Kind(string n) => Path.GetExtension(n) switch { ".wav" or ".ogg" or ".mp3" => typeof(AudioClip), ".png" => typeof(Texture2D), _ => typeof(TextAsset) };
+        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
+        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
+        public Object LoadAsset(string name, Type type) => Contains(name) ? Resources.Blank(type == typeof(Object) ? typeof(TextAsset) : type, name) : null;
+        public Object[] LoadAllAssets() => names.Where(n => !n.EndsWith(".unity")).Select(n => Resources.Blank(Kind(n), Path.GetFileNameWithoutExtension(n))).ToArray();
+        public string[] GetAllScenePaths() => names.Where(n => n.EndsWith(".unity")).ToArray();
+        public bool Contains(string name) => names.Any(n => n == name || Path.GetFileNameWithoutExtension(n) == name);
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in loaded.ToArray()) b.Unload(unloadAllObjects); }
     }
     public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
     public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }

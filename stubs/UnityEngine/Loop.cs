@@ -244,7 +244,7 @@ namespace UnityEngine
         static string Dir(string sub) => System.IO.Path.Combine(AppContext.BaseDirectory, sub).Replace('\\', '/');
         public static string dataPath => Dir("Data");
         public static string streamingAssetsPath => Dir("Data/StreamingAssets");
-        public static string persistentDataPath => Dir("PersistentData");
+        public static string persistentDataPath => System.IO.Directory.CreateDirectory(Dir("PersistentData")).FullName.Replace('\\', '/');
         public static string temporaryCachePath => System.IO.Path.GetTempPath();
         public static void Quit() => quitRequested = true;
         public static void Quit(int exitCode) => quitRequested = true;
@@ -311,7 +311,8 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneByName(string name) => loaded.Contains(name) ? new Scene(name) : default;
         public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
         public static bool SetActiveScene(Scene s) { if (!s.isLoaded) return false; var old = GetActiveScene(); active = s.name; activeSceneChanged?.Invoke(old, s); return true; }
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => pending.Add((sceneName, mode, new AsyncOperation(), false));
+        // A scene path (a bundle's "Assets/.../Name.unity") loads the scene of that name.
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => pending.Add((sceneName.EndsWith(".unity") ? System.IO.Path.GetFileNameWithoutExtension(sceneName) : sceneName, mode, new AsyncOperation(), false));
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { var op = new AsyncOperation(); pending.Add((sceneName, mode, op, false)); return op; }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
