@@ -186,9 +186,22 @@ public class APMBookKeepingInfo : APMTestModeMenuBase
     {
 
         _NumberOfGames.text = _NumberOfGamesValue.ToString();
+        _TotalTime.text = _TotalTimeValue.ToString();
+        _PlayTime.text = _PlayTimeValue.ToString();
+        _AveragePlayTime.text = _AveragePlayTimeValue.ToString();
+        _LongestPlayTime.text = _LongestPlayTimeValue.ToString();
+        _ShortestPlayTime.text = _ShortestPlayTimeValue.ToString();
     }
     void PrintHistory()
     {
+        // 秒単位、1ページ8件
+        for (int i = 0; i < _HistoryTime.Length; i++) {
+            int n = _HistoryPageNumber * 8 + i;
+            bool on = n < _HistricalCount;
+            _HistoryTime[i].text = on ? _item[n].TimeRangeMin + "-" + _item[n].TimeRangeMax : "";
+            _HistoryCount[i].text = on ? _item[n].Count.ToString() : "";
+        }
+        _HistoryPage.text = (_HistoryPageNumber + 1).ToString();
     }
 
 }

@@ -774,6 +774,7 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 	========================================================================*/
 	void AchieveDisplay(int z_id)
 	{
+		_workTriger.Enqueue(z_id);
 	}
 	/*========================================================================
 		実績状態の確認
@@ -788,8 +789,8 @@ public class AchievementManager : SingletonMonoBehaviour<AchievementManager>
 
 		if (isAchivement(z_id) == false)
 		{
-			// The flag is set first, so a second trigger for the same id is a no-op. This call
-			// does not write to save data; AchivementToSaveDateUpDate has to be called for that.
+			// The flag is set first, so a second trigger for the same id is a no-op. The save data
+			// takes it at the next SaveManager.DataUpdate.
 			SetAchiveEnable(z_id);
 			AchieveDisplay(z_id);
 		}

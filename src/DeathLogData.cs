@@ -133,7 +133,18 @@ public class DeathLogData
 		byte[] indata = _RWinterface.GetBuffer();
 		int datalen = indata.Length;
 
-		Decode(indata, datalen);
+		try
+		{
+			Decode(indata, datalen);
+		}
+		catch (System.IndexOutOfRangeException)
+		{
+			// 壊れた記録は捨てて空から始める
+			for (int i = 0; i < _stageMax; i++)
+			{
+				_logData[i] = new Stage(i);
+			}
+		}
 		_isWorking = false;
 		return;
 	}

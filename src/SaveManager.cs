@@ -19,8 +19,8 @@ public class SaveManager
     }
 
     /// <summary>
-    /// Starts from the defaults and overlays the file when there is one; its key binds go back into
-    /// InputEX.
+    /// Starts from the defaults and overlays the file when there is one (a damaged one is dropped);
+    /// its key binds go back into InputEX.
     /// </summary>
     public void SetUp()
     {
@@ -28,8 +28,16 @@ public class SaveManager
         _RWinterface.SetFileName(_saveFileName);
         if (_RWinterface.ReadSync())
         {
-            _saveBlock.RegistSaveData(_RWinterface.GetBuffer());
-            _saveBlock.DataDeSerialize();
+            try
+            {
+                _saveBlock.RegistSaveData(_RWinterface.GetBuffer());
+                _saveBlock.DataDeSerialize();
+            }
+            catch (System.SystemException)
+            {
+                // 壊れたファイルは初期状態から始める（次の保存で上書き）
+                _saveBlock = MakeDefaultBlock();
+            }
             _saveBlock.InputRestore();
         }
         _isInit = true;
@@ -50,6 +58,12 @@ public class SaveManager
     {
         GameDirector.SaveDataSetUp();
         _saveBlock.InputReserve();
+        // 実績はセーブデータを読み終えた後だけ反映（未読の空データで上書きしない）
+        AchievementManager achv = SingletonMonoBehaviour<AchievementManager>.Instance;
+        if (achv.isInit())
+        {
+            achv.AchivementToSaveDateUpDate();
+        }
     }
 
     public void Save()

@@ -60,7 +60,8 @@ namespace UnityEngine
     {
         // A stand-in bundle is UTF-8 text naming one asset a line ('#' starts a comment, a name
         // ending in .unity is a scene); data that is not such text fails to load, as a damaged
-        // bundle does. Its assets come back as blank placeholders of their kind.
+        // bundle does. Its assets come back as blank placeholders of their kind; a text asset reads
+        // the game's Resources file at the listed path.
         static readonly List<AssetBundle> loaded = new List<AssetBundle>();
         string[] names = new string[0];
         public static AssetBundle LoadFromMemory(byte[] binary)
@@ -74,10 +75,13 @@ namespace UnityEngine
         static Type Kind(string n) => Path.GetExtension(n) switch { ".wav" or ".ogg" or ".mp3" => typeof(AudioClip), ".png" => typeof(Texture2D), _ => typeof(TextAsset) };
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
-        public Object LoadAsset(string name, Type type) => Contains(name) ? Resources.Blank(type == typeof(Object) ? typeof(TextAsset) : type, name) : null;
+        public Object LoadAsset(string name, Type type)
+        {
+            string n = names.FirstOrDefault(l => l == name || Path.GetFileNameWithoutExtension(l) == name);
+            return n == null ? null : Resources.Blank(type == typeof(Object) ? typeof(TextAsset) : type, Path.ChangeExtension(n, null));
+        }
         public Object[] LoadAllAssets() => names.Where(n => !n.EndsWith(".unity")).Select(n => Resources.Blank(Kind(n), Path.GetFileNameWithoutExtension(n))).ToArray();
         public string[] GetAllScenePaths() => names.Where(n => n.EndsWith(".unity")).ToArray();
-        public bool Contains(string name) => names.Any(n => n == name || Path.GetFileNameWithoutExtension(n) == name);
         public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
     }
     public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
@@ -65,11 +66,22 @@ namespace UnityEngine
         static readonly JsonSerializerOptions options = new JsonSerializerOptions
         {
             IncludeFields = true,
+            Converters = { new Bytes() },
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { Fields } },
         };
+        // Like Unity, byte[] is a list of numbers, not base64.
+        class Bytes : JsonConverter<byte[]>
+        {
+            public override byte[] Read(ref Utf8JsonReader r, Type t, JsonSerializerOptions o) => JsonSerializer.Deserialize<int[]>(ref r, o)?.Select(i => (byte)i).ToArray();
+            public override void Write(Utf8JsonWriter w, byte[] v, JsonSerializerOptions o) => JsonSerializer.Serialize(w, v.Select(b => (int)b), o);
+        }
+        [ThreadStatic] static object overwrite;
         static void Fields(JsonTypeInfo info)
         {
             if (info.Kind != JsonTypeInfoKind.Object || info.Type.Namespace == "System") return;
+            var make = info.CreateObject;
+            // FromJsonOverwrite reads into the given object; nested objects are filled in place, so fields the JSON lacks keep their values.
+            if (make != null) info.CreateObject = () => { var o = overwrite; overwrite = null; return o?.GetType() == info.Type ? o : make(); };
             info.Properties.Clear();
             for (var t = info.Type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -78,6 +90,7 @@ namespace UnityEngine
                     var p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
                     var fi = f;
                     p.Get = o => fi.GetValue(o); p.Set = (o, v) => fi.SetValue(o, v);
+                    if (f.FieldType.Namespace != "System" && !f.FieldType.IsEnum && !typeof(System.Collections.IEnumerable).IsAssignableFrom(f.FieldType)) p.ObjectCreationHandling = JsonObjectCreationHandling.Populate;
                     info.Properties.Add(p);
                 }
         }
@@ -88,9 +101,8 @@ namespace UnityEngine
         public static object FromJson(string json, Type type) => string.IsNullOrEmpty(json) ? null : JsonSerializer.Deserialize(json, type, options);
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            var src = FromJson(json, objectToOverwrite.GetType());
-            for (var t = objectToOverwrite.GetType(); t != null && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) f.SetValue(objectToOverwrite, f.GetValue(src));
+            overwrite = objectToOverwrite;
+            try { FromJson(json, objectToOverwrite.GetType()); } finally { overwrite = null; }
         }
     }
 

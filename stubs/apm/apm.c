@@ -120,12 +120,8 @@ static void clearBook(void)
     bootTime = time(NULL);
 }
 
-static void init(void)
+static void config(void) /* the static values; again on each `set <VAR> [value]` line */
 {
-    pthread_mutexattr_t a;
-    pthread_mutexattr_init(&a);
-    pthread_mutexattr_settype(&a, PTHREAD_MUTEX_RECURSIVE); /* hooks may call back in */
-    pthread_mutex_init(&mx, &a);
     snprintf(gameId, sizeof gameId, "%s", env("APM_GAME_ID", "SXXX"));
     wide(gameIdW, 16, gameId);
     char cwd[512], tmp[512];
@@ -171,6 +167,15 @@ static void init(void)
     gameCost = envl("APM_GAME_COST", 1);
     maxCredit = envl("APM_MAX_CREDIT", 24);
     readerOk = envl("APM_AIME_READER", 1);
+}
+
+static void init(void)
+{
+    pthread_mutexattr_t a;
+    pthread_mutexattr_init(&a);
+    pthread_mutexattr_settype(&a, PTHREAD_MUTEX_RECURSIVE); /* hooks may call back in */
+    pthread_mutex_init(&mx, &a);
+    config();
     dbAlive = envl("APM_AIME_DB", 1);
     clearBook();
 }
@@ -240,6 +245,7 @@ static void command(char *s)
     }
     else if (!strcmp(a, "gamepad")) { memset(&pad, 0, sizeof pad); padOn = false; }
     else if (!strcmp(a, "pewview")) pewview = !strcmp(b, "open");
+    else if (!strcmp(a, "set")) { *rest ? setenv(b, rest, 1) : unsetenv(b); config(); }
     else if (!strcmp(a, "exit-needed")) exitNeeded = true;
     else if (!strcmp(a, "error")) errorOn = true;
     else if (*a) fprintf(stderr, "apm: unknown control line: %s", s);
@@ -401,7 +407,6 @@ GET(bool, Sequence_isPlaying, playing)
 GET(bool, Sequence_isAccountingPlaying, accPlaying)
 GET(uint32_t, Sequence_getPlayingAimeId, playing ? playAimeId : 0)
 GET(bool, Sequence_isTest, testBoot || exitTest)
-API bool Sequence_clearBackup(void) { LOCK; clearBook(); UNLOCK; return true; }
 API Book *Sequence_getBookkeeping(void)
 {
     LOCK;
@@ -565,3 +570,17 @@ API bool Backup_saveRecordByAddress(void *a)
 }
 GET(bool, Backup_isSetupSucceeded, setupOk)
 API int Backup_getRecordStatus(uint64_t i) { LOCK; int r = setupOk && i < recCount ? recStatus[i] : REC_INVALID; UNLOCK; return r; }
+API bool Sequence_clearBackup(void) /* the bookkeeping and every record */
+{
+    LOCK;
+    clearBook();
+    for (uint32_t i = 0; i < recCount; i++) {
+        char path[600];
+        recordPath(path, sizeof path, i);
+        remove(path);
+        if (rec[i].addr) memset(rec[i].addr, 0, rec[i].size);
+        recStatus[i] = REC_BROKEN;
+    }
+    UNLOCK;
+    return true;
+}

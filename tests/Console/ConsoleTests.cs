@@ -165,5 +165,20 @@ namespace Tests.Console
             p.Type("q");
             p.Exit();
         }
+
+        [Fact]
+        public void DemoPlay_ShowsSystemInfoAndEndsThroughEachExit()
+        {
+            foreach (var (line, reason) in new[] { ("tap test", "TEST Button hit"), ("exit-needed", "isExitNeeded is true"), ("error", "Error is Occurred") })
+            {
+                using var p = new Pty("ApmDemoPlayCs");
+                p.Wait("Call Phase = IdleAdvertise");
+                p.Wait("GAME ID : SXXX");
+                p.Send(line);
+                p.Wait("APP PHASE END : " + reason);
+                p.Wait("To [ End ]");
+                p.Exit();
+            }
+        }
     }
 }

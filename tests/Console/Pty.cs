@@ -50,6 +50,8 @@ namespace Tests.Console
                 for (int n; (n = proc.StandardOutput.Read(buf, 0, buf.Length)) > 0;)
                 {
                     lock (output) output.Append(buf, 0, n);
+                    // A terminal answers the cursor-position query (.NET's console waits for it).
+                    if (new string(buf, 0, n).Contains("\x1b[6n")) Type("\x1b[1;1R");
                 }
             });
             reader.Start();

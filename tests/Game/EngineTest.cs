@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -18,12 +19,18 @@ namespace Tests.Game
         protected static readonly string Dir = Directory.CreateTempSubdirectory("game-test").FullName;
         protected static readonly string Ctl = Path.Combine(Dir, "apm.ctl");
 
+        [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+
         static EngineTest()
         {
             File.WriteAllText(Ctl, "");
-            Environment.SetEnvironmentVariable("APM_CTL", Ctl);
-            Environment.SetEnvironmentVariable("APM_BACKUP_DIR", Path.Combine(Dir, "backup"));
-            Environment.SetEnvironmentVariable("ABAASGS_DIR", Path.Combine(Dir, "cloud"));
+            // The platform stand-in is native: it reads the process environment, which
+            // Environment.SetEnvironmentVariable does not reach.
+            foreach (var (k, v) in new[] { ("APM_CTL", Ctl), ("APM_BACKUP_DIR", Path.Combine(Dir, "backup")), ("ABAASGS_DIR", Path.Combine(Dir, "cloud")) })
+            {
+                Environment.SetEnvironmentVariable(k, v);
+                setenv(k, v, 1);
+            }
         }
 
         protected EngineTest() { EngineLoop.Reset(); }

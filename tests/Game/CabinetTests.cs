@@ -1,0 +1,430 @@
+using System;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Game
+{
+    /// <summary>Jobs 11, 12 and 16: operator test mode, credits and play, cabinet notices.</summary>
+    public class CabinetTests : EngineTest
+    {
+        [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
+
+        // The platform stand-in is native: it sees the process environment, not the runtime's copy.
+        [ModuleInitializer]
+        internal static void NativeEnv()
+        {
+            RuntimeHelpers.RunClassConstructor(typeof(EngineTest).TypeHandle);
+            foreach (var k in new[] { "APM_CTL", "APM_BACKUP_DIR" }) setenv(k, Environment.GetEnvironmentVariable(k), 1);
+        }
+
+        public CabinetTests()
+        {
+            ApmDll.ApmDllCore.Execute(); // the stand-in's state left by earlier tests: no credit, no play
+            while (ApmDll.Credit.GetCredit() > 0 && !ApmDll.Credit.IsFreePlay()) ApmDll.Credit.PayGameCost(1);
+            var end = ApmDll.Sequence.SequencePlayErrorId.None;
+            if (ApmDll.Sequence.IsPlaying()) ApmDll.Sequence.EndPlay(new ApmDll.Sequence.SequenceAccountingEnd(), ref end);
+        }
+
+        public override void Dispose()
+        {
+            foreach (var v in new[] { "APM_FREE_PLAY", "APM_COIN_TO_CREDIT", "APM_GAME_COST", "APM_CLOSING_TIMES", "APM_GAME_ID" }) Control("set " + v);
+            ApmDll.ApmDllCore.Execute();
+            Environment.SetEnvironmentVariable("ABAASGS_MODE", null);
+            GameDirector._Activate = false;
+            apm = null;
+            APMbootProc._isTestMode = false;
+            base.Dispose();
+        }
+
+        // APMController runs App.Execute on a worker thread: each frame waits for it, as a frame's time would.
+        static APMController apm;
+        static readonly FieldInfo finished = typeof(APMController).GetField("_ExecuteFinish", BindingFlags.NonPublic | BindingFlags.Instance);
+        static void Step(int n)
+        {
+            for (int i = 0; i < n; i++)
+            {
+                EngineLoop.Frame();
+                System.Threading.SpinWait.SpinUntil(() => apm == null || (bool)finished.GetValue(apm), 1000);
+            }
+        }
+
+        static GameObject Obj(string name, GameObject parent, bool active = true)
+        {
+            var g = new GameObject(name);
+            if (parent != null) g.transform.SetParent(parent.transform);
+            g.SetActive(active);
+            return g;
+        }
+        static T Add<T>(string name, GameObject parent) where T : Component => Obj(name, parent).AddComponent<T>();
+        static AudioSource Se(string name, GameObject parent)
+        {
+            var s = Add<AudioSource>(name, parent);
+            s.clip = AudioClip.Create(name, 44100, 1, 44100, false);
+            return s;
+        }
+
+        // ---- the title scene's cabinet objects ----
+        class Cabinet
+        {
+            public APMController c;
+            public APMSystemMessage telop;
+            public TextMeshProUGUI serverCheck;
+        }
+
+        static Cabinet Build()
+        {
+            GameDirector._Activate = true; // the title's GameDirector is running
+            Add<InputUpdater>("InputUpdater", null);
+            Add<SoundManager>("SoundManager", null);
+            var abaas = Add<ABaasController>("ABaaS", null);
+            var root = Obj("APMController", null, false);
+            var c = root.AddComponent<APMController>();
+            c._ADV_CANVAS = Obj("adv", root);
+            c._ADV_TEXT = Add<TextMeshProUGUI>("advText", root);
+            c._CREDIT_BASE = Obj("creditBase", root);
+            c._CREDIT_NUM = Add<TextMeshProUGUI>("creditNum", c._CREDIT_BASE);
+            c._FREE_PLAY = Obj("freePlay", root);
+            c._abbas = abaas;
+            c._NetIcon = Add<Image>("netIcon", root);
+            c._Icons = new[] { Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default) };
+            c._InsertCoinSE = Se("coinSE", root);
+            c._InsertCoinSE2 = Se("creditSE", root);
+            var t = Obj("telop", root).AddComponent<APMSystemMessage>();
+            t._Base = Obj("base", t.gameObject);
+            t._Telop = Obj("scroll", t._Base);
+            t._Text = t._Telop.AddComponent<TextMeshProUGUI>();
+            t._ParmitMessage = new[] { true, false, false, false, true };
+            t._PermanentBase = Obj("permanent", t.gameObject);
+            t._PermanentMess = t._PermanentBase.AddComponent<APMSystemMessageFULL>();
+            t._PermanentText = Add<TextMeshProUGUI>("permanentText", t._PermanentBase);
+            c._Telop = t;
+            var ui = Obj("insertCoin", root, false).AddComponent<APMInsertCoinUI>();
+            ui._text = Add<TextMeshProUGUI>("text", ui.gameObject);
+            ui._OK = Obj("ok", ui.gameObject);
+            ui._RETURN = Obj("return", ui.gameObject);
+            ui._PlayOK = Obj("playOk", ui.gameObject);
+            ui._Timer = Add<TextMeshProUGUI>("timer", ui.gameObject);
+            c._InsertCoinUI = ui.gameObject;
+            var check = Add<TextMeshProUGUI>("serverCheck", root);
+            check.gameObject.AddComponent<ABaasGsServerCheck>();
+            root.SetActive(true);
+            apm = c;
+            Step(3);
+            return new Cabinet { c = c, telop = t, serverCheck = check };
+        }
+
+        static uint Games() => Marshal.PtrToStructure<ApmDll.Sequence.SequenceBookkeeping>(ApmDll.Sequence.GetBookkeeping()).NumberOfGames;
+
+        // The title's begin wait as GameDirector runs it: start, the coin window, OK (Submit), begin.
+        static APMInsertCoinUI BeginWait(APMController c)
+        {
+            Control("tap start");
+            Step(1);
+            Assert.True(c.isPressStartButton());
+            c.CallNoAimePlayBeginWait();
+            Step(2);
+            Assert.True(c.isPhase_GamePlayBeginWait());
+            c.BeginWaitUI_Init();
+            c.BeginWaitUI();
+            Step(10);
+            return c._InsertCoinUI.GetComponent<APMInsertCoinUI>();
+        }
+        static void Submit(APMController c)
+        {
+            UnityEngine.Input.SetKey(KeyCode.Return, true);
+            for (int i = 0; i < 3 && !c.isBeginWaitOK(); i++) { Step(1); c.BeginWaitUI(); }
+            UnityEngine.Input.SetKey(KeyCode.Return, false);
+        }
+
+        [Fact]
+        public void CreditsAndPlay()
+        {
+            var view = Obj("continue", null, false).AddComponent<ContinueView>();
+            view._Continue = Add<TextMeshProUGUI>("c", view.gameObject);
+            view._ContinueNumber = Add<TextMeshProUGUI>("n", view.gameObject);
+            view._GameOver = Add<TextMeshProUGUI>("g", view.gameObject);
+            var c = Build().c;
+            Control("coin 1");
+            Step(2);
+            Assert.True(c._InsertCoinSE2.isPlaying); // the hook's CREDIT sound
+            Assert.Equal("CREDIT(S) 1", c._CREDIT_NUM.text);
+            Assert.True(c._CREDIT_BASE.activeSelf);
+            uint games = Games();
+
+            Submit(c);
+            var ui = BeginWait(c);
+            Assert.True(ui._OK.activeSelf);
+            Submit(c);
+            Assert.True(c.isBeginWaitOK());
+            c.CallPlayBegin();
+            Step(2);
+            Assert.True(c.isPhase_GamePlay());
+            Assert.Equal(0u, ApmDll.Credit.GetCredit());
+            Assert.Equal(games + 1, Games());
+
+            // Continue: a coin restarts the count, start takes the continue, which pays again.
+            view.gameObject.SetActive(true);
+            view.SetUpContinue();
+            Step(30);
+            Control("coin 1");
+            Step(2);
+            Assert.Equal("10", view._ContinueNumber.text);
+            Control("tap start");
+            Step(3);
+            Assert.True(view.isContinue());
+            GameDirector.APMCallContinue();
+            Step(3);
+            Assert.True(c.isPhase_GamePlay());
+            Assert.Equal(0u, ApmDll.Credit.GetCredit());
+
+            GameDirector.APMCallGameOver();
+            Step(2);
+            Assert.True(c.isPhase_Advatise());
+            Assert.False(ApmDll.Sequence.IsPlaying());
+        }
+
+        [Fact]
+        public void CreditRules()
+        {
+            Control("set APM_COIN_TO_CREDIT 2");
+            Control("set APM_GAME_COST 2");
+            var c = Build().c;
+            Control("coin 1");
+            Step(2);
+            Assert.True(c._InsertCoinSE.isPlaying); // COIN: no credit yet
+            Assert.Equal("CREDIT(S) 0 1/2", c._CREDIT_NUM.text);
+            var ui = BeginWait(c);
+            Assert.Equal("INSERT MORE COIN(S)", ui._text.text);
+            Assert.False(ui._OK.activeSelf);
+
+            // One credit of a cost of two: the begin is refused and the credit kept.
+            Control("coin 1");
+            Step(2);
+            c.BeginWaitUI();
+            Step(1);
+            Submit(c);
+            c.CallPlayBegin();
+            Step(3);
+            Assert.True(c.isPhase_Advatise());
+            Assert.Equal(1u, ApmDll.Credit.GetCredit());
+            Assert.False(c.isContinueCreditsEnough());
+
+            Control("set APM_FREE_PLAY 1");
+            Step(2);
+            Assert.True(c._FREE_PLAY.activeSelf);
+            Assert.False(c._CREDIT_BASE.activeSelf);
+            BeginWait(c);
+            Submit(c);
+            c.CallPlayBegin();
+            Step(2);
+            Assert.True(c.isPhase_GamePlay());
+            Assert.Equal(1u, ApmDll.Credit.GetCredit());
+            c.CallPlayEnd();
+            Step(2);
+        }
+
+        static string At(DateTime t) => t.Hour + ":" + t.Minute.ToString("00");
+        static uint ToClosing() { uint s = 0; ApmDll.ApmSystemSetting.GetTimeToClosingTime(ref s); return s; }
+
+        [Fact]
+        public void Notices()
+        {
+            var now = DateTime.Now;
+            var close = now.AddMinutes(12);
+            Control("set APM_CLOSING_TIMES " + (close.Date == now.Date ? At(close) : "23:59"));
+            Environment.SetEnvironmentVariable("ABAASGS_MODE", "down");
+            var k = Build();
+            Step(130);
+            var t = k.telop;
+            Assert.True(t._PermanentBase.activeSelf);
+            Assert.Equal("あと" + Math.Min(30, (ToClosing() + 60) / 60) + "分で閉店時間となります。 \r\nただいま Aime対応カードまたは携帯電話を使用したゲームプレイができません。", t._PermanentText.text);
+            Assert.Same(k.c._Icons[1], k.c._NetIcon.sprite);
+            Assert.Equal(".", k.serverCheck.text);
+
+            k.c.GetABaasController().RequestUpload("", true);
+            Step(10);
+            Assert.True(t._Base.activeSelf);
+            Assert.Equal("※ユーザーデータの保存ができませんでした。※", t._Text.text);
+
+            Environment.SetEnvironmentVariable("ABAASGS_MODE", null);
+            k.c.CallServerCheck();
+            Step(5);
+            Assert.Same(k.c._Icons[0], k.c._NetIcon.sprite);
+            Assert.Equal("", k.serverCheck.text);
+            Assert.StartsWith("あと", t._PermanentText.text);
+            Assert.EndsWith("閉店時間以降は Aime対応カードまたは携帯電話のプレイデータは保存されない場合があります。", t._PermanentText.text);
+
+            // Closed: the time to closing is 0.
+            Control("set APM_CLOSING_TIMES " + (now.Hour + now.Minute > 1 ? At(now.AddMinutes(-1)) : "0:01"));
+            Step(2);
+            Assert.Equal(0u, ToClosing());
+            Assert.Equal("閉店時間になりました。\r\n以降のAime対応カードまたは携帯電話のプレイデータは保存されない場合があります。", t._PermanentText.text);
+        }
+
+        // ---- the test mode scene (APMTestMode) ----
+        static Button Btn(string name, GameObject parent, float y)
+        {
+            var b = Add<Button>(name, parent);
+            b.transform.position = new Vector3(0, y, 0);
+            return b;
+        }
+        static void Ring(params Selectable[] s) // the scene's explicit navigation: Service steps down and wraps
+        {
+            for (int i = 0; i < s.Length; i++) s[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnDown = s[(i + 1) % s.Length] };
+        }
+        static T Page<T>(GameObject parent, params Selectable[] buttons) where T : APMTestModeMenuBase
+        {
+            var p = buttons.Length > 0 ? buttons[0].transform.parent.gameObject : Obj(typeof(T).Name, parent);
+            var m = p.AddComponent<T>();
+            m._buttons = Array.ConvertAll(buttons, b => b.gameObject);
+            Ring(buttons);
+            p.SetActive(false);
+            return m;
+        }
+        static SystemMessageControl Dialog(GameObject parent, out Button ok)
+        {
+            var d = Obj("dialog", parent).AddComponent<SystemMessageControl>();
+            d._OK = ok = Btn("ok", parent, 0);
+            d._Cancel = Btn("cancel", parent, -1);
+            d._OK.onClick.AddListener(() => d.ClickButton(0));
+            d._Cancel.onClick.AddListener(() => d.ClickButton(1));
+            return d;
+        }
+
+        static void Tap(string sw, int frames = 15)
+        {
+            Control("tap " + sw);
+            Step(frames);
+        }
+        static void Restart() // the next start of the program: the save data is set up again
+        {
+            typeof(APMLilinorSaveData).GetField("_init", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+            APMLilinorSaveData.InitSaveData();
+        }
+
+        [Fact]
+        public void TestMode()
+        {
+            Add<InputUpdater>("InputUpdater", null);
+            Add<SoundManager>("SoundManager", null);
+            Add<EventSystem>("EventSystem", null);
+            var root = Obj("APMTestMode", null, false);
+            var mode = root.AddComponent<APMTetstMode>();
+            mode._Status = Add<TextMeshProUGUI>("status", root);
+            var menu = mode._menu = Obj("menu", root).AddComponent<APMTestModeMenuSet>();
+            menu._menuTitleSet = Obj("title", menu.gameObject);
+            var title = new Button[7];
+            for (int i = 0; i < 7; i++) { int n = i; title[i] = Btn("item" + i, menu._menuTitleSet, -i); title[i].onClick.AddListener(() => menu.PushButton(n)); }
+            Ring(title);
+            menu._buttons = Array.ConvertAll(title, b => b.gameObject);
+
+            var book = Page<APMBookKeepingInfo>(root);
+            var texts = new TextMeshProUGUI[24];
+            for (int i = 0; i < texts.Length; i++) texts[i] = Add<TextMeshProUGUI>("t" + i, book.gameObject);
+            book._NumberOfGames = texts[0]; book._TotalTime = texts[1]; book._PlayTime = texts[2]; book._AveragePlayTime = texts[3];
+            book._LongestPlayTime = texts[4]; book._ShortestPlayTime = texts[5]; book._HistoryPage = texts[6];
+            book._HistoryTime = texts[8..16]; book._HistoryCount = texts[16..24];
+
+            var ga = Obj("assignment", root);
+            var level = Add<TMP_Dropdown>("level", ga);
+            level.options.AddRange(new[] { new TMP_Dropdown.OptionData("NORMAL"), new TMP_Dropdown.OptionData("EASY") });
+            var lives = Add<TMP_Dropdown>("lives", ga);
+            for (int i = 3; i <= 5; i++) lives.options.Add(new TMP_Dropdown.OptionData(i.ToString()));
+            var gaSave = Btn("save", ga, -2);
+            var assignment = Page<APMTestModeGameAssignment>(root, level, lives, gaSave);
+            gaSave.onClick.AddListener(() => assignment.PushButton(0));
+
+            var so = Obj("sound", root);
+            var bgm = Add<Slider>("bgm", so);
+            var se = Add<Slider>("se", so);
+            var soSave = Btn("save", so, -2);
+            var sound = Page<APMTestModeSoundSettings>(root, bgm, se, soSave);
+            soSave.onClick.AddListener(() => sound.PushButton(0));
+
+            var dc = Obj("clear", root);
+            var dialog = Dialog(dc, out var ok);
+            var clear = Page<APMTestModeDataClear>(root, ok, dialog._Cancel);
+            clear._systemMes = dialog;
+            clear._window = dc.transform.Find("dialog").gameObject;
+            clear._CompMessage = Obj("done", dc);
+
+            var ex = Obj("exit", root);
+            var exit = Page<APMTestModeExit>(root);
+            exit._systemMes = Dialog(exit.gameObject, out _);
+            menu._menus = new[] { book.gameObject, assignment.gameObject, sound.gameObject, clear.gameObject, Obj("subsystem", root, false), exit.gameObject };
+            root.SetActive(true);
+            Step(5);
+
+            void Open(int page)
+            {
+                while (EventSystem.current.currentSelectedGameObject != title[page].gameObject) Tap("service");
+                Tap("test");
+                Assert.True(menu._menus[page].activeSelf);
+            }
+            void Choose(Selectable s)
+            {
+                while (EventSystem.current.currentSelectedGameObject != s.gameObject) Tap("service");
+                Tap("test");
+            }
+
+            Open(0); // bookkeeping
+            Assert.Equal(Games().ToString(), book._NumberOfGames.text);
+            Tap("test");
+            Assert.True(menu._menuTitleSet.activeSelf);
+
+            Open(1); // game assignment: EASY, 4 lives, saved
+            Choose(level);
+            Choose(lives);
+            Choose(gaSave);
+            Assert.False(assignment.gameObject.activeSelf);
+
+            Open(2); // sound: the BGM slider steps past 1.0 to 0
+            Choose(bgm);
+            Choose(soSave);
+            Restart();
+            var rec = APMLilinorSaveData.GetRecode();
+            Assert.Equal((1, 4, 0, 1000), (rec._GameLevel, rec._PlayerStock, rec._BgmVolume, rec._SeVolume));
+
+            Open(3); // data clear
+            Choose(ok);
+            Step(40);
+            Assert.True(clear._CompMessage.activeSelf);
+            Tap("test");
+            Assert.Equal(0u, Games());
+            Restart();
+            rec = APMLilinorSaveData.GetRecode();
+            Assert.Equal((0, 3, 1000), (rec._GameLevel, rec._PlayerStock, rec._BgmVolume));
+
+            Open(5); // exit: ExitGame, then the program quits
+            Assert.True(EngineLoop.Run(10) < 10);
+        }
+
+        [Fact]
+        public void BackupBrokenOrOtherApp()
+        {
+            APMLilinorSaveData.InitSaveData();
+            APMLilinorSaveData.SetGameLevel(1);
+            Assert.True(APMLilinorSaveData.SaveData());
+            Control("set APM_GAME_ID SOTHER");
+            ApmDll.ApmDllCore.Execute();
+            Restart();
+            Assert.Equal(ApmDll.Backup.BackupRecordStatus.DiffApp, ApmDll.Backup.GetRecordStatus(0));
+            Assert.Equal(0, APMLilinorSaveData.GetRecode()._GameLevel);
+
+            Control("set APM_GAME_ID");
+            ApmDll.ApmDllCore.Execute();
+            Restart();
+            Assert.Equal(1, APMLilinorSaveData.GetRecode()._GameLevel); // the other app's run saved nothing
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Dir, "backup", "record0.bin"), "broken");
+            Restart();
+            Assert.Equal(ApmDll.Backup.BackupRecordStatus.BrokenData, ApmDll.Backup.GetRecordStatus(0));
+            Assert.Equal(0, APMLilinorSaveData.GetRecode()._GameLevel);
+        }
+    }
+}
