@@ -176,8 +176,9 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => Play(StringToHash(stateName), layer, normalizedTime);
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) { states[Math.Max(layer, 0)] = (stateNameHash, float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime); playStart = Time.time; }
         float playStart;
+        // No controller: a played state is a one-second clip that ends (leaves for the empty entry state) when it has run.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            states.TryGetValue(layerIndex, out var s) ? new AnimatorStateInfo { hash = s.hash, time = s.time + (Time.time - playStart) * speed, len = 1 } : default;
+            states.TryGetValue(layerIndex, out var s) && s.time + (Time.time - playStart) * speed <= 1 ? new AnimatorStateInfo { hash = s.hash, time = s.time + (Time.time - playStart) * speed, len = 1 } : default;
         public bool IsInTransition(int layerIndex) => false;
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
         public int layerCount => 1;

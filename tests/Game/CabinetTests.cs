@@ -354,7 +354,6 @@ namespace Tests.Game
             clear._window = dc.transform.Find("dialog").gameObject;
             clear._CompMessage = Obj("done", dc);
 
-            var ex = Obj("exit", root);
             var exit = Page<APMTestModeExit>(root);
             exit._systemMes = Dialog(exit.gameObject, out _);
             menu._menus = new[] { book.gameObject, assignment.gameObject, sound.gameObject, clear.gameObject, Obj("subsystem", root, false), exit.gameObject };

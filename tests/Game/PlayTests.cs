@@ -1,8 +1,13 @@
 using System.Collections.Generic;
+using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using UnityEngine.Tilemaps;
 using Xunit;
 using static Tests.Game.StoryTests;
+using GS = GameDirector.GAME_ST;
 
 namespace Tests.Game
 {
@@ -13,6 +18,84 @@ namespace Tests.Game
         {
             GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL;
             base.Dispose();
+        }
+
+
+        static GameDirector.GAME_ST State => (GameDirector.GAME_ST)typeof(GameDirector).GetField("_gameState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        static void Until(System.Func<bool> done, int max = 1200) { for (int i = 0; i < max && !done(); i++) Frames(1); }
+        static void Press(KeyCode k) { Input.SetKey(k, true); Frames(1); Input.SetKey(k, false); Frames(1); }
+
+        /// <summary>The title scene: its managers, a main menu and a difficulty view per language, the Director.</summary>
+        static GameDirector Title()
+        {
+            GameDirector._saveData = null;
+            Loader();
+            Obj("EventSystem", null, typeof(EventSystem));
+            Obj("InputUpdater", null, typeof(InputUpdater));
+            Obj("AchievementManager", g => { var a = g.AddComponent<AchievementManager>(); a._plate = Obj("plate"); a._views = new GameObject[8]; for (int i = 0; i < 8; i++) a._views[i] = Obj("view" + i, null, typeof(TextMeshProUGUI)); });
+            var menus = new GameObject[8]; var diffs = new GameObject[8];
+            for (int l = 0; l < 8; l++)
+            {
+                menus[l] = Obj("Menu", g =>
+                {
+                    var t = g.AddComponent<TitleButtonControl>(); t._eventSystem = EventSystem.current; t._buttonList = new Button[6];
+                    for (int i = 0; i < 6; i++) { int id = i; (t._buttonList[i] = Obj("Button" + i, null, typeof(Button)).GetComponent<Button>()).onClick.AddListener(() => t.OnClick(id)); }
+                });
+                diffs[l] = Obj("Difficulty", g => { var v = g.AddComponent<DifficultySelectView>(); var t = Texts(2); v._DifficultyText = t[0]; v._SectionText = t[1]; });
+                diffs[l].SetActive(false);
+            }
+            var cam = Obj("Camera");
+            return Obj("Director", g =>
+            {
+                var d = g.AddComponent<GameDirector>(); d._thisSceneID = 0; d._fade = Fade(); d._MainCamera = cam;
+                var s = g.AddComponent<UIselecter>(); s._mainMenuUI = menus; s._difficultyUI = diffs;
+                System.Func<Image> img = () => Obj("Img", null, typeof(Image)).GetComponent<Image>();
+                var ti = g.AddComponent<TitleInControl>(); ti._logo = img(); ti._fl00 = img(); ti._fl01 = img(); ti._fl02 = img(); ti._fl00All = img(); ti._fl10 = img(); ti._fl11 = img(); ti._fl12 = img(); ti._fl10All = img(); ti._mainLogo = Obj("Logo"); ti._effectLogo = Obj("Effect");
+                g.AddComponent<UIsound>();
+            }).GetComponent<GameDirector>();
+        }
+
+        /// <summary>The main scene under its Director: player with its inspector objects, camera, UI, stage tiles and managers.</summary>
+        static GameDirector Main()
+        {
+            var cam = Obj("Camera"); var ui = Obj("UI");
+            var player = Obj("Player", g =>
+            {
+                g.layer = 8; g.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1.6f); g.AddComponent<Controller2D>().collisionMask = 1;
+                g.AddComponent<SpriteRenderer>(); g.AddComponent<Animator>(); g.AddComponent<AutoPlay>(); g.AddComponent<uniset>(); g.AddComponent<OverrideSprite>(); Skins(g, g);
+                var p = g.AddComponent<Player>();
+                p._hitBox = Obj("HitBox", h => { h.layer = 8; h.transform.SetParent(g.transform); }, typeof(BoxCollider2D), typeof(PlayerHitBody)).GetComponent<PlayerHitBody>();
+                p._umbrella = Obj("Umbrella"); p._charLight = Obj("Light", null, typeof(Light)); p._bloodLight = Obj("BloodLight", null, typeof(Light)); p._targetSpriteObj = Obj("Sprite");
+                p._BloodEffect = Obj("Blood", null, typeof(BloodPointerManager)).GetComponent<BloodPointerManager>();
+                p._batEffect = Prefab("BatEffect", typeof(BatEffectController)); for (int i = 0; i < 16; i++) Prefab("Bat" + i, typeof(Animator), typeof(SpriteRenderer)).transform.SetParent(p._batEffect.transform);
+            });
+            var enemy = Prefab("Enemy", typeof(BoxCollider2D), typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionE01));
+            Obj("Grid", null, typeof(Grid));
+            return Obj("Director", g =>
+            {
+                var d = g.AddComponent<GameDirector>(); d._thisSceneID = 1; d._stageLoadUpdate = true; d._fade = Fade(); d._fadeOver = Obj("FadeOver", null, typeof(Image), typeof(FadeScreenOver)).GetComponent<FadeScreenOver>();
+                d._MainCamera = cam; d._player = player; d._player2 = Obj("Zasha"); d._player2.SetActive(false);
+                var t = Texts(3); d._GameTimerUI = t[0]; d._GameScoreUI = t[1]; d._GameStockUI = t[2];
+                d._SpecialAbirityUI = Obj("Ability"); d._BloodGage = Obj("Gage", b => { var bg = b.AddComponent<BloodGage>(); bg._blood = b.AddComponent<Slider>(); bg._Fang = new GameObject[0]; bg._biter = new[] { Obj("B0"), Obj("B1"), Obj("B2"), Obj("B3"), Obj("B4") }; });
+                d._UI_set = Obj("UIset", u =>
+                {
+                    var r = u.AddComponent<UIreadyControl>(); r._parent = Obj("Ready"); r._fieldView = Texts(1)[0].gameObject; r._secsionView = Texts(1)[0].gameObject; r._readyView = Texts(1)[0].gameObject; r._demoPlayView = Obj("Demo");
+                    var us = u.AddComponent<UIselecter>(); us._mainMenuUI = new GameObject[0];
+                });
+                d._UI_battle = Obj("Battle"); d._IceEffect = Obj("Ice"); d._starUI = Obj("Star", s => s.AddComponent<UINumberSet>()._number = s.AddComponent<TextMeshProUGUI>()).GetComponent<UINumberSet>();
+                d._continue = Obj("Continue", c => { var v = c.AddComponent<ContinueView>(); var ct = Texts(3); v._Continue = ct[0]; v._ContinueNumber = ct[1]; v._GameOver = ct[2]; }); d._continue.SetActive(false);
+                var m = g.AddComponent<TileManager>();
+                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = new TileBase[0]; m._material = new Material[5];
+                m._HardBlock2 = m._HardBlock3 = m._HardBlock4 = m._HardBlock5 = m._HardBlock; m._SoftBlock2 = m._SoftBlock3 = m._SoftBlock4 = m._SoftBlock5 = m._SoftBlock;
+                var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new[] { enemy }; so._orbSep = Obj("OrbSep"); so._AnotherGate = Obj("Another");
+                var r2 = g.AddComponent<TileRebuilder>();
+                r2._hardTarget = Obj("Hard", h => h.AddComponent<TilemapCollider2D>(), typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
+                r2._softTarget = Obj("Soft", null, typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
+                g.AddComponent<GameEventManager>(); g.AddComponent<ExObjectManager>()._ExObject = new GameObject[8];
+                var bgm = g.AddComponent<BG_Manager>(); bgm._back = Obj("Back", null, typeof(SpriteRenderer)); bgm._flont = Obj("Front", null, typeof(SpriteRenderer)); bgm._HardTile = r2._hardTarget.gameObject; bgm._SoftTile = r2._softTarget.gameObject;
+                bgm._backBGs = new Sprite[8]; bgm._frontBGs = new Sprite[40]; bgm._frames = new Sprite[15]; bgm._frameRender = new[] { Obj("F0", null, typeof(SpriteRenderer)), Obj("F1", null, typeof(SpriteRenderer)), Obj("F2", null, typeof(SpriteRenderer)), Obj("F3", null, typeof(SpriteRenderer)) }; bgm._Effects = new GameObject[0];
+                var gc = cam.AddComponent<GameCamera>(); gc._player = player; gc._bottom = -2; gc._top = 2; gc._spotLight = Obj("Spot", null, typeof(Light));
+            }).GetComponent<GameDirector>();
         }
 
         static Tile[] Tiles(string name, int n) { var a = new Tile[n]; for (int i = 0; i < n; i++) { a[i] = ScriptableObject.CreateInstance<Tile>(); a[i].name = name + i; } return a; }
@@ -45,6 +128,79 @@ namespace Tests.Game
             });
             Frames(1);
             return hard;
+        }
+
+
+        /// <summary>Loads the main scene as the game does and builds it; runs until play begins.</summary>
+        static GameDirector Play()
+        {
+            SceneManager.LoadScene("LilyMain"); Frames(1);
+            var d = Main();
+            Until(() => d.isState(GS.GAME_PROC));
+            return d;
+        }
+
+        [Fact]
+        public void TitleToPlayPicksADifficultyLoadsTheStageAndThePlayerActs()
+        {
+            var seen = new List<string>();
+            UnityEngine.Events.UnityAction<Scene, LoadSceneMode> loaded = (sc, m) => seen.Add(sc.name);
+            SceneManager.sceneLoaded += loaded;
+            try
+            {
+                var t = Title();
+                Until(() => t.isState(GS.TITLE_PROC));
+                t.GetComponent<UIselecter>().GetMainMenuUI(GameDirector._language)._buttonList[0].Select();   // cursor on "start" (saved progress puts it on "continue")
+                Press(KeyCode.Return);
+                Assert.True(t.isState(GS.TITLE_PROC_GAME_LEVEL_WAIT));
+                Press(KeyCode.Return);                      // the difficulty shown (Normal)
+                Until(() => seen.Count > 0);
+                Assert.Equal(("LilyStory", GameDirector.DIFF_ST.NORMAL), (seen[0], GameDirector._DifficultyLevel));
+
+                var d = Play();                             // the story ends in the main scene (StoryTests)
+                Assert.True(d.isTutorial());
+                Assert.Equal("tutorial00", d.GetComponent<TileRebuilder>()._loadFileName);
+                var p = d._player; var c = p.GetComponent<Controller2D>();
+                Input.SetKey(KeyCode.RightArrow, true); Frames(400); Input.SetKey(KeyCode.RightArrow, false); Frames(5);
+                Assert.Equal((10.6f, -2.2f), ((float)System.Math.Round(p.transform.position.x, 2), (float)System.Math.Round(p.transform.position.y, 2)));
+                Assert.True(c.collisions.below && c.collisions.right);
+                Input.SetKey(KeyCode.Space, true); Frames(8); Input.SetKey(KeyCode.Space, false);
+                Assert.True(p.transform.position.y > -1f);
+                Frames(60);
+                Assert.Equal(-2.2f, p.transform.position.y, 3);
+
+                d.setState(GS.GAME_CLARE_PROC);             // the exit door's touch
+                seen.Clear();
+                Until(() => seen.Count > 0);
+                Assert.Equal("LilyMain", Assert.Single(seen));
+                Assert.False(d.isTutorial());
+            }
+            finally { SceneManager.sceneLoaded -= loaded; }
+        }
+
+        [Fact]
+        public void DeathRestartsWithAStockThenOffersAContinueAndEndsInGameOver()
+        {
+            Loader(); GameDirector.TutorialOn(false); GameDirector._playerStock = 1; GameDirector._gameScore = 0;   // no hi-score: no name entry
+            var d = Play();
+            Assert.Equal("Stage01_01", d.GetComponent<TileRebuilder>()._loadFileName);
+            d.setState(GS.GAME_DEAD);                      // the player's death motion ends
+            Until(() => SceneManager.GetActiveScene().name != "LilyMain");
+            Assert.Equal(0, GameDirector._playerStock);
+
+            d = Play();
+            d.setState(GS.GAME_DEAD);
+            Until(() => d.isState(GS.GAME_CONTINUE_PROC));
+            Assert.True(d._continue.activeSelf);
+            Press(KeyCode.Return);
+            Until(() => d.isState(GS.BOOT));
+            Assert.Equal(2, GameDirector._playerStock);
+
+            d = Play();
+            GameDirector._playerStock = 0;
+            d.setState(GS.GAME_DEAD);
+            Until(() => SceneManager.GetActiveScene().name != "LilyMain", 3000);
+            Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
