@@ -1,35 +1,19 @@
 using System;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.CabinetScene;
 
 namespace Tests.Game
 {
     /// <summary>Jobs 11, 12 and 16: operator test mode, credits and play, cabinet notices.</summary>
     public class CabinetTests : EngineTest
     {
-        [DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
-
-        // The platform stand-in is native: it sees the process environment, not the runtime's copy.
-        [ModuleInitializer]
-        internal static void NativeEnv()
-        {
-            RuntimeHelpers.RunClassConstructor(typeof(EngineTest).TypeHandle);
-            foreach (var k in new[] { "APM_CTL", "APM_BACKUP_DIR" }) setenv(k, Environment.GetEnvironmentVariable(k), 1);
-        }
-
-        public CabinetTests()
-        {
-            ApmDll.ApmDllCore.Execute(); // the stand-in's state left by earlier tests: no credit, no play
-            while (ApmDll.Credit.GetCredit() > 0 && !ApmDll.Credit.IsFreePlay()) ApmDll.Credit.PayGameCost(1);
-            var end = ApmDll.Sequence.SequencePlayErrorId.None;
-            if (ApmDll.Sequence.IsPlaying()) ApmDll.Sequence.EndPlay(new ApmDll.Sequence.SequenceAccountingEnd(), ref end);
-        }
+        public CabinetTests() { ResetPlatform(); }
 
         public override void Dispose()
         {
@@ -37,36 +21,8 @@ namespace Tests.Game
             ApmDll.ApmDllCore.Execute();
             Environment.SetEnvironmentVariable("ABAASGS_MODE", null);
             GameDirector._Activate = false;
-            apm = null;
             APMbootProc._isTestMode = false;
             base.Dispose();
-        }
-
-        // APMController runs App.Execute on a worker thread: each frame waits for it, as a frame's time would.
-        static APMController apm;
-        static readonly FieldInfo finished = typeof(APMController).GetField("_ExecuteFinish", BindingFlags.NonPublic | BindingFlags.Instance);
-        static void Step(int n)
-        {
-            for (int i = 0; i < n; i++)
-            {
-                EngineLoop.Frame();
-                System.Threading.SpinWait.SpinUntil(() => apm == null || (bool)finished.GetValue(apm), 1000);
-            }
-        }
-
-        static GameObject Obj(string name, GameObject parent, bool active = true)
-        {
-            var g = new GameObject(name);
-            if (parent != null) g.transform.SetParent(parent.transform);
-            g.SetActive(active);
-            return g;
-        }
-        static T Add<T>(string name, GameObject parent) where T : Component => Obj(name, parent).AddComponent<T>();
-        static AudioSource Se(string name, GameObject parent)
-        {
-            var s = Add<AudioSource>(name, parent);
-            s.clip = AudioClip.Create(name, 44100, 1, 44100, false);
-            return s;
         }
 
         // ---- the title scene's cabinet objects ----
@@ -80,43 +36,11 @@ namespace Tests.Game
         static Cabinet Build()
         {
             GameDirector._Activate = true; // the title's GameDirector is running
-            Add<InputUpdater>("InputUpdater", null);
-            Add<SoundManager>("SoundManager", null);
-            var abaas = Add<ABaasController>("ABaaS", null);
-            var root = Obj("APMController", null, false);
-            var c = root.AddComponent<APMController>();
-            c._ADV_CANVAS = Obj("adv", root);
-            c._ADV_TEXT = Add<TextMeshProUGUI>("advText", root);
-            c._CREDIT_BASE = Obj("creditBase", root);
-            c._CREDIT_NUM = Add<TextMeshProUGUI>("creditNum", c._CREDIT_BASE);
-            c._FREE_PLAY = Obj("freePlay", root);
-            c._abbas = abaas;
-            c._NetIcon = Add<Image>("netIcon", root);
-            c._Icons = new[] { Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default) };
-            c._InsertCoinSE = Se("coinSE", root);
-            c._InsertCoinSE2 = Se("creditSE", root);
-            var t = Obj("telop", root).AddComponent<APMSystemMessage>();
-            t._Base = Obj("base", t.gameObject);
-            t._Telop = Obj("scroll", t._Base);
-            t._Text = t._Telop.AddComponent<TextMeshProUGUI>();
-            t._ParmitMessage = new[] { true, false, false, false, true };
-            t._PermanentBase = Obj("permanent", t.gameObject);
-            t._PermanentMess = t._PermanentBase.AddComponent<APMSystemMessageFULL>();
-            t._PermanentText = Add<TextMeshProUGUI>("permanentText", t._PermanentBase);
-            c._Telop = t;
-            var ui = Obj("insertCoin", root, false).AddComponent<APMInsertCoinUI>();
-            ui._text = Add<TextMeshProUGUI>("text", ui.gameObject);
-            ui._OK = Obj("ok", ui.gameObject);
-            ui._RETURN = Obj("return", ui.gameObject);
-            ui._PlayOK = Obj("playOk", ui.gameObject);
-            ui._Timer = Add<TextMeshProUGUI>("timer", ui.gameObject);
-            c._InsertCoinUI = ui.gameObject;
-            var check = Add<TextMeshProUGUI>("serverCheck", root);
-            check.gameObject.AddComponent<ABaasGsServerCheck>();
-            root.SetActive(true);
-            apm = c;
-            Step(3);
-            return new Cabinet { c = c, telop = t, serverCheck = check };
+            Add<InputUpdater>("InputUpdater");
+            Add<SoundManager>("SoundManager");
+            var c = Apm();
+            Frames(3);
+            return new Cabinet { c = c, telop = c._Telop, serverCheck = c.transform.Find("serverCheck").GetComponent<TextMeshProUGUI>() };
         }
 
         static uint Games() => Marshal.PtrToStructure<ApmDll.Sequence.SequenceBookkeeping>(ApmDll.Sequence.GetBookkeeping()).NumberOfGames;
@@ -125,20 +49,20 @@ namespace Tests.Game
         static APMInsertCoinUI BeginWait(APMController c)
         {
             Control("tap start");
-            Step(1);
+            Frames(1);
             Assert.True(c.isPressStartButton());
             c.CallNoAimePlayBeginWait();
-            Step(2);
+            Frames(2);
             Assert.True(c.isPhase_GamePlayBeginWait());
             c.BeginWaitUI_Init();
             c.BeginWaitUI();
-            Step(10);
+            Frames(10);
             return c._InsertCoinUI.GetComponent<APMInsertCoinUI>();
         }
         static void Submit(APMController c)
         {
             UnityEngine.Input.SetKey(KeyCode.Return, true);
-            for (int i = 0; i < 3 && !c.isBeginWaitOK(); i++) { Step(1); c.BeginWaitUI(); }
+            for (int i = 0; i < 3 && !c.isBeginWaitOK(); i++) { Frames(1); c.BeginWaitUI(); }
             UnityEngine.Input.SetKey(KeyCode.Return, false);
         }
 
@@ -151,7 +75,7 @@ namespace Tests.Game
             view._GameOver = Add<TextMeshProUGUI>("g", view.gameObject);
             var c = Build().c;
             Control("coin 1");
-            Step(2);
+            Frames(2);
             Assert.True(c._InsertCoinSE2.isPlaying); // the hook's CREDIT sound
             Assert.Equal("CREDIT(S) 1", c._CREDIT_NUM.text);
             Assert.True(c._CREDIT_BASE.activeSelf);
@@ -163,7 +87,7 @@ namespace Tests.Game
             Submit(c);
             Assert.True(c.isBeginWaitOK());
             c.CallPlayBegin();
-            Step(2);
+            Frames(2);
             Assert.True(c.isPhase_GamePlay());
             Assert.Equal(0u, ApmDll.Credit.GetCredit());
             Assert.Equal(games + 1, Games());
@@ -171,20 +95,20 @@ namespace Tests.Game
             // Continue: a coin restarts the count, start takes the continue, which pays again.
             view.gameObject.SetActive(true);
             view.SetUpContinue();
-            Step(30);
+            Frames(30);
             Control("coin 1");
-            Step(2);
+            Frames(2);
             Assert.Equal("10", view._ContinueNumber.text);
             Control("tap start");
-            Step(3);
+            Frames(3);
             Assert.True(view.isContinue());
             GameDirector.APMCallContinue();
-            Step(3);
+            Frames(3);
             Assert.True(c.isPhase_GamePlay());
             Assert.Equal(0u, ApmDll.Credit.GetCredit());
 
             GameDirector.APMCallGameOver();
-            Step(2);
+            Frames(2);
             Assert.True(c.isPhase_Advatise());
             Assert.False(ApmDll.Sequence.IsPlaying());
         }
@@ -196,7 +120,7 @@ namespace Tests.Game
             Control("set APM_GAME_COST 2");
             var c = Build().c;
             Control("coin 1");
-            Step(2);
+            Frames(2);
             Assert.True(c._InsertCoinSE.isPlaying); // COIN: no credit yet
             Assert.Equal("CREDIT(S) 0 1/2", c._CREDIT_NUM.text);
             var ui = BeginWait(c);
@@ -205,28 +129,28 @@ namespace Tests.Game
 
             // One credit of a cost of two: the begin is refused and the credit kept.
             Control("coin 1");
-            Step(2);
+            Frames(2);
             c.BeginWaitUI();
-            Step(1);
+            Frames(1);
             Submit(c);
             c.CallPlayBegin();
-            Step(3);
+            Frames(3);
             Assert.True(c.isPhase_Advatise());
             Assert.Equal(1u, ApmDll.Credit.GetCredit());
             Assert.False(c.isContinueCreditsEnough());
 
             Control("set APM_FREE_PLAY 1");
-            Step(2);
+            Frames(2);
             Assert.True(c._FREE_PLAY.activeSelf);
             Assert.False(c._CREDIT_BASE.activeSelf);
             BeginWait(c);
             Submit(c);
             c.CallPlayBegin();
-            Step(2);
+            Frames(2);
             Assert.True(c.isPhase_GamePlay());
             Assert.Equal(1u, ApmDll.Credit.GetCredit());
             c.CallPlayEnd();
-            Step(2);
+            Frames(2);
         }
 
         static string At(DateTime t) => t.Hour + ":" + t.Minute.ToString("00");
@@ -240,7 +164,7 @@ namespace Tests.Game
             Control("set APM_CLOSING_TIMES " + (close.Date == now.Date ? At(close) : "23:59"));
             Environment.SetEnvironmentVariable("ABAASGS_MODE", "down");
             var k = Build();
-            Step(130);
+            Frames(130);
             var t = k.telop;
             Assert.True(t._PermanentBase.activeSelf);
             Assert.Equal("あと" + Math.Min(30, (ToClosing() + 60) / 60) + "分で閉店時間となります。 \r\nただいま Aime対応カードまたは携帯電話を使用したゲームプレイができません。", t._PermanentText.text);
@@ -248,13 +172,13 @@ namespace Tests.Game
             Assert.Equal(".", k.serverCheck.text);
 
             k.c.GetABaasController().RequestUpload("", true);
-            Step(10);
+            Frames(10);
             Assert.True(t._Base.activeSelf);
             Assert.Equal("※ユーザーデータの保存ができませんでした。※", t._Text.text);
 
             Environment.SetEnvironmentVariable("ABAASGS_MODE", null);
             k.c.CallServerCheck();
-            Step(5);
+            Frames(5);
             Assert.Same(k.c._Icons[0], k.c._NetIcon.sprite);
             Assert.Equal("", k.serverCheck.text);
             Assert.StartsWith("あと", t._PermanentText.text);
@@ -262,7 +186,7 @@ namespace Tests.Game
 
             // Closed: the time to closing is 0.
             Control("set APM_CLOSING_TIMES " + (now.Hour + now.Minute > 1 ? At(now.AddMinutes(-1)) : "0:01"));
-            Step(2);
+            Frames(2);
             Assert.Equal(0u, ToClosing());
             Assert.Equal("閉店時間になりました。\r\n以降のAime対応カードまたは携帯電話のプレイデータは保存されない場合があります。", t._PermanentText.text);
         }
@@ -300,7 +224,7 @@ namespace Tests.Game
         static void Tap(string sw, int frames = 15)
         {
             Control("tap " + sw);
-            Step(frames);
+            Frames(frames);
         }
         static void Restart() // the next start of the program: the save data is set up again
         {
@@ -358,7 +282,7 @@ namespace Tests.Game
             exit._systemMes = Dialog(exit.gameObject, out _);
             menu._menus = new[] { book.gameObject, assignment.gameObject, sound.gameObject, clear.gameObject, Obj("subsystem", root, false), exit.gameObject };
             root.SetActive(true);
-            Step(5);
+            Frames(5);
 
             void Open(int page)
             {
@@ -392,7 +316,7 @@ namespace Tests.Game
 
             Open(3); // data clear
             Choose(ok);
-            Step(40);
+            Frames(40);
             Assert.True(clear._CompMessage.activeSelf);
             Tap("test");
             Assert.Equal(0u, Games());

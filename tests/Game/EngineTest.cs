@@ -33,7 +33,12 @@ namespace Tests.Game
             }
         }
 
-        protected EngineTest() { EngineLoop.Reset(); }
+        /// <summary>A fresh engine and a first start: no save file left by an earlier test.</summary>
+        protected EngineTest()
+        {
+            EngineLoop.Reset();
+            foreach (var f in Directory.GetFiles(Application.persistentDataPath)) File.Delete(f);
+        }
 
         public virtual void Dispose() { EngineLoop.Reset(); }
 

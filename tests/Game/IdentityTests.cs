@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Game.CabinetScene;
 
 namespace Tests.Game
 {
@@ -17,37 +18,12 @@ namespace Tests.Game
     {
         const string Card = "01234567890123456789";
 
-        static GameObject Go(string name, GameObject parent = null)
-        {
-            GameObject g = new GameObject(name);
-            if (parent != null) g.transform.SetParent(parent.transform);
-            return g;
-        }
-        static T Add<T>(string name, GameObject parent = null) where T : Component => Go(name, parent).AddComponent<T>();
-        static GameObject[] Objects(string name, int count, GameObject parent)
-        {
-            GameObject[] a = new GameObject[count];
-            for (int i = 0; i < count; i++) a[i] = Go(name + i, parent);
-            return a;
-        }
-
-        // APMController runs the platform's step on a worker thread: a frame lasts until it is done.
-        static readonly System.Reflection.FieldInfo finished = typeof(APMController).GetField("_ExecuteFinish", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        static void Step(int n)
-        {
-            for (int i = 0; i < n; i++)
-            {
-                EngineLoop.Frame();
-                System.Threading.SpinWait.SpinUntil(() => (bool)finished.GetValue(Apm), 1000);
-            }
-        }
-
         /// <summary>The Enter key for one frame: the engine's "Submit" button and Rewired's key.</summary>
         static void Submit()
         {
             Input.SetKey(KeyCode.Return, true);
             Input.SetButton("Submit", true);
-            Step(1);
+            Frames(1);
             Input.SetKey(KeyCode.Return, false);
             Input.SetButton("Submit", false);
         }
@@ -61,89 +37,35 @@ namespace Tests.Game
         static void Title()
         {
             Environment.SetEnvironmentVariable("ABAASGS_MODE", null);
-            ApmDll.ApmDllCore.Execute(); // the platform as an earlier test left it: no credit, no open play
-            while (ApmDll.Credit.GetCredit() > 0) ApmDll.Credit.PayGameCost(1);
-            ApmDll.Sequence.SequencePlayErrorId end = ApmDll.Sequence.SequencePlayErrorId.None;
-            if (ApmDll.Sequence.IsPlaying()) ApmDll.Sequence.EndPlay(new ApmDll.Sequence.SequenceAccountingEnd(), ref end);
+            ResetPlatform();
             Add<EventSystem>("EventSystem").gameObject.AddComponent<StandaloneInputModule>();
             Add<SoundManager>("SoundManager");
             Add<InputUpdater>("InputUpdater");
 
-            GameObject ui = Go("UI");
-            ui.SetActive(false);
+            GameObject ui = Obj("UI", null, false);
             Windows = Add<AimeMessageContoroller>("AimeWindow", ui);
             SystemMessageControl smc = Windows.gameObject.AddComponent<SystemMessageControl>();
             Windows._messages = Objects("Message", 9, Windows.gameObject);
             Windows._ConfirmMessages = Objects("Confirm", 3, Windows.gameObject);
-            Windows._ConfirmButtonSet = Go("Buttons", Windows.gameObject);
+            Windows._ConfirmButtonSet = Obj("Buttons", Windows.gameObject);
             Windows._ConfirmButtons = new Button[3];
             for (int i = 0; i < 3; i++) Windows._ConfirmButtons[i] = Add<Button>("Button" + i, Windows._ConfirmButtonSet);
             Windows._ConfirmButtons[0].onClick.AddListener(() => smc.ClickButton(1));
             Windows._ConfirmButtons[1].onClick.AddListener(() => smc.ClickButton(0));
-            Windows._BaseObjects = Go("Base", Windows.gameObject);
+            Windows._BaseObjects = Obj("Base", Windows.gameObject);
             Windows._AccessCodeViews = Add<TextMeshProUGUI>("AccessCode", Windows.gameObject).gameObject;
             Windows._WaitTimer = Add<TextMeshProUGUI>("Timer", Windows.gameObject).gameObject;
             Windows._UserData = Add<TextMeshProUGUI>("UserData", Windows.gameObject);
 
-            ABaasController abaas = Add<ABaasController>("ABaaS", ui);
-            Apm = Add<APMController>("APMV3", ui);
-            Apm._abbas = abaas;
-            Apm._jsonGate = Apm.gameObject.AddComponent<LilinorJsonGate>();
-            Apm._ADV_CANVAS = Go("AdvCanvas", ui);
-            Apm._ADV_TEXT = Add<TextMeshProUGUI>("AdvText", ui);
-            Apm._CREDIT_BASE = Go("CreditBase", ui);
-            Apm._CREDIT_NUM = Add<TextMeshProUGUI>("CreditNum", ui);
-            Apm._FREE_PLAY = Go("FreePlay", ui);
-            Apm._NetIcon = Add<Image>("NetIcon", ui);
-            Apm._Icons = new Sprite[3];
-            Apm._ServerTimer = Add<TextMeshProUGUI>("ServerTimer", ui);
-            Apm._InsertCoinSE = Add<AudioSource>("CoinSE", ui);
-            Apm._InsertCoinSE2 = Add<AudioSource>("CoinSE2", ui);
-            APMSystemMessage telop = Add<APMSystemMessage>("Telop", ui);
-            telop._Base = Go("TelopBase", telop.gameObject);
-            telop._Telop = Go("TelopText", telop._Base);
-            telop._Text = telop._Telop.AddComponent<TextMeshProUGUI>();
-            telop._ParmitMessage = new[] { true, false, false, false, true };
-            telop._PermanentMess = Add<APMSystemMessageFULL>("Permanent", telop.gameObject);
-            telop._PermanentBase = Go("PermanentBase", telop.gameObject);
-            telop._PermanentText = Add<TextMeshProUGUI>("PermanentText", telop._PermanentBase);
-            Apm._Telop = telop;
-            APMInsertCoinUI coin = Add<APMInsertCoinUI>("InsertCoin", ui);
-            coin._text = Add<TextMeshProUGUI>("Text", coin.gameObject);
-            coin._OK = Go("OK", coin.gameObject);
-            coin._RETURN = Go("Return", coin.gameObject);
-            coin._Timer = Add<TextMeshProUGUI>("Timer", coin.gameObject);
-            coin._PlayOK = Go("PlayOK", coin.gameObject);
-            Apm._InsertCoinUI = coin.gameObject;
-            APM_ABaaS_Load_Error_UI error = Add<APM_ABaaS_Load_Error_UI>("LoadError", ui);
-            error._Timer = Add<TextMeshProUGUI>("Timer", error.gameObject);
-            Apm._ABaaSLoadErrorUI = error;
-            NameEntry = Add<APM_NameEntry>("NameEntry", ui);
-            NameEntry.gameObject.AddComponent<APM_WordChecker>();
-            NameEntry._MainObject = Go("Main", NameEntry.gameObject);
-            NameEntry._NameBase = Go("Names", NameEntry._MainObject);
-            for (int i = 0; i < 16; i++) Add<TextMeshProUGUI>("Name" + i, NameEntry._NameBase);
-            NameEntry._MainCursor = Go("Cursor", NameEntry._MainObject);
-            NameEntry._SeparateObject = Go("Separate", NameEntry._MainObject);
-            NameEntry._SubObject = Go("Sub", NameEntry._MainObject);
-            NameEntry._SubObjectTitle = Add<TextMeshProUGUI>("SubTitle", NameEntry._SubObject);
-            NameEntry._SubObjectTitle2 = Add<TextMeshProUGUI>("SubTitle2", NameEntry._SubObject);
-            NameEntry._NameSpace2 = Add<TextMeshProUGUI>("Name", NameEntry._SubObject);
-            NameEntry._SubInputUI2 = Go("SubInput", NameEntry._SubObject);
-            NameEntry._SubTitleUI_00 = Go("SubTitle00", NameEntry._SubObject);
-            NameEntry._SubTitleUI_01 = Go("SubTitle01", NameEntry._SubObject);
-            NameEntry._List = new TextMeshProUGUI[3];
-            NameEntry._ListCursor = Objects("ListCursor", 3, NameEntry._MainObject);
-            for (int i = 0; i < 3; i++) NameEntry._List[i] = Add<TextMeshProUGUI>("List" + i, NameEntry._MainObject);
-            NameEntry._TimerUI = Add<TextMeshProUGUI>("Timer", NameEntry._MainObject);
-            Apm._NameEntryUI = NameEntry;
+            Apm = CabinetScene.Apm(ui);
+            NameEntry = Apm._NameEntryUI;
 
-            GameObject dir = Go("Director", ui);
+            GameObject dir = Obj("Director", ui);
             Director = dir.AddComponent<GameDirector>();
             Director._MainCamera = Add<Camera>("Main Camera", ui).gameObject;
             Director._fade = Add<FadeScreen>("Fade", ui);
             Director._fade.gameObject.AddComponent<Image>();
-            Director._GapScreen = Go("Gap", ui);
+            Director._GapScreen = Obj("Gap", ui);
             UIselecter selecter = dir.AddComponent<UIselecter>();
             TitleButtonControl menu = Add<TitleButtonControl>("MainMenu", ui);
             menu._eventSystem = EventSystem.current;
@@ -152,7 +74,7 @@ namespace Tests.Game
             selecter._mainMenuUI = new[] { menu.gameObject, menu.gameObject };
             TitleInControl._isFinish = true;
             ui.SetActive(true);
-            Step(200);
+            Frames(200);
             Assert.True(Director.isState(GameDirector.GAME_ST.TITLE_APM_PROC));
         }
 
@@ -163,7 +85,7 @@ namespace Tests.Game
             for (int i = 0; i < 10 && AimeProc.GetAimePhase() != AimeProc.MainLoopPhase.Polling; i++)
             {
                 Control("tap start");
-                Step(30);
+                Frames(30);
             }
             Assert.Equal(AimeProc.MainLoopPhase.Polling, AimeProc.GetAimePhase());
             Assert.True(Windows._messages[0].activeSelf);
@@ -174,10 +96,10 @@ namespace Tests.Game
         {
             StartLogin();
             Control("card " + card);
-            Step(60);
+            Frames(60);
             Assert.True(Windows._ConfirmMessages[2].activeSelf);
             Submit();
-            Step(60);
+            Frames(60);
             Assert.False(AimeProc.isRunning());
         }
 
@@ -185,18 +107,18 @@ namespace Tests.Game
         static void BeginPlay()
         {
             Control("coin 1");
-            Step(10);
+            Frames(10);
             Submit();
-            Step(60);
+            Frames(60);
             Assert.True(Apm.isPhase_GamePlay());
         }
 
         static void Tap(string sw, int frames = 3)
         {
             Control("press " + sw);
-            for (int i = 0; i < frames; i++) Step(1);
+            Frames(frames);
             Control("release " + sw);
-            for (int i = 0; i < frames; i++) Step(1);
+            Frames(frames);
         }
 
         public override void Dispose()
@@ -210,18 +132,18 @@ namespace Tests.Game
         {
             Title();
             Control("press push1");
-            Step(320);
+            Frames(320);
             Assert.Equal(AimeProc.MainLoopPhase.Polling, AimeProc.GetAimePhase());
             Assert.True(Windows._messages[1].activeSelf);
             Control("card " + Card);
-            Step(10);
+            Frames(10);
             Assert.True(Windows._messages[2].activeSelf);
             Assert.True(Windows._AccessCodeViews.activeSelf);
             Assert.Equal("0123 4567 8901 2345 6789", Windows._AccessCodeViews.GetComponent<TextMeshProUGUI>().text);
             Control("release push1");
-            Step(5);
+            Frames(5);
             Assert.False(Windows._AccessCodeViews.activeSelf);
-            Step(1900);
+            Frames(1900);
             Assert.False(AimeProc.isRunning());
             Assert.True(Director.isState(GameDirector.GAME_ST.TITLE_APM_PROC));
 
@@ -247,10 +169,10 @@ namespace Tests.Game
             GameDirector._playScoreTime = 3725f;
             GameDirector._APMStageCount = 5;
             GameDirector.APMCallGameOver();
-            Step(30);
+            Frames(30);
             ABaasController abaas = Apm.GetABaasController();
             Assert.True(abaas.RequestHiscoreData(LilinorJsonGate._rankingRequest));
-            Step(30);
+            Frames(30);
             LilinorJsonGate.RegistServerRankingJson(abaas.GetReciveJson());
             SaveDataBlock.HI_SCORE_ST top = GameDirector._saveData.GetSaveBlock().GetHiScore(0);
             Assert.Equal(("REC", 4321, 5, 3725f), (top._name, top._score, top._stage, top._time));
@@ -264,15 +186,47 @@ namespace Tests.Game
             Title();
             Login("00000000000555555555");
             BeginPlay();
-            Step(10);
+            Frames(10);
             Assert.True(NameEntry._MainObject.activeSelf);
             Tap("push1");
             Tap("right");
             Tap("push1");
-            Step(60 * 192);
+            Frames(60 * 192);
             Assert.True(NameEntry.isNameEntryEnd());
-            Step(5);
+            Frames(5);
             Assert.Equal("AB", LilinorJsonGate.GetUserName());
+        }
+
+        [Fact]
+        public void LocalHiScoreNameIsEnteredByKeysAndItsBannedWordMasked()
+        {
+            Add<SoundManager>("SoundManager");
+            Add<InputUpdater>("InputUpdater");
+            GameObject entry = Obj("NameEntry", null, false); // the main scene's GameDirector._nameEntry
+            InputNameView view = entry.AddComponent<InputNameView>();
+            entry.AddComponent<APM_WordChecker>();
+            view._nameText = Add<TextMeshProUGUI>("Name", entry);
+            entry.SetActive(true); // a hi-score at game over off the cabinet, as GameDirector opens it
+            view.SetUpNameEntry();
+            // Up/down are the cabinet's switches (InputREW), stepped here as the platform's host would.
+            void Key(string sw, KeyCode key = KeyCode.None)
+            {
+                foreach (bool on in new[] { true, false })
+                {
+                    if (sw != null) Control((on ? "press " : "release ") + sw);
+                    else Input.SetKey(key, on);
+                    ApmDll.ApmDllCore.Execute();
+                    Frames(1);
+                }
+            }
+            Key(null, KeyCode.Return);
+            for (int i = 0; i < 21; i++) Key("up"); // A wraps to the row's end, back to X
+            for (int i = 0; i < 4; i++) Key(null, KeyCode.Return);
+            Key(null, KeyCode.Backspace);
+            Assert.Equal("AXXXX___________", view._nameText.text);
+            Key(null, KeyCode.Escape);
+            Assert.True(view.isWorkEnd());
+            Assert.Equal("A***", view.GetName());
         }
 
         [Fact]
@@ -281,13 +235,13 @@ namespace Tests.Game
             Title();
             StartLogin();
             Control("aime-error warning");
-            Step(10);
+            Frames(10);
             Assert.True(Windows._messages[6].activeSelf);
             Environment.SetEnvironmentVariable("ABAASGS_MODE", "multilogin");
             Control("card " + Card);
-            Step(30);
+            Frames(30);
             Assert.True(Windows._messages[7].activeSelf);
-            Step(60 * 31);
+            Frames(60 * 31);
             Assert.False(AimeProc.isRunning());
             Assert.Equal(0u, Apm.GetAimeID());
             Assert.True(Director.isState(GameDirector.GAME_ST.TITLE_APM_PROC));
@@ -301,7 +255,7 @@ namespace Tests.Game
             for (int i = 0; i < 10 && Director.isState(GameDirector.GAME_ST.TITLE_APM_PROC); i++)
             {
                 Control("tap start");
-                Step(30);
+                Frames(30);
             }
             Assert.False(AimeProc.isRunning());
             Assert.True(Director.isState(GameDirector.GAME_ST.TITLE_APM_PLAY_BEGIN_WAIT));
@@ -313,7 +267,7 @@ namespace Tests.Game
             BeginPlay();
             Environment.SetEnvironmentVariable("ABAASGS_MODE", "down");
             GameDirector.APMCallGameOver();
-            Step(30);
+            Frames(30);
             Assert.Equal("※ユーザーデータの保存ができませんでした。※", Apm._Telop._Text.text);
         }
 

@@ -16,23 +16,31 @@ namespace Tests.Game
     {
         public override void Dispose()
         {
-            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL;
+            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false);
             base.Dispose();
         }
 
-
-        static GameDirector.GAME_ST State => (GameDirector.GAME_ST)typeof(GameDirector).GetField("_gameState", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
         static void Until(System.Func<bool> done, int max = 1200) { for (int i = 0; i < max && !done(); i++) Frames(1); }
         static void Press(KeyCode k) { Input.SetKey(k, true); Frames(1); Input.SetKey(k, false); Frames(1); }
+
+        /// <summary>The managers the game keeps from the title on: the bundle loader, the input updater and the achievement display.</summary>
+        static void Managers()
+        {
+            Loader();
+            Obj("InputUpdater", null, typeof(InputUpdater));
+            Obj("AchievementManager", g =>
+            {
+                var a = g.AddComponent<AchievementManager>(); (a._plate = Obj("plate")).transform.SetParent(g.transform); a._views = new GameObject[8];
+                for (int i = 0; i < 8; i++) { (a._views[i] = Obj("view" + i)).transform.SetParent(g.transform); Texts(1)[0].transform.SetParent(a._views[i].transform); }
+            });
+        }
 
         /// <summary>The title scene: its managers, a main menu and a difficulty view per language, the Director.</summary>
         static GameDirector Title()
         {
             GameDirector._saveData = null;
-            Loader();
+            Managers();
             Obj("EventSystem", null, typeof(EventSystem));
-            Obj("InputUpdater", null, typeof(InputUpdater));
-            Obj("AchievementManager", g => { var a = g.AddComponent<AchievementManager>(); a._plate = Obj("plate"); a._views = new GameObject[8]; for (int i = 0; i < 8; i++) a._views[i] = Obj("view" + i, null, typeof(TextMeshProUGUI)); });
             var menus = new GameObject[8]; var diffs = new GameObject[8];
             for (int l = 0; l < 8; l++)
             {
@@ -55,22 +63,43 @@ namespace Tests.Game
             }).GetComponent<GameDirector>();
         }
 
-        /// <summary>The main scene under its Director: player with its inspector objects, camera, UI, stage tiles and managers.</summary>
+        /// <summary>A box collider (pivot at its foot when lifted).</summary>
+        static BoxCollider2D Box(GameObject g, float w, float h, bool trigger = false, float lift = 0) { var b = g.GetComponent<BoxCollider2D>() ?? g.AddComponent<BoxCollider2D>(); b.size = new Vector2(w, h); b.offset = new Vector2(0, lift); b.isTrigger = trigger; return b; }
+
+        /// <summary>The main scene under its Director: player with its inspector objects, camera, UI, stage tiles and objects (orb, door, treasure box), managers, prefabs.</summary>
         static GameDirector Main()
         {
-            var cam = Obj("Camera"); var ui = Obj("UI");
+            var cam = Obj("Camera");
             var player = Obj("Player", g =>
             {
-                g.layer = 8; g.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1.6f); g.AddComponent<Controller2D>().collisionMask = 1;
+                g.layer = 8; g.tag = "Player"; Box(g, 0.8f, 1.6f); g.AddComponent<Controller2D>().collisionMask = 1;
                 g.AddComponent<SpriteRenderer>(); g.AddComponent<Animator>(); g.AddComponent<AutoPlay>(); g.AddComponent<uniset>(); g.AddComponent<OverrideSprite>(); Skins(g, g);
+                var skins = new Texture[16]; System.Array.Fill(skins, new Texture2D(4, 4));     // every body and umbrella the save may pick
+                foreach (var f in typeof(PlayerTextureManager).GetFields()) if (f.FieldType == typeof(Texture[])) f.SetValue(g.GetComponent<PlayerTextureManager>(), skins);
                 var p = g.AddComponent<Player>();
-                p._hitBox = Obj("HitBox", h => { h.layer = 8; h.transform.SetParent(g.transform); }, typeof(BoxCollider2D), typeof(PlayerHitBody)).GetComponent<PlayerHitBody>();
+                p._hitBox = Obj("HitBox", h => { h.layer = 8; Box(h, 0.9f, 1.4f, true); h.transform.SetParent(g.transform); }, typeof(PlayerHitBody)).GetComponent<PlayerHitBody>(); p._hitBox._player = p;
                 p._umbrella = Obj("Umbrella"); p._charLight = Obj("Light", null, typeof(Light)); p._bloodLight = Obj("BloodLight", null, typeof(Light)); p._targetSpriteObj = Obj("Sprite");
                 p._BloodEffect = Obj("Blood", null, typeof(BloodPointerManager)).GetComponent<BloodPointerManager>();
                 p._batEffect = Prefab("BatEffect", typeof(BatEffectController)); for (int i = 0; i < 16; i++) Prefab("Bat" + i, typeof(Animator), typeof(SpriteRenderer)).transform.SetParent(p._batEffect.transform);
+                p._SpecialSarvantH = Prefab("SPShot", typeof(Animator), typeof(SPShot)); p._SpecialSarvantH.layer = 8; Box(p._SpecialSarvantH, 1, 1, true);
             });
-            var enemy = Prefab("Enemy", typeof(BoxCollider2D), typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionE01));
+            var enemy = Prefab("Enemy", typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionE01));
+            enemy.tag = "Enemy"; enemy.layer = 9; Box(enemy, 0.8f, 1.6f, false, 0.8f); enemy.GetComponent<Controller2DEN>().collisionMask = 1;
+            var door = Obj("Door", g => { g.layer = 2; Box(g, 1, 2, true, 1); }, typeof(SpriteRenderer), typeof(DoorControl)).GetComponent<DoorControl>();
+            var orb = Obj("Orb", g =>
+            {
+                g.layer = 2; Box(g, 1, 1, true, 0.5f); g.AddComponent<Animator>();
+                var o = g.AddComponent<OrbControl>(); o._door = o._AnotherDoor = door;
+                o._top = Obj("Top", t => { Obj("Glow", null, typeof(Light)).transform.SetParent(t.transform); Obj("Over", null, typeof(SpriteRenderer)).transform.SetParent(t.transform); }, typeof(SpriteGlow.SpriteGlowEffect), typeof(Animator));
+            });
+            var box = Obj("TreasureBox", t => Obj("Box", null, typeof(Animator)).transform.SetParent(t.transform), typeof(TreasureBoxControl));
             Obj("Grid", null, typeof(Grid));
+            Obj("FadeMaskUI", null, typeof(MaskFade.Fade));
+            Obj("FlyScoreManager", f => f.AddComponent<FlyScoreManager>()._flyScore = Prefab("FlyScore", typeof(TextMeshProUGUI)));
+            var result = new GameObject("Result"); result.SetActive(false);     // shown by the Director at a clear
+            var rc = result.AddComponent<UIresultControl>(); var rt = Texts(9);
+            rc._timerView = rt[0].gameObject; rc._timerBonus = rt[1].gameObject; rc._scoreView = rt[2].gameObject; rc._lifeText = rt[3].gameObject; rc._life = rt[4].gameObject; rc._lifeBonus = rt[5].gameObject; rc._extendScoreView = rt[6].gameObject; rc._StarCount = rt[7]; rc._StarScore = rt[8];
+            rc._parent = Obj("Panel"); rc._newRecord = Obj("New"); rc._hitAnyKey = Obj("HitAnyKey"); rc._treasureView = Obj("Treasure"); rc._treasureColorView = Obj("Color"); rc._umbleraColorView = Obj("Umbrella"); rc._StarUI = Obj("StarUI");
             return Obj("Director", g =>
             {
                 var d = g.AddComponent<GameDirector>(); d._thisSceneID = 1; d._stageLoadUpdate = true; d._fade = Fade(); d._fadeOver = Obj("FadeOver", null, typeof(Image), typeof(FadeScreenOver)).GetComponent<FadeScreenOver>();
@@ -80,17 +109,17 @@ namespace Tests.Game
                 d._UI_set = Obj("UIset", u =>
                 {
                     var r = u.AddComponent<UIreadyControl>(); r._parent = Obj("Ready"); r._fieldView = Texts(1)[0].gameObject; r._secsionView = Texts(1)[0].gameObject; r._readyView = Texts(1)[0].gameObject; r._demoPlayView = Obj("Demo");
-                    var us = u.AddComponent<UIselecter>(); us._mainMenuUI = new GameObject[0];
+                    var us = u.AddComponent<UIselecter>(); us._mainMenuUI = new GameObject[0]; us._resultUI = new[] { result, result, result, result, result, result, result, result };
                 });
-                d._UI_battle = Obj("Battle"); d._IceEffect = Obj("Ice"); d._starUI = Obj("Star", s => s.AddComponent<UINumberSet>()._number = s.AddComponent<TextMeshProUGUI>()).GetComponent<UINumberSet>();
+                d._UI_battle = Obj("Battle"); d._IceEffect = Obj("Ice"); d._starUI = Obj("Star", s => s.AddComponent<UINumberSet>()._number = s.AddComponent<TextMeshProUGUI>(), typeof(ZoomAnimation)).GetComponent<UINumberSet>();
                 d._continue = Obj("Continue", c => { var v = c.AddComponent<ContinueView>(); var ct = Texts(3); v._Continue = ct[0]; v._ContinueNumber = ct[1]; v._GameOver = ct[2]; }); d._continue.SetActive(false);
                 var m = g.AddComponent<TileManager>();
                 m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = new TileBase[0]; m._material = new Material[5];
                 m._HardBlock2 = m._HardBlock3 = m._HardBlock4 = m._HardBlock5 = m._HardBlock; m._SoftBlock2 = m._SoftBlock3 = m._SoftBlock4 = m._SoftBlock5 = m._SoftBlock;
-                var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new[] { enemy }; so._orbSep = Obj("OrbSep"); so._AnotherGate = Obj("Another");
+                var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new[] { enemy }; so._orb = orb; so._ExitGate = door.gameObject; so._TreasureBox = box; so._orbSep = Obj("OrbSep"); so._AnotherGate = Obj("Another");
                 var r2 = g.AddComponent<TileRebuilder>();
                 r2._hardTarget = Obj("Hard", h => h.AddComponent<TilemapCollider2D>(), typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
-                r2._softTarget = Obj("Soft", null, typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
+                r2._softTarget = player.GetComponent<Player>()._softTile = Obj("Soft", null, typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
                 g.AddComponent<GameEventManager>(); g.AddComponent<ExObjectManager>()._ExObject = new GameObject[8];
                 var bgm = g.AddComponent<BG_Manager>(); bgm._back = Obj("Back", null, typeof(SpriteRenderer)); bgm._flont = Obj("Front", null, typeof(SpriteRenderer)); bgm._HardTile = r2._hardTarget.gameObject; bgm._SoftTile = r2._softTarget.gameObject;
                 bgm._backBGs = new Sprite[8]; bgm._frontBGs = new Sprite[40]; bgm._frames = new Sprite[15]; bgm._frameRender = new[] { Obj("F0", null, typeof(SpriteRenderer)), Obj("F1", null, typeof(SpriteRenderer)), Obj("F2", null, typeof(SpriteRenderer)), Obj("F3", null, typeof(SpriteRenderer)) }; bgm._Effects = new GameObject[0];
@@ -99,37 +128,6 @@ namespace Tests.Game
         }
 
         static Tile[] Tiles(string name, int n) { var a = new Tile[n]; for (int i = 0; i < n; i++) { a[i] = ScriptableObject.CreateInstance<Tile>(); a[i].name = name + i; } return a; }
-
-        /// <summary>The stage's tile table (8 stage objects, 15 hard blocks, a soft block from ID 24, an enemy), its tilemaps and the rebuilder on the director.</summary>
-        static Tilemap Stage(string file)
-        {
-            Loader();
-            Obj("TileManager", g =>
-            {
-                var m = g.AddComponent<TileManager>();
-                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1);
-                m._MapObj = new TileBase[0]; m._EventObj = new TileBase[0];
-                m._HardBlock2 = m._HardBlock3 = m._HardBlock4 = m._HardBlock5 = m._HardBlock; m._SoftBlock2 = m._SoftBlock3 = m._SoftBlock4 = m._SoftBlock5 = m._SoftBlock;
-            });
-            var player = Obj("Player");
-            Obj("StageObjManager", g =>
-            {
-                var s = g.AddComponent<StageObjManager>(); s._player = player;
-                s._enemys = new[] { Prefab("Enemy", typeof(BoxCollider2D), typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionE01)) };
-            });
-            Tilemap hard = null;
-            Obj("Grid", g => g.AddComponent<Grid>());
-            Obj("Director", g =>
-            {
-                var d = g.AddComponent<GameDirector>(); d._thisSceneID = 2; d.enabled = false; d._enemys = new List<GameObject>();
-                var r = g.AddComponent<TileRebuilder>(); r._loadFileName = file;
-                r._hardTarget = hard = Obj("Hard", h => h.AddComponent<TilemapCollider2D>(), typeof(Tilemap)).GetComponent<Tilemap>();
-                r._softTarget = Obj("Soft", null, typeof(Tilemap)).GetComponent<Tilemap>();
-            });
-            Frames(1);
-            return hard;
-        }
-
 
         /// <summary>Loads the main scene as the game does and builds it; runs until play begins.</summary>
         static GameDirector Play()
@@ -161,15 +159,14 @@ namespace Tests.Game
                 Assert.True(d.isTutorial());
                 Assert.Equal("tutorial00", d.GetComponent<TileRebuilder>()._loadFileName);
                 var p = d._player; var c = p.GetComponent<Controller2D>();
-                Input.SetKey(KeyCode.RightArrow, true); Frames(400); Input.SetKey(KeyCode.RightArrow, false); Frames(5);
-                Assert.Equal((10.6f, -2.2f), ((float)System.Math.Round(p.transform.position.x, 2), (float)System.Math.Round(p.transform.position.y, 2)));
-                Assert.True(c.collisions.below && c.collisions.right);
-                Input.SetKey(KeyCode.Space, true); Frames(8); Input.SetKey(KeyCode.Space, false);
+                Input.SetKey(KeyCode.RightArrow, true); Until(() => p.transform.position.x > 0);
+                Input.SetKey(KeyCode.Space, true); Frames(8); Input.SetKey(KeyCode.Space, false);   // over the enemy: its touch kills
                 Assert.True(p.transform.position.y > -1f);
-                Frames(60);
+                Until(() => c.collisions.below);
                 Assert.Equal(-2.2f, p.transform.position.y, 3);
-
-                d.setState(GS.GAME_CLARE_PROC);             // the exit door's touch
+                Until(() => !d.isState(GS.GAME_PROC));       // the orb gives the key, the door takes it
+                Input.SetKey(KeyCode.RightArrow, false);
+                Assert.True(d.isState(GS.GAME_CLARE_PROC) && p.GetComponent<Player>().isPossessionKey());
                 seen.Clear();
                 Until(() => seen.Count > 0);
                 Assert.Equal("LilyMain", Assert.Single(seen));
@@ -179,12 +176,38 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void TheSpecialShotDefeatsAnEnemyForAStarAndTheOrbAndDoorClearTheStage()
+        {
+            Managers(); GameDirector.TutorialOn(false);
+            var d = Play();
+            var enemy = d._enemys[0].GetComponent<EnemyActionE01>(); var p = d._player;
+            Frames(60);                                     // the entrance's shadow clip ends
+            Press(KeyCode.Z);                               // L: the ability before mist is Zasha's shot
+            Press(KeyCode.C);                               // special, for 3 of the 5 blood the entrance fills
+            Until(() => enemy.GetEnemyState() == 3, 120);   // hit: ST_DEATH
+            Assert.Equal((1, 2), (GameDirector._StarCount, p.GetComponent<Player>().getBloodCount()));
+            Until(() => enemy == null, 120);            // faded out and destroyed
+            Assert.True(enemy == null);
+
+            Input.SetKey(KeyCode.RightArrow, true);        // past the orb to the door
+            Until(() => !d.isState(GS.GAME_PROC), 600);
+            Input.SetKey(KeyCode.RightArrow, false);
+            Assert.True(d.isState(GS.GAME_CLARE_PROC));
+            int bonus = (int)d.GetGameTimer() * 100;        // a hundred a second left
+            Until(() => GameDirector._stageID > 0, 3000);   // the result screen, then the next stage
+            Assert.Equal(1, GameDirector._stageID);
+            Assert.Equal(bonus + 100, GameDirector._gameScore);   // and a hundred a star
+            Assert.True(d.isEnableReachStage(1, GameDirector.DIFF_ST.NORMAL));
+        }
+
+        [Fact]
         public void DeathRestartsWithAStockThenOffersAContinueAndEndsInGameOver()
         {
-            Loader(); GameDirector.TutorialOn(false); GameDirector._playerStock = 1; GameDirector._gameScore = 0;   // no hi-score: no name entry
+            Managers(); GameDirector.TutorialOn(false); GameDirector._playerStock = 1; GameDirector._gameScore = 0;   // no hi-score: no name entry
             var d = Play();
             Assert.Equal("Stage01_01", d.GetComponent<TileRebuilder>()._loadFileName);
-            d.setState(GS.GAME_DEAD);                      // the player's death motion ends
+            Until(() => d.isState(GS.GAME_DEAD_IN_WAIT));   // the enemy walks to the wall, turns and touches the player
+            Assert.Equal(-7f, d._player.transform.position.x);
             Until(() => SceneManager.GetActiveScene().name != "LilyMain");
             Assert.Equal(0, GameDirector._playerStock);
 
@@ -206,12 +229,14 @@ namespace Tests.Game
         [Fact]
         public void ShippedStageDataRebuildsIntoTheStage()
         {
-            var hard = Stage("tutorial00");
-            Assert.Equal(24 + 6 * 2, CountTiles(hard));
-            Assert.Equal(new Vector3(-7, -3, 0), GameObject.Find("Player").transform.position);
-            var director = GameObject.Find("Director").GetComponent<GameDirector>();
-            var enemy = Assert.Single(director._enemys);
-            Assert.Equal(new Vector3(3, -3, 0), enemy.transform.position);
+            Managers(); GameDirector.TutorialOn(false);
+            var d = Main();
+            Frames(1);
+            Assert.Equal(24 + 6 * 2, CountTiles(d.GetComponent<TileRebuilder>()._hardTarget));
+            var so = d.GetComponent<StageObjManager>();
+            Assert.Equal(new Vector3(-7, -3, 0), so._player.transform.position);
+            Assert.Equal(new Vector3(3, -3, 0), Assert.Single(d._enemys).transform.position);
+            Assert.Equal((new Vector3(5, -3, 0), new Vector3(9, -3, 0)), (so._orb.transform.position, so._ExitGate.transform.position));
         }
 
         static int CountTiles(Tilemap map) { var b = map.cellBounds; int n = 0; for (int y = b.yMin; y < b.yMax; y++) for (int x = b.xMin; x < b.xMax; x++) if (map.HasTile(new Vector3Int(x, y, 0))) n++; return n; }
@@ -219,7 +244,7 @@ namespace Tests.Game
         [Fact]
         public void MovesAreClampedByTheStageColliders()
         {
-            Stage("tutorial00");
+            Managers(); Main();
             var c = Obj("Body", g => { g.transform.position = new Vector3(-7, -1, 0); g.AddComponent<BoxCollider2D>().size = new Vector2(0.8f, 1.6f); g.layer = 8; g.AddComponent<Controller2D>().collisionMask = 1; }).GetComponent<Controller2D>();
             Frames(1);
             c.Move(new Vector3(0, -5, 0));
@@ -239,12 +264,9 @@ namespace Tests.Game
             GameDirector.AddInGameScore(25000);     // past 10000 and 30000: one life only
             Assert.Equal((34500, 3), (GameDirector._gameScore, GameDirector._playerStock));
 
-            Stage("tutorial00");
-            var d = GameObject.Find("Director").GetComponent<GameDirector>();
             System.Array.Clear(GameDirector._ReachStageListE); System.Array.Clear(GameDirector._ReachStageListN);
             GameDirector._DifficultyLevel = GameDirector.DIFF_ST.EASY; GameDirector._stageID = 19;
-            Assert.True(d.isNewStage());
-            typeof(GameDirector).GetMethod("SetReachStageFlag", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(d, new object[] { 19 });
+            Managers(); var d = Main();                   // the main scene flags the stage it plays
             Assert.False(d.isNewStage());
             Assert.Equal(8, GameDirector._ReachStageListE[2]);
             Assert.True(d.isEnableReachStage(19, GameDirector.DIFF_ST.EASY));

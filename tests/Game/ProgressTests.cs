@@ -14,17 +14,6 @@ namespace Tests.Game
         static readonly string Save = Path.Combine(Application.persistentDataPath, "SVdata.bin");
         static readonly string DeathLog = Path.Combine(Application.persistentDataPath, "DRdata.bin");
 
-        [System.Runtime.InteropServices.DllImport("libc")] static extern int setenv(string name, string value, int overwrite);
-
-        // The platform stand-in reads APM_CTL with getenv, which Environment.SetEnvironmentVariable does not reach.
-        static ProgressTests() => setenv("APM_CTL", Ctl, 1);
-
-        public ProgressTests()
-        {
-            File.Delete(Save);
-            File.Delete(DeathLog);
-        }
-
         static GameObject Obj(string name, Transform parent, params Type[] comps)
         {
             var go = new GameObject(name, comps);
