@@ -33,11 +33,12 @@ namespace Tests.Game
             }
         }
 
-        /// <summary>A fresh engine and a first start: no save file left by an earlier test.</summary>
+        /// <summary>A fresh engine and a first start: no save file or cloud record left by an earlier test.</summary>
         protected EngineTest()
         {
             EngineLoop.Reset();
             foreach (var f in Directory.GetFiles(Application.persistentDataPath)) File.Delete(f);
+            if (Directory.Exists(Path.Combine(Dir, "cloud"))) Directory.Delete(Path.Combine(Dir, "cloud"), true);
         }
 
         public virtual void Dispose() { EngineLoop.Reset(); }

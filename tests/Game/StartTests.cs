@@ -1,5 +1,9 @@
 using System;
 using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Game
@@ -25,6 +29,58 @@ namespace Tests.Game
             string test = Host("-test");
             Assert.Contains("scene loaded: APMTestMode", test);
             Assert.DoesNotContain("LilyLogo", test);
+        }
+    }
+
+    /// <summary>Job 10: the logo and load scenes preload the bundles and the server ranking, then the title.</summary>
+    public class PreloadTests : EngineTest
+    {
+        static void LoadScene(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.name != "LilyLoad") return;
+            var load = CabinetScene.Obj("LoadDirector", null, false).AddComponent<LoadDirector>();
+            load._tag = CabinetScene.Obj("tag");
+            load._text = CabinetScene.Add<Text>("text");
+            load.gameObject.SetActive(true);
+        }
+
+        /// <summary>The logo scene as it holds LogoView (the cabinet's controller already up), run until the title.</summary>
+        static void LogoToTitle()
+        {
+            var logo = CabinetScene.Obj("LogoView", null, false).AddComponent<LogoView>();
+            logo._nextSceneName = "LilyLoad";
+            logo._fade = CabinetScene.Add<Image>("fade").gameObject.AddComponent<FadeScreen>();
+            logo._val = new ShaderVariantCollection();
+            SceneManager.sceneLoaded += LoadScene;
+            try
+            {
+                logo.gameObject.SetActive(true);
+                // the bundles are read on a task: a frame takes a little real time
+                for (int i = 0; i < 3000 && SceneManager.GetActiveScene().name != "LityTitle"; i++)
+                {
+                    Frames(1);
+                    Thread.Sleep(1);
+                }
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= LoadScene;
+            }
+            Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void LogoAndPreloadReachTheTitleWithTheServerRankingPastTheMissingFontBundles()
+        {
+            CabinetScene.ResetPlatform();
+            CabinetScene.Apm();
+            Frames(3);
+            ABaaSGs.Instance.uploadUserData(0, false, "{\"user\":{\"user_id\":5},\"play\":{\"name\":\"TOP\",\"score\":7000}}", st => { }).MoveNext();
+            ABaaSGs.Instance.update();
+            LogoToTitle();
+            var top = GameDirector._saveData.GetSaveBlock().GetHiScore(0);
+            Assert.Equal(("TOP", 7000), (top._name, top._score));
+            Assert.True(SingletonMonoBehaviour<AssetBundleMN>.Instance.isLoadFinish());
         }
     }
 }
