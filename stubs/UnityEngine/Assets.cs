@@ -14,7 +14,6 @@ namespace UnityEngine
         public byte[] bytes { get; }
         public override string ToString() => text;
     }
-    public class Font : Object { public Font() { } public Font(string name) { this.name = name; } }
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
@@ -45,16 +44,7 @@ namespace UnityEngine
             return file == null ? "" : File.ReadAllText(file);
         }
         public static T Load<T>(string path) where T : Object => (T)Blank(typeof(T), path);
-        public static Object Load(string path) => Blank(typeof(Object), path);
-        public static Object Load(string path, Type systemTypeInstance) => Blank(systemTypeInstance, path);
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object { var r = new ResourceRequest { asset = Load<T>(path) }; r.Complete(); return r; }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true);
     }
-    public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 
     public class AssetBundle : Object
     {
@@ -73,7 +63,6 @@ namespace UnityEngine
         }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; r.Complete(); return r; }
         static Type Kind(string n) => Path.GetExtension(n) switch { ".wav" or ".ogg" or ".mp3" => typeof(AudioClip), ".png" => typeof(Texture2D), _ => typeof(TextAsset) };
-        public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public Object LoadAsset(string name, Type type)
         {
@@ -82,10 +71,8 @@ namespace UnityEngine
         }
         public Object[] LoadAllAssets() => names.Where(n => !n.EndsWith(".unity")).Select(n => Resources.Blank(Kind(n), Path.GetFileNameWithoutExtension(n))).ToArray();
         public string[] GetAllScenePaths() => names.Where(n => n.EndsWith(".unity")).ToArray();
-        public void Unload(bool unloadAllLoadedObjects) { loaded.Remove(this); destroyed = true; }
     }
     public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
-    public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } }
 
     public class AudioClip : Object
     {
@@ -107,17 +94,10 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float panStereo { get; set; }
-        public float spatialBlend { get; set; }
-        public int priority { get; set; } = 128;
         public bool isPlaying => playing && !paused;
-        public int timeSamples { get => clip == null ? 0 : (int)(time * clip.frequency); set => time = clip == null || clip.frequency == 0 ? 0 : (float)value / clip.frequency; }
         public void Play() { if (clip == null) return; if (!paused) time = 0; playing = true; paused = false; if (!sources.Contains(this)) sources.Add(this); }
-        public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c, float volumeScale = 1) { }
         public void Stop() { playing = paused = false; time = 0; sources.Remove(this); }
-        public void Pause() { if (playing) paused = true; }
-        public void UnPause() => paused = false;
         internal static void Advance()
         {
             foreach (var s in sources.ToArray())
@@ -129,5 +109,4 @@ namespace UnityEngine
             }
         }
     }
-    public class AudioListener : Behaviour { public static float volume { get; set; } = 1; public static bool pause { get; set; } }
 }

@@ -19,22 +19,12 @@ namespace UnityEngine
             return new Bounds(transform.TransformPoint(LocalCenter), new Vector3(Mathf.Abs(e.x * s.x) * 2, Mathf.Abs(e.y * s.y) * 2, 0));
         }
         internal virtual IEnumerable<Bounds> Shapes { get { yield return bounds; } }
-        public bool OverlapPoint(Vector2 point) => Shapes.Any(b => Physics2D.Overlaps(b, new Bounds(point, Vector3.zero)));
-        public bool IsTouching(Collider2D other) => Physics2D.Overlaps(this, other);
-        public bool IsTouchingLayers(int layerMask = -1) => Physics2D.Live().Any(c => c != this && (layerMask & 1 << c.gameObject.layer) != 0 && IsTouching(c));
-        public Vector2 ClosestPoint(Vector2 position) => bounds.ClosestPoint(position);
     }
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
         public float edgeRadius;
-        public bool autoTiling { get; set; }
         internal override Vector2 LocalExtents => size / 2 + Vector2.one * edgeRadius;
-    }
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Vector2 LocalExtents => Vector2.one * radius;
     }
     public abstract class PointsCollider2D : Collider2D
     {
@@ -48,41 +38,21 @@ namespace UnityEngine
     {
         public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
         public float edgeRadius { get; set; }
-        public int pointCount => points.Length;
-        public int edgeCount => Math.Max(0, points.Length - 1);
-        public bool SetPoints(List<Vector2> p) { points = p.ToArray(); return true; }
         internal override IEnumerable<Vector2> Points => points;
         internal override Vector2 LocalExtents => base.LocalExtents + Vector2.one * edgeRadius;
     }
-    public class PolygonCollider2D : PointsCollider2D
-    {
-        List<Vector2[]> paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
-        public Vector2[] points { get => paths[0]; set => paths[0] = value; }
-        public int pathCount { get => paths.Count; set { while (paths.Count < value) paths.Add(new Vector2[0]); if (paths.Count > value) paths.RemoveRange(value, paths.Count - value); } }
-        public Vector2[] GetPath(int index) => paths[index];
-        public void SetPath(int index, Vector2[] points) { pathCount = Math.Max(pathCount, index + 1); paths[index] = points; }
-        public int GetTotalPointCount() => paths.Sum(p => p.Length);
-        internal override IEnumerable<Vector2> Points => paths.SelectMany(p => p);
-    }
 
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
-    [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
+    public enum RigidbodyType2D { Dynamic, Static }
+    [Flags] public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1, mass = 1, drag, angularDrag = 0.05f;
+        public float angularVelocity, gravityScale = 1, drag;
         public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
         public bool simulated = true, freezeRotation;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => rotation = angle;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { if (bodyType == RigidbodyType2D.Dynamic) velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime; }
-        public void Sleep() { }
-        public void WakeUp() { }
         internal void Step(float dt)
         {
             if (!simulated || bodyType == RigidbodyType2D.Static) return;
@@ -103,29 +73,23 @@ namespace UnityEngine
         public float fraction { get; set; }
         public Collider2D collider { get; set; }
         public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public Vector2 relativeVelocity { get; internal set; }
     }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = -1, IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~(1 << 2);
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
         public static bool queriesStartInColliders { get; set; } = true;
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static readonly bool[,] ignored = new bool[32, 32];
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { ignored[layer1, layer2] = ignored[layer2, layer1] = ignore; }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
         internal static IEnumerable<Collider2D> Live() => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled);
         static IEnumerable<Collider2D> Query(int mask, float minDepth, float maxDepth) => Live().Where(c =>
@@ -174,32 +138,6 @@ namespace UnityEngine
         }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) =>
             RaycastAll(origin, direction, distance, layerMask, minDepth, maxDepth).FirstOrDefault();
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, (end - start).magnitude, layerMask);
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            // The box is swept by growing each collider by the box's half size and casting its centre.
-            var d = direction.normalized; var hits = new List<RaycastHit2D>();
-            foreach (var c in Query(layerMask, float.NegativeInfinity, float.PositiveInfinity))
-            {
-                if (Nearest(c, origin, d, distance, size / 2, out var t, out var n)) { var h = Hit(c, origin, d, t, n, distance); h.point = c.bounds.ClosestPoint(origin + d * t); hits.Add(h); }
-            }
-            return hits.OrderBy(h => h.distance).ToArray();
-        }
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            BoxCastAll(origin, size, angle, direction, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
-            BoxCast(origin, Vector2.one * radius * 2, 0, direction, distance, layerMask);
-
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) =>
-            Query(layerMask, float.NegativeInfinity, float.PositiveInfinity).Where(c => Overlaps(c, new Bounds(point, size))).ToArray();
-        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) => OverlapBoxAll(point, size, angle, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapBoxAll(point, Vector2.zero, 0, layerMask);
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapPointAll(point, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Query(layerMask, float.NegativeInfinity, float.PositiveInfinity).Where(c => c.Shapes.Any(b => ((Vector2)b.ClosestPoint(point) - point).sqrMagnitude <= radius * radius)).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapAreaAll(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) => OverlapBoxAll((a + b) / 2, Vector2.Max(a, b) - Vector2.Min(a, b), 0, layerMask);
-        public static Collider2D OverlapArea(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) => OverlapAreaAll(a, b, layerMask).FirstOrDefault();
 
         // Called by the frame loop after FixedUpdate: moves bodies, then sends Enter/Stay/Exit for overlapping pairs.
         internal static void Simulate()

@@ -8,14 +8,6 @@ namespace UnityEngine
     {
         public Vector3 cellSize { get => Grid?.size ?? Vector3.one; set { if (Grid != null) Grid.size = value; } }
         Grid Grid => this as Grid ?? GetComponentInParent<Grid>(true);
-        public virtual Vector3 CellToWorld(Vector3Int cell) => transform.TransformPoint(Vector3.Scale(cell, cellSize));
-        public Vector3Int WorldToCell(Vector3 world)
-        {
-            var l = transform.InverseTransformPoint(world); var s = cellSize;
-            return new Vector3Int(Mathf.FloorToInt(l.x / s.x), Mathf.FloorToInt(l.y / s.y), 0);
-        }
-        public Vector3 LocalToWorld(Vector3 local) => transform.TransformPoint(local);
-        public Vector3 WorldToLocal(Vector3 world) => transform.InverseTransformPoint(world);
     }
     public class Grid : GridLayout { internal Vector3 size = new Vector3(1, 1, 0); }
 }
@@ -23,14 +15,9 @@ namespace UnityEngine
 namespace UnityEngine.Tilemaps
 {
     public abstract class TileBase : ScriptableObject { }
-    public enum TileFlags { None = 0, LockColor = 1, LockTransform = 2, InstantiateGameObjectRuntimeOnly = 4, LockAll = 3 }
     public class Tile : TileBase
     {
-        public enum ColliderType { None, Sprite, Grid }
-        public Sprite sprite;
-        public Color color = Color.white;
-        public GameObject gameObject;
-        public TileFlags flags = TileFlags.LockColor;
+        public enum ColliderType { None, Sprite }
         public ColliderType colliderType = ColliderType.Sprite;
     }
 
@@ -38,7 +25,6 @@ namespace UnityEngine.Tilemaps
     {
         readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
         readonly Dictionary<Vector3Int, Color> colors = new Dictionary<Vector3Int, Color>();
-        public Color color { get; set; } = Color.white;
         public Vector3 tileAnchor { get; set; } = new Vector3(0.5f, 0.5f, 0);
         public Vector3Int origin { get; set; }
         public Vector3Int size { get; set; }
@@ -52,27 +38,13 @@ namespace UnityEngine.Tilemaps
                 return new BoundsInt(new Vector3Int(x0, y0, 0), new Vector3Int(x1 - x0 + 1, y1 - y0 + 1, 1));
             }
         }
-        public int GetUsedTilesCount() => tiles.Values.Distinct().Count();
         public TileBase GetTile(Vector3Int position) => tiles.TryGetValue(position, out var t) ? t : null;
-        public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
         public bool HasTile(Vector3Int position) => tiles.ContainsKey(position);
         public void SetTile(Vector3Int position, TileBase tile) { if (tile) tiles[position] = tile; else { tiles.Remove(position); colors.Remove(position); } }
-        public void SetTiles(Vector3Int[] positions, TileBase[] tileArray) { for (int i = 0; i < positions.Length; i++) SetTile(positions[i], tileArray[i]); }
-        public Sprite GetSprite(Vector3Int position) => (GetTile(position) as Tile)?.sprite;
-        public Color GetColor(Vector3Int position) => colors.TryGetValue(position, out var c) ? c : (GetTile(position) as Tile)?.color ?? Color.white;
-        public void SetColor(Vector3Int position, Color c) { if (HasTile(position)) colors[position] = c; }
-        public void SetTileFlags(Vector3Int position, TileFlags flags) { }
-        public void ClearAllTiles() { tiles.Clear(); colors.Clear(); }
-        public void RefreshAllTiles() { }
-        public void RefreshTile(Vector3Int position) { }
-        public void CompressBounds() { var b = cellBounds; origin = b.position; size = b.size; }
         public Vector3 GetCellCenterWorld(Vector3Int position) => transform.TransformPoint(Vector3.Scale((Vector3)position + tileAnchor, cellSize));
-        public Vector3 GetCellCenterLocal(Vector3Int position) => Vector3.Scale((Vector3)position + tileAnchor, cellSize);
     }
     public class TilemapRenderer : Renderer
     {
-        public enum Mode { Chunk, Individual }
-        public Mode mode { get; set; }
     }
     public class TilemapCollider2D : Collider2D
     {
@@ -108,9 +80,6 @@ namespace UnityEngine
         public int yMin => position.y;
         public int xMax => position.x + size.x;
         public int yMax => position.y + size.y;
-        public Vector3Int min => position;
-        public Vector3Int max => position + size;
-        public bool Contains(Vector3Int p) => p.x >= xMin && p.y >= yMin && p.x < xMax && p.y < yMax;
     }
 
 }

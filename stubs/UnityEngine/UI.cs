@@ -9,18 +9,14 @@ namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() => isActiveAndEnabled;
-        public bool IsDestroyed() => destroyed;
     }
-    public enum MoveDirection { Left, Up, Right, Down, None }
+    public enum MoveDirection { Left, Up, Right, Down }
     public class BaseEventData
     {
         protected EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
         public bool used { get; private set; }
         public void Use() => used = true;
-        public void Reset() => used = false;
-        public GameObject selectedObject { get => m_EventSystem?.currentSelectedGameObject; set => m_EventSystem?.SetSelectedGameObject(value, this); }
     }
     public class AxisEventData : BaseEventData
     {
@@ -115,7 +111,6 @@ namespace UnityEngine.EventSystems
         public GameObject firstSelectedGameObject { get; set; }
         public GameObject currentSelectedGameObject => selected;
         public bool alreadySelecting { get; private set; }
-        public bool isFocused => true;
         protected virtual void OnEnable() { if (current == null) current = this; }
         protected virtual void OnDisable() { if (current == this) current = null; }
         protected virtual void Start() { if (selected == null && firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject); }
@@ -129,7 +124,6 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(selected, pointer, ExecuteEvents.selectHandler);
             alreadySelecting = false;
         }
-        public bool IsPointerOverGameObject() => false;
         protected virtual void Update() { if (current == this) GetComponent<BaseInputModule>()?.Process(); }
     }
 }
@@ -139,50 +133,25 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public virtual Material material { get; set; }
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => transform as RectTransform;
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
     }
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable { get; set; } = true;
     }
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get => _override ?? sprite; set => _override = value; }
         Sprite _override;
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
-        public float fillAmount { get => _fill; set => _fill = Mathf.Clamp01(value); }
-        float _fill = 1;
-        public bool fillClockwise { get; set; } = true;
-        public int fillOrigin { get; set; }
-        public bool preserveAspect { get; set; }
-        public override void SetNativeSize() { if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size; }
     }
     public class Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public Font font { get; set; }
-        public int fontSize { get; set; } = 14;
     }
 
-    public struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f), selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f };
-    }
     public struct Navigation
     {
-        [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        [Flags] public enum Mode { None = 0, Automatic = 3, Explicit = 4 }
         public Mode mode { get; set; }
         public Selectable selectOnUp { get; set; }
         public Selectable selectOnDown { get; set; }
@@ -193,15 +162,10 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler, IMoveHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
         public static readonly List<Selectable> allSelectablesArray = new List<Selectable>();
         public bool interactable { get; set; } = true;
-        public Transition transition { get; set; } = Transition.ColorTint;
-        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         public Navigation navigation { get; set; } = Navigation.defaultNavigation;
         public Graphic targetGraphic { get; set; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        public Animator animator => GetComponent<Animator>();
         protected virtual void Awake() { if (targetGraphic == null) targetGraphic = GetComponent<Graphic>(); }
         protected virtual void OnEnable() { allSelectablesArray.Add(this); }
         protected virtual void OnDisable() { allSelectablesArray.Remove(this); }
@@ -250,10 +214,8 @@ namespace UnityEngine.UI
     {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public Graphic graphic { get; set; }
         bool _on;
         public bool isOn { get => _on; set => Set(value, true); }
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
         void Set(bool value, bool notify)
         {
             if (_on == value) return;
@@ -265,20 +227,13 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        public enum Direction { LeftToRight, RightToLeft, TopToBottom }
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public Direction direction { get; set; }
-        public RectTransform fillRect { get; set; }
-        public RectTransform handleRect { get; set; }
         float _min, _max = 1, _value;
         bool _whole;
-        public float minValue { get => _min; set { _min = value; Set(_value, true); } }
-        public float maxValue { get => _max; set { _max = value; Set(_value, true); } }
-        public bool wholeNumbers { get => _whole; set { _whole = value; Set(_value, true); } }
         public float value { get => _value; set => Set(value, true); }
-        public float normalizedValue { get => _max == _min ? 0 : (_value - _min) / (_max - _min); set => value = Mathf.Lerp(_min, _max, value); }
-        public void SetValueWithoutNotify(float input) => Set(input, false);
         void Set(float v, bool notify)
         {
             v = Mathf.Clamp(v, Mathf.Min(_min, _max), Mathf.Max(_min, _max));
@@ -298,43 +253,6 @@ namespace UnityEngine.UI
             else if (!horizontal && (dir == MoveDirection.Up || dir == MoveDirection.Down)) value += (dir == MoveDirection.Up ^ reverse) ? step : -step;
             else base.OnMove(eventData);
         }
-    }
-
-
-
-    public class Dropdown : Selectable
-    {
-        public class OptionData
-        {
-            public string text { get; set; }
-            public Sprite image { get; set; }
-            public OptionData() { }
-            public OptionData(string text) { this.text = text; }
-            public OptionData(Sprite image) { this.image = image; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
-        }
-        public class DropdownEvent : UnityEvent<int> { }
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public List<OptionData> options { get; set; } = new List<OptionData>();
-        public Text captionText { get; set; }
-        public Image captionImage { get; set; }
-        int _value;
-        public int value { get => _value; set => Set(value, true); }
-        public void SetValueWithoutNotify(int input) => Set(input, false);
-        void Set(int v, bool notify)
-        {
-            v = Mathf.Clamp(v, 0, Mathf.Max(0, options.Count - 1));
-            if (v == _value) return;
-            _value = v; RefreshShownValue();
-            if (notify) onValueChanged.Invoke(v);
-        }
-        public void RefreshShownValue() { if (captionText != null) captionText.text = _value < options.Count ? options[_value].text : ""; }
-        public void AddOptions(List<string> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
-        public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); _value = 0; RefreshShownValue(); }
-        public void Show() { }
-        public void Hide() { }
     }
 
 }

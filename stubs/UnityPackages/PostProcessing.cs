@@ -37,7 +37,6 @@ namespace UnityEngine.Rendering.PostProcessing
     {
         public bool isGlobal;
         public float priority;
-        public float weight = 1f;
         public PostProcessProfile profile;
     }
 
