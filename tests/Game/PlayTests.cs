@@ -16,7 +16,7 @@ namespace Tests.Game
     {
         public override void Dispose()
         {
-            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false);
+            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false); GameDirector._bossEventPlay = true;
             base.Dispose();
         }
 
@@ -198,6 +198,57 @@ namespace Tests.Game
             Assert.Equal(1, GameDirector._stageID);
             Assert.Equal(bonus + 100, GameDirector._gameScore);   // and a hundred a star
             Assert.True(d.isEnableReachStage(1, GameDirector.DIFF_ST.NORMAL));
+        }
+
+        /// <summary>The main scene with another enemy on the stage's enemy tile; runs until play begins.</summary>
+        static GameDirector PlayWith(GameObject enemy, float w, float h, System.Action<GameDirector> set)
+        {
+            SceneManager.LoadScene("LilyMain"); Frames(1);
+            var d = Main(); set(d);
+            enemy.layer = 9; Box(enemy, w, h, false, h / 2); enemy.GetComponent<Controller2DEN>().collisionMask = 1;
+            d.GetComponent<StageObjManager>()._enemys = new[] { enemy };
+            Until(() => d.isState(GS.GAME_PROC));
+            return d;
+        }
+
+        [Fact]
+        public void AShootersBulletFliesAlongTheFloorAndKillsThePlayer()
+        {
+            Managers(); GameDirector.TutorialOn(false);
+            var shooter = Prefab("Shooter", typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionE03)); shooter.tag = "Enemy";
+            shooter.GetComponent<EnemyActionE03>()._direction = -1;
+            var shot = Prefab("Shot", typeof(SpriteRenderer), typeof(EnemyBullet)); shot.tag = "Enemy"; shot.layer = 9; Box(shot, 0.5f, 0.5f, true); shot.GetComponent<EnemyBullet>()._wallMask = 1;
+            var d = PlayWith(shooter, 0.8f, 1.6f, g => g.gameObject.AddComponent<EnemyObjectManager>()._objects = new[] { null, shot });
+            Frames(60);                                     // the player's entrance
+            d._enemys[0].GetComponent<EnemyActionE03>()._attackTriger = true;   // the attack clip's key
+            Until(() => !d.isState(GS.GAME_PROC), 300);
+            Assert.True(d.isState(GS.GAME_DEAD_IN_WAIT));
+            var bullet = Object.FindObjectOfType<EnemyBullet>();
+            Assert.InRange(bullet.transform.position.x, -8f, -6f);      // fired from 3 at the player on -7
+            Assert.Equal(3f, d._enemys[0].transform.position.x);
+        }
+
+        [Fact]
+        public void TheSpecialShotHitsABossThroughItsHitBodyAndItsLifeFalls()
+        {
+            Managers(); GameDirector.TutorialOn(false); GameDirector._bossEventPlay = false;    // a retry: the entrance event is over
+            var golem = Prefab("Golem", typeof(Controller2DEN), typeof(EnemyActionB05)); var b = golem.GetComponent<EnemyActionB05>(); b._life = 20;   // untagged: only its parts are hit
+            Obj("Sprite", null, typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionGate)).transform.SetParent(golem.transform);
+            System.Func<float, EnemyHitBody> part = y => Obj("Part", g => { g.tag = "Enemy"; g.layer = 9; Box(g, 2, 2, true, y); g.transform.SetParent(golem.transform); }, typeof(EnemyHitBody)).GetComponent<EnemyHitBody>();
+            b._HitBodys = new[] { part(1), part(3) };
+            var wave = Prefab("Wave", typeof(EnemyGanmaWave));   // its ground wave, sent while the shot flies wave.tag = "Enemy"; wave.layer = 9; Box(wave, 1.5f, 3, true);
+            var d = PlayWith(golem, 2, 3, g =>
+            {
+                Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
+                var o = g.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[15]; o[14] = wave;
+                var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 14); ex._ExObject[13] = Prefab("Quake");
+            });
+            Frames(60);                                     // the player's entrance
+            Press(KeyCode.Z); Press(KeyCode.C);
+            var boss = d._enemys[0].GetComponent<EnemyActionB05>();
+            Until(() => boss._life < 20, 120);
+            Assert.Equal(17, boss._life);                   // the special shot costs three
+            Assert.Equal(0, boss._HitBodys[0].GetDamage() + boss._HitBodys[1].GetDamage());   // read and cleared by the boss
         }
 
         [Fact]
