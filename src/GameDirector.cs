@@ -1251,7 +1251,7 @@ public class GameDirector : MonoBehaviour {
 	//	APM REAL-デモデータ読込み中であっても返す
 	bool APM_DemoplayReturn(bool z_end)
 	{
-		if (_DemoPlay && _DemoPlayStartButton || z_end)
+		if (_DemoPlay && (_DemoPlayStartButton || z_end))
 		{
 			ProgressBlocON();
 			_gameState = GAME_ST.GAME_TO_TITLE;
