@@ -379,12 +379,11 @@ public class APMController : SingletonMonoBehaviour<APMController>
     //
     public bool isEnoughCoins()
     {
-        // Free play always counts as enough. Otherwise any non-zero credit counts, even if below
-        // the game cost; isCreditsEnough checks the cost.
+        // Free play always counts as enough. Otherwise the credit must cover the game cost.
         if (_app.isFreePlay()) {
             return true;
         }
-        if (_app.GetNowCredits() != 0) {
+        if (_app.isGameCostEnough()) {
             return true;
         }
 

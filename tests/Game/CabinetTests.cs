@@ -127,18 +127,25 @@ namespace Tests.Game
             Assert.Equal("INSERT MORE COIN(S)", ui._text.text);
             Assert.False(ui._OK.activeSelf);
 
-            // One credit of a cost of two: the begin is refused and the credit kept.
+            // One credit of a cost of two: no OK yet; one more credit brings it, and OK begins play and pays two.
             Control("coin 1");
             Frames(2);
             c.BeginWaitUI();
-            Frames(1);
+            Assert.Equal((1u, false, "INSERT MORE COIN(S)"), (ApmDll.Credit.GetCredit(), ui._OK.activeSelf, ui._text.text));
+            Assert.False(c.isContinueCreditsEnough());
+            Control("coin 2");
+            Frames(2);
+            c.BeginWaitUI();
+            Assert.True(ui._OK.activeSelf);
             Submit(c);
             c.CallPlayBegin();
             Frames(3);
-            Assert.True(c.isPhase_Advatise());
-            Assert.Equal(1u, ApmDll.Credit.GetCredit());
-            Assert.False(c.isContinueCreditsEnough());
+            Assert.True(c.isPhase_GamePlay());
+            Assert.Equal(0u, ApmDll.Credit.GetCredit());
+            c.CallPlayEnd();
+            Frames(2);
 
+            Control("coin 2"); // free play keeps the credit
             Control("set APM_FREE_PLAY 1");
             Frames(2);
             Assert.True(c._FREE_PLAY.activeSelf);
