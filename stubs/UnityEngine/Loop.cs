@@ -195,7 +195,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
+        // The game's scripts end lines with "\r" for the engine's log: each is a line of its own here.
+        public static void Log(object message) => Console.WriteLine(message?.ToString().Replace("\r\n", "\n").Replace('\r', '\n'));
         public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
     }

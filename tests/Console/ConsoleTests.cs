@@ -173,7 +173,7 @@ namespace Tests.Console
             {
                 using var p = new Pty("ApmDemoPlayCs");
                 p.Wait("Call Phase = IdleAdvertise");
-                p.Wait("GAME ID : SXXX");
+                p.Wait("GAME ID : SXXX\r\n"); // a line of its own in the terminal
                 p.Send(line);
                 p.Wait("APP PHASE END : " + reason);
                 p.Wait("To [ End ]");
