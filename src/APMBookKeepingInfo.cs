@@ -43,6 +43,7 @@ public class APMBookKeepingInfo : APMTestModeMenuBase
         ProcWork();
 
         ButtonChecKsUB();
+        if (_inputWait <= 0.0f && !_isExit) ButtonCheck();
 
     }
     public void SelectableON()
@@ -117,8 +118,8 @@ public class APMBookKeepingInfo : APMTestModeMenuBase
     }
 
     /// <summary>
-    /// Update polls this instead of ButtonCheck, so only exit is handled here; the Test switch and
-    /// Submit are both ignored until _inputWait has run out.
+    /// Update polls this for exit first, then ButtonCheck for the page; the Test switch and Submit
+    /// are both ignored until _inputWait has run out.
     /// </summary>
     private void ButtonChecKsUB()
     {

@@ -72,6 +72,7 @@ public class APMTestModeDataClear : APMTestModeMenuBase
             // used again.
             case 0 : {
                 ApmDll.Sequence.ClearBackup();
+                APMLilinorSaveData.SetDefaultDataWright();
                 _window.SetActive(false);
                 Timer = 0.5f;
                 ++_DataClearPhase;

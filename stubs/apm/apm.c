@@ -63,6 +63,7 @@ static bool playing, accPlaying;
 static uint32_t playAimeId, accHandle, accKind;
 static bool accOpen;
 static time_t playStart, bootTime;
+static long clockOffset; /* seconds the cabinet's clock runs ahead */
 static Book book;
 static bool aimeBusy, aimeResult, aimeMobile, confirmPending;
 static int aimeError, confirmNext, confirmType;
@@ -113,11 +114,13 @@ static uint32_t ip(const char *s)
     return sscanf(s, "%u.%u.%u.%u", &a, &b, &c, &d) == 4 ? a << 24 | b << 16 | c << 8 | d : 0;
 }
 
+static time_t cabinetTime(void) { return time(NULL) + clockOffset; }
+
 static void clearBook(void)
 {
     memset(&book, 0, sizeof book);
     for (int i = 0; i < 32; i++) book.hist[i] = (HistItem){ i * 60, i == 31 ? UINT32_MAX : (uint32_t)i * 60 + 59, 0 };
-    bootTime = time(NULL);
+    bootTime = cabinetTime();
 }
 
 static void config(void) /* the static values; again on each `set <VAR> [value]` line */
@@ -167,6 +170,7 @@ static void config(void) /* the static values; again on each `set <VAR> [value]`
     gameCost = envl("APM_GAME_COST", 1);
     maxCredit = envl("APM_MAX_CREDIT", 24);
     readerOk = envl("APM_AIME_READER", 1);
+    clockOffset = envl("APM_CLOCK_OFFSET", 0);
 }
 
 static void init(void)
@@ -361,7 +365,7 @@ API bool AllnetAccounting_endPlay(uint32_t handle, uint32_t kind, uint32_t items
 }
 static void endPlay(void)
 {
-    uint32_t t = (uint32_t)(time(NULL) - playStart), bin = t / 60 < 31 ? t / 60 : 31;
+    uint32_t t = (uint32_t)(cabinetTime() - playStart), bin = t / 60 < 31 ? t / 60 : 31;
     playing = accPlaying = false;
     book.play += t;
     book.average = book.play / (book.games ? book.games : 1);
@@ -378,7 +382,7 @@ API bool Sequence_beginPlay(SeqBegin b, uint32_t uid, int *err, uint64_t count)
         playing = true;
         accPlaying = b.valid;
         playAimeId = uid;
-        playStart = time(NULL);
+        playStart = cabinetTime();
         book.games++;
     }
     if (err) *err = e;
@@ -410,7 +414,7 @@ GET(bool, Sequence_isTest, testBoot || exitTest)
 API Book *Sequence_getBookkeeping(void)
 {
     LOCK;
-    book.total = (uint32_t)(time(NULL) - bootTime);
+    book.total = (uint32_t)(cabinetTime() - bootTime);
     UNLOCK;
     return &book;
 }
@@ -473,7 +477,7 @@ API bool ApmSystemSetting_getClosingTimes(Closing *c) { LOCK; if (closingOk) mem
 API bool ApmSystemSetting_getTimeToClosingTime(uint32_t *sec)
 {
     LOCK;
-    time_t now = time(NULL);
+    time_t now = cabinetTime();
     struct tm t;
     localtime_r(&now, &t);
     Closing c = closing[t.tm_wday];

@@ -17,7 +17,7 @@ namespace Tests.Game
 
         public override void Dispose()
         {
-            foreach (var v in new[] { "APM_FREE_PLAY", "APM_COIN_TO_CREDIT", "APM_GAME_COST", "APM_CLOSING_TIMES", "APM_GAME_ID" }) Control("set " + v);
+            foreach (var v in new[] { "APM_FREE_PLAY", "APM_COIN_TO_CREDIT", "APM_GAME_COST", "APM_CLOSING_TIMES", "APM_GAME_ID", "APM_CLOCK_OFFSET" }) Control("set " + v);
             ApmDll.ApmDllCore.Execute();
             Environment.SetEnvironmentVariable("ABAASGS_MODE", null);
             GameDirector._Activate = false;
@@ -242,6 +242,20 @@ namespace Tests.Game
         [Fact]
         public void TestMode()
         {
+            // A play of nine minutes on the cabinet's clock: ten rows of play-time history, two pages.
+            var c = Build().c;
+            Control("coin 1");
+            Frames(2);
+            BeginWait(c);
+            Submit(c);
+            c.CallPlayBegin();
+            Frames(2);
+            Control("set APM_CLOCK_OFFSET 540");
+            c.CallPlayEnd();
+            Frames(2);
+            EngineLoop.Reset();
+            GameDirector._Activate = false;
+
             Add<InputUpdater>("InputUpdater", null);
             Add<SoundManager>("SoundManager", null);
             Add<EventSystem>("EventSystem", null);
@@ -305,6 +319,9 @@ namespace Tests.Game
 
             Open(0); // bookkeeping
             Assert.Equal(Games().ToString(), book._NumberOfGames.text);
+            Assert.Equal(("1", "0-59"), (book._HistoryPage.text, book._HistoryTime[0].text));
+            Tap("service");
+            Assert.Equal(("2", "540-599", "1"), (book._HistoryPage.text, book._HistoryTime[1].text, book._HistoryCount[1].text));
             Tap("test");
             Assert.True(menu._menuTitleSet.activeSelf);
 
@@ -327,6 +344,9 @@ namespace Tests.Game
             Assert.True(clear._CompMessage.activeSelf);
             Tap("test");
             Assert.Equal(0u, Games());
+            Open(1); // the cleared values, saved again as they are shown
+            Assert.Equal((0, 0), (level.value, lives.value));
+            Choose(gaSave);
             Restart();
             rec = APMLilinorSaveData.GetRecode();
             Assert.Equal((0, 3, 1000), (rec._GameLevel, rec._PlayerStock, rec._BgmVolume));
