@@ -2,7 +2,8 @@ using UnityEngine;
 using TMPro;
 
 /// <summary>
-/// Local hi-score name entry (off APM). Up/down picks the letter at the cursor, Submit enters it,
+/// Local hi-score name entry (off APM). Up/down on InputEX's Vertical axis, as Player reads it (arrow
+/// keys or W/S), steps the letter at the cursor once a press, Submit enters it,
 /// Cancel erases the last one, Menu ends; a full name ends at once. The name is word-checked when
 /// an APM_WordChecker sits on the same object.
 /// </summary>
@@ -16,6 +17,8 @@ public class InputNameView : MonoBehaviour
 
     string _Name = "";
     int _charIndex;
+    // 前フレームの Vertical（押した瞬間だけ 1 文字動かす）
+    float _lastAxis;
     // 0 待機、1 入力中、100 終了
     int _state;
 
@@ -25,14 +28,13 @@ public class InputNameView : MonoBehaviour
         {
             return;
         }
-        if (InputEX.isDirUp())
+        float axis = InputEX.GetAxisRaw("Vertical");
+        bool step = axis != 0 && axis != _lastAxis;
+        _lastAxis = axis;
+        if (step)
         {
-            _charIndex = (_charIndex + _chars.Length - 1) % _chars.Length;
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("se06", 0);
-        }
-        else if (InputEX.isDirDown())
-        {
-            _charIndex = (_charIndex + 1) % _chars.Length;
+            // up (+1) goes back along the row, down (-1) forward
+            _charIndex = (_charIndex + _chars.Length - (int)axis) % _chars.Length;
             SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("se06", 0);
         }
         else if (InputEX.GetButtonDown("Submit"))
@@ -82,6 +84,7 @@ public class InputNameView : MonoBehaviour
     {
         _Name = "";
         _charIndex = 0;
+        _lastAxis = InputEX.GetAxisRaw("Vertical");
         _state = 1;
         PrintName();
     }

@@ -207,26 +207,28 @@ namespace Tests.Game
             entry.AddComponent<APM_WordChecker>();
             view._nameText = Add<TextMeshProUGUI>("Name", entry);
             entry.SetActive(true); // a hi-score at game over off the cabinet, as GameDirector opens it
-            view.SetUpNameEntry();
-            // Up/down are the cabinet's switches (InputREW), stepped here as the platform's host would.
-            void Key(string sw, KeyCode key = KeyCode.None)
+            // Keys only, as a player off the cabinet presses them; a press held 3 frames steps one letter.
+            void Key(KeyCode key, int times = 1)
             {
-                foreach (bool on in new[] { true, false })
-                {
-                    if (sw != null) Control((on ? "press " : "release ") + sw);
-                    else Input.SetKey(key, on);
-                    ApmDll.ApmDllCore.Execute();
-                    Frames(1);
-                }
+                for (int i = 0; i < times; i++) { Input.SetKey(key, true); Frames(3); Input.SetKey(key, false); Frames(1); }
             }
-            Key(null, KeyCode.Return);
-            for (int i = 0; i < 21; i++) Key("up"); // A wraps to the row's end, back to X
-            for (int i = 0; i < 4; i++) Key(null, KeyCode.Return);
-            Key(null, KeyCode.Backspace);
-            Assert.Equal("AXXXX___________", view._nameText.text);
-            Key(null, KeyCode.Escape);
+            view.SetUpNameEntry();
+            Key(KeyCode.DownArrow, 12); // A -> M
+            Key(KeyCode.Return);
+            Key(KeyCode.W, 12); // M -> A
+            Key(KeyCode.Return);
+            Key(KeyCode.S, 23); // A -> X
+            Key(KeyCode.Return, 2);
+            Key(KeyCode.Backspace);
+            Assert.Equal("MAXX____________", view._nameText.text);
+            Key(KeyCode.Escape);
+            Assert.Equal("MAX", view.GetName());
+            view.SetUpNameEntry();
+            Key(KeyCode.UpArrow, 21); // A wraps to the row's end, back to X
+            Key(KeyCode.Return, 3);
+            Key(KeyCode.Escape);
             Assert.True(view.isWorkEnd());
-            Assert.Equal("A***", view.GetName());
+            Assert.Equal("***", view.GetName());
         }
 
         [Fact]
