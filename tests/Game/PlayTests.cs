@@ -109,20 +109,23 @@ namespace Tests.Game
                 d._UI_set = Obj("UIset", u =>
                 {
                     var r = u.AddComponent<UIreadyControl>(); r._parent = Obj("Ready"); r._fieldView = Texts(1)[0].gameObject; r._secsionView = Texts(1)[0].gameObject; r._readyView = Texts(1)[0].gameObject; r._demoPlayView = Obj("Demo");
+                    var e = u.AddComponent<UIeventControler>(); e._talk = Obj("Talk"); e._face = Obj("Face", null, typeof(Image)).GetComponent<Image>(); e._faceImage = new Sprite[2];
+                    var et = Texts(6); e._textEN = et[0]; e._textJP = et[1]; e._textCH1 = et[2]; e._textCH2 = et[3]; e._textKOR = et[4]; e._textSP = et[5];
                     var us = u.AddComponent<UIselecter>(); us._mainMenuUI = new GameObject[0]; us._resultUI = new[] { result, result, result, result, result, result, result, result };
                 });
                 d._UI_battle = Obj("Battle"); d._IceEffect = Obj("Ice"); d._starUI = Obj("Star", s => s.AddComponent<UINumberSet>()._number = s.AddComponent<TextMeshProUGUI>(), typeof(ZoomAnimation)).GetComponent<UINumberSet>();
                 d._continue = Obj("Continue", c => { var v = c.AddComponent<ContinueView>(); var ct = Texts(3); v._Continue = ct[0]; v._ContinueNumber = ct[1]; v._GameOver = ct[2]; }); d._continue.SetActive(false);
                 var m = g.AddComponent<TileManager>();
-                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = new TileBase[0]; m._material = new Material[5];
+                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = Tiles("event", 19); m._material = new Material[5];
                 m._HardBlock2 = m._HardBlock3 = m._HardBlock4 = m._HardBlock5 = m._HardBlock; m._SoftBlock2 = m._SoftBlock3 = m._SoftBlock4 = m._SoftBlock5 = m._SoftBlock;
                 var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new[] { enemy }; so._orb = orb; so._ExitGate = door.gameObject; so._TreasureBox = box; so._orbSep = Obj("OrbSep"); so._AnotherGate = Obj("Another");
                 var r2 = g.AddComponent<TileRebuilder>();
                 r2._hardTarget = Obj("Hard", h => h.AddComponent<TilemapCollider2D>(), typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
                 r2._softTarget = player.GetComponent<Player>()._softTile = Obj("Soft", null, typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
-                g.AddComponent<GameEventManager>(); g.AddComponent<ExObjectManager>()._ExObject = new GameObject[8];
+                var ev = g.AddComponent<GameEventManager>(); ev._faceImage = Obj("FaceImage", null, typeof(Image)).GetComponent<Image>(); ev._face = new Sprite[16]; ev._eventsLayer = Obj("Events"); ev._eventsObjectsW = new GameObject[15]; System.Array.Fill(ev._eventsObjectsW, Prefab("Lesson"));
+                g.AddComponent<ExObjectManager>()._ExObject = new GameObject[8];
                 var bgm = g.AddComponent<BG_Manager>(); bgm._back = Obj("Back", null, typeof(SpriteRenderer)); bgm._flont = Obj("Front", null, typeof(SpriteRenderer)); bgm._HardTile = r2._hardTarget.gameObject; bgm._SoftTile = r2._softTarget.gameObject;
-                bgm._backBGs = new Sprite[8]; bgm._frontBGs = new Sprite[40]; bgm._frames = new Sprite[15]; bgm._frameRender = new[] { Obj("F0", null, typeof(SpriteRenderer)), Obj("F1", null, typeof(SpriteRenderer)), Obj("F2", null, typeof(SpriteRenderer)), Obj("F3", null, typeof(SpriteRenderer)) }; bgm._Effects = new GameObject[0];
+                bgm._backBGs = new Sprite[22]; bgm._frontBGs = new Sprite[40]; bgm._frames = new Sprite[15]; bgm._frameRender = new[] { Obj("F0", null, typeof(SpriteRenderer)), Obj("F1", null, typeof(SpriteRenderer)), Obj("F2", null, typeof(SpriteRenderer)), Obj("F3", null, typeof(SpriteRenderer)) }; bgm._Effects = new GameObject[0];
                 var gc = cam.AddComponent<GameCamera>(); gc._player = player; gc._bottom = -2; gc._top = 2; gc._spotLight = Obj("Spot", null, typeof(Light));
             }).GetComponent<GameDirector>();
         }
@@ -158,8 +161,13 @@ namespace Tests.Game
                 var d = Play();                             // the story ends in the main scene (StoryTests)
                 Assert.True(d.isTutorial());
                 Assert.Equal("tutorial00", d.GetComponent<TileRebuilder>()._loadFileName);
-                var p = d._player; var c = p.GetComponent<Controller2D>();
-                Input.SetKey(KeyCode.RightArrow, true); Until(() => p.transform.position.x > 0);
+                var p = d._player; var c = p.GetComponent<Controller2D>(); var pl = p.GetComponent<Player>();
+                Until(() => d.isState(GS.GAME_EVENT_PROC));   // the first lesson's event tile lies where the player starts
+                Assert.True(pl.isActionLock("attack"));
+                Until(() => { Press(KeyCode.Return); return d.isState(GS.GAME_PROC); });   // its lines; the second one's trigger lifts the lock
+                Assert.False(pl.isActionLock("attack"));
+                Input.SetKey(KeyCode.RightArrow, true);     // lessons on (those past the charge lesson wait for its charged shot)
+                Until(() => { if (d.isState(GS.GAME_EVENT_PROC)) Press(KeyCode.Return); return p.transform.position.x > -2; });
                 Input.SetKey(KeyCode.Space, true); Frames(8); Input.SetKey(KeyCode.Space, false);   // over the enemy: its touch kills
                 Assert.True(p.transform.position.y > -1f);
                 Until(() => c.collisions.below);
