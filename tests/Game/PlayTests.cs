@@ -11,12 +11,12 @@ using GS = GameDirector.GAME_ST;
 
 namespace Tests.Game
 {
-    /// <summary>Job 20: the stage data the game ships, rebuilt into the stage's colliders, and the rules play rests on.</summary>
+    /// <summary>Jobs 20 and 23: the stage data the game ships, rebuilt into the stage's colliders, the rules play rests on, and the cabinet's attract demo.</summary>
     public class PlayTests : EngineTest
     {
         public override void Dispose()
         {
-            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false); GameDirector._bossEventPlay = true;
+            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false); GameDirector._bossEventPlay = true; GameDirector._DemoPlay = GameDirector._DemoPlayStartButton = false; GameDirector._DemoPlayPhase = 0; CabinetScene.ResetPlatform();
             base.Dispose();
         }
 
@@ -132,10 +132,10 @@ namespace Tests.Game
 
         static Tile[] Tiles(string name, int n) { var a = new Tile[n]; for (int i = 0; i < n; i++) { a[i] = ScriptableObject.CreateInstance<Tile>(); a[i].name = name + i; } return a; }
 
-        /// <summary>Loads the main scene as the game does and builds it; runs until play begins.</summary>
-        static GameDirector Play()
+        /// <summary>Loads the main scene as the game does (or takes the one the game has loaded) and builds it; runs until play begins.</summary>
+        static GameDirector Play(bool load = true)
         {
-            SceneManager.LoadScene("LilyMain"); Frames(1);
+            if (load) { SceneManager.LoadScene("LilyMain"); Frames(1); }
             var d = Main();
             Until(() => d.isState(GS.GAME_PROC));
             return d;
@@ -187,6 +187,9 @@ namespace Tests.Game
         public void TheSpecialShotDefeatsAnEnemyForAStarAndTheOrbAndDoorClearTheStage()
         {
             Managers(); GameDirector.TutorialOn(false);
+            var asb = SingletonMonoBehaviour<AssetBundleMN>.Instance; asb._UseAssetBundle = true;     // the stage data out of its bundle, as the game reads it
+            asb.AssetLoad_00_Start(); Until(() => { System.Threading.Thread.Sleep(1); return asb.isOpenReadFinish(); }, 3000);
+            asb.AssetLoad_01_Start(); Until(() => { System.Threading.Thread.Sleep(1); return asb.isSecondReadFinish(); }, 3000);
             var d = Play();
             var enemy = d._enemys[0].GetComponent<EnemyActionE01>(); var p = d._player;
             Frames(60);                                     // the entrance's shadow clip ends
@@ -196,6 +199,8 @@ namespace Tests.Game
             Assert.Equal((1, 2), (GameDirector._StarCount, p.GetComponent<Player>().getBloodCount()));
             Until(() => enemy == null, 120);            // faded out and destroyed
             Assert.True(enemy == null);
+            Until(() => d.GetGameTimer() < 99f, 1300);     // past the attract demo's 20 seconds, play goes on
+            Assert.True(d.isState(GS.GAME_PROC));
 
             Input.SetKey(KeyCode.RightArrow, true);        // past the orb to the door
             Until(() => !d.isState(GS.GAME_PROC), 600);
@@ -206,6 +211,11 @@ namespace Tests.Game
             Assert.Equal(1, GameDirector._stageID);
             Assert.Equal(bonus + 100, GameDirector._gameScore);   // and a hundred a star
             Assert.True(d.isEnableReachStage(1, GameDirector.DIFF_ST.NORMAL));
+
+            d = Play(false);                                // the main scene the game loaded, now with 1-2's shipped data
+            Assert.Equal("Stage01_02", d.GetComponent<TileRebuilder>()._loadFileName);
+            Frames(60);                                     // the entrance's shadow clip ends: it stands on the ledge it starts on
+            Assert.Equal(-1.2f, d._player.transform.position.y, 3);
         }
 
         /// <summary>The main scene with another enemy on the stage's enemy tile; runs until play begins.</summary>
@@ -330,6 +340,47 @@ namespace Tests.Game
             Assert.Equal(8, GameDirector._ReachStageListE[2]);
             Assert.True(d.isEnableReachStage(19, GameDirector.DIFF_ST.EASY));
             Assert.False(d.isEnableReachStage(19, GameDirector.DIFF_ST.NORMAL));
+        }
+
+        /// <summary>The cabinet's idle title (its APMController up) at the attract cycle's first demo; runs until the demo plays.</summary>
+        static GameDirector Demo()
+        {
+            CabinetScene.ResetPlatform(); CabinetScene.Apm();
+            GameDirector._DemoPlayPhase = 1;                // past the cycle's ranking phase
+            var t = Title();
+            Until(() => t == null, 3000);                   // 36.5 s of idle title, then the demo's main scene
+            var d = Play(false);
+            Assert.True(GameDirector._DemoPlay);
+            Assert.Equal("Stage03_03", d.GetComponent<TileRebuilder>()._loadFileName);   // stage 18
+            return d;
+        }
+
+        [Fact]
+        public void TheAttractDemoPlaysItsFirstStageAndReturnsToTheTitleAfterItsTwentySeconds()
+        {
+            var d = Demo();
+            Until(() => !d.isState(GS.GAME_PROC), 1300);   // the player stands (no recorded input) until the demo's end
+            Assert.InRange(d.GetGameTimer(), 99.9f, 100.01f);   // 20 s of the stage's 120
+            Until(() => d == null, 300);
+            Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void StartDuringTheAttractDemoLeadsToPlay()
+        {
+            var d = Demo();
+            Control("tap start");
+            Until(() => d == null, 300);
+            var t = Title();                                // the title takes the start on to the login
+            Until(() => t.isState(GS.TITLE_APM_AIME_WAIT) && AimeCs.AimeProc.GetAimePhase() == AimeCs.AimeProc.MainLoopPhase.Polling, 300);
+            Assert.True(t.isState(GS.TITLE_APM_AIME_WAIT));
+            Control("tap start");                           // no card: a guest
+            Until(() => t.isState(GS.TITLE_APM_PLAY_BEGIN_WAIT), 300);
+            Control("coin 1"); Frames(10);
+            Press(KeyCode.Return);                          // OK
+            Until(() => t == null, 600);
+            Assert.True(GameDirector._apm.isPhase_GamePlay());
+            Assert.Equal("LilyStory", SceneManager.GetActiveScene().name);
         }
     }
 }
