@@ -11,12 +11,12 @@ using GS = GameDirector.GAME_ST;
 
 namespace Tests.Game
 {
-    /// <summary>Job 20: the stage data the game ships, rebuilt into the stage's colliders, and the rules play rests on.</summary>
+    /// <summary>Jobs 20 and 23: the stage data the game ships, rebuilt into the stage's colliders, the rules play rests on, and the cabinet's attract demo.</summary>
     public class PlayTests : EngineTest
     {
         public override void Dispose()
         {
-            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false); GameDirector._bossEventPlay = true;
+            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false); GameDirector._bossEventPlay = true; GameDirector._DemoPlay = GameDirector._DemoPlayStartButton = false; GameDirector._DemoPlayPhase = 0; CabinetScene.ResetPlatform();
             base.Dispose();
         }
 
@@ -109,30 +109,33 @@ namespace Tests.Game
                 d._UI_set = Obj("UIset", u =>
                 {
                     var r = u.AddComponent<UIreadyControl>(); r._parent = Obj("Ready"); r._fieldView = Texts(1)[0].gameObject; r._secsionView = Texts(1)[0].gameObject; r._readyView = Texts(1)[0].gameObject; r._demoPlayView = Obj("Demo");
+                    var e = u.AddComponent<UIeventControler>(); e._talk = Obj("Talk"); e._face = Obj("Face", null, typeof(Image)).GetComponent<Image>(); e._faceImage = new Sprite[2];
+                    var et = Texts(6); e._textEN = et[0]; e._textJP = et[1]; e._textCH1 = et[2]; e._textCH2 = et[3]; e._textKOR = et[4]; e._textSP = et[5];
                     var us = u.AddComponent<UIselecter>(); us._mainMenuUI = new GameObject[0]; us._resultUI = new[] { result, result, result, result, result, result, result, result };
                 });
                 d._UI_battle = Obj("Battle"); d._IceEffect = Obj("Ice"); d._starUI = Obj("Star", s => s.AddComponent<UINumberSet>()._number = s.AddComponent<TextMeshProUGUI>(), typeof(ZoomAnimation)).GetComponent<UINumberSet>();
                 d._continue = Obj("Continue", c => { var v = c.AddComponent<ContinueView>(); var ct = Texts(3); v._Continue = ct[0]; v._ContinueNumber = ct[1]; v._GameOver = ct[2]; }); d._continue.SetActive(false);
                 var m = g.AddComponent<TileManager>();
-                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = new TileBase[0]; m._material = new Material[5];
+                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = Tiles("event", 19); m._material = new Material[5];
                 m._HardBlock2 = m._HardBlock3 = m._HardBlock4 = m._HardBlock5 = m._HardBlock; m._SoftBlock2 = m._SoftBlock3 = m._SoftBlock4 = m._SoftBlock5 = m._SoftBlock;
                 var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new[] { enemy }; so._orb = orb; so._ExitGate = door.gameObject; so._TreasureBox = box; so._orbSep = Obj("OrbSep"); so._AnotherGate = Obj("Another");
                 var r2 = g.AddComponent<TileRebuilder>();
                 r2._hardTarget = Obj("Hard", h => h.AddComponent<TilemapCollider2D>(), typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
                 r2._softTarget = player.GetComponent<Player>()._softTile = Obj("Soft", null, typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
-                g.AddComponent<GameEventManager>(); g.AddComponent<ExObjectManager>()._ExObject = new GameObject[8];
+                var ev = g.AddComponent<GameEventManager>(); ev._faceImage = Obj("FaceImage", null, typeof(Image)).GetComponent<Image>(); ev._face = new Sprite[16]; ev._eventsLayer = Obj("Events"); ev._eventsObjectsW = new GameObject[15]; System.Array.Fill(ev._eventsObjectsW, Prefab("Lesson"));
+                g.AddComponent<ExObjectManager>()._ExObject = new GameObject[8];
                 var bgm = g.AddComponent<BG_Manager>(); bgm._back = Obj("Back", null, typeof(SpriteRenderer)); bgm._flont = Obj("Front", null, typeof(SpriteRenderer)); bgm._HardTile = r2._hardTarget.gameObject; bgm._SoftTile = r2._softTarget.gameObject;
-                bgm._backBGs = new Sprite[8]; bgm._frontBGs = new Sprite[40]; bgm._frames = new Sprite[15]; bgm._frameRender = new[] { Obj("F0", null, typeof(SpriteRenderer)), Obj("F1", null, typeof(SpriteRenderer)), Obj("F2", null, typeof(SpriteRenderer)), Obj("F3", null, typeof(SpriteRenderer)) }; bgm._Effects = new GameObject[0];
+                bgm._backBGs = new Sprite[22]; bgm._frontBGs = new Sprite[40]; bgm._frames = new Sprite[15]; bgm._frameRender = new[] { Obj("F0", null, typeof(SpriteRenderer)), Obj("F1", null, typeof(SpriteRenderer)), Obj("F2", null, typeof(SpriteRenderer)), Obj("F3", null, typeof(SpriteRenderer)) }; bgm._Effects = new GameObject[0];
                 var gc = cam.AddComponent<GameCamera>(); gc._player = player; gc._bottom = -2; gc._top = 2; gc._spotLight = Obj("Spot", null, typeof(Light));
             }).GetComponent<GameDirector>();
         }
 
         static Tile[] Tiles(string name, int n) { var a = new Tile[n]; for (int i = 0; i < n; i++) { a[i] = ScriptableObject.CreateInstance<Tile>(); a[i].name = name + i; } return a; }
 
-        /// <summary>Loads the main scene as the game does and builds it; runs until play begins.</summary>
-        static GameDirector Play()
+        /// <summary>Loads the main scene as the game does (or takes the one the game has loaded) and builds it; runs until play begins.</summary>
+        static GameDirector Play(bool load = true)
         {
-            SceneManager.LoadScene("LilyMain"); Frames(1);
+            if (load) { SceneManager.LoadScene("LilyMain"); Frames(1); }
             var d = Main();
             Until(() => d.isState(GS.GAME_PROC));
             return d;
@@ -158,8 +161,13 @@ namespace Tests.Game
                 var d = Play();                             // the story ends in the main scene (StoryTests)
                 Assert.True(d.isTutorial());
                 Assert.Equal("tutorial00", d.GetComponent<TileRebuilder>()._loadFileName);
-                var p = d._player; var c = p.GetComponent<Controller2D>();
-                Input.SetKey(KeyCode.RightArrow, true); Until(() => p.transform.position.x > 0);
+                var p = d._player; var c = p.GetComponent<Controller2D>(); var pl = p.GetComponent<Player>();
+                Until(() => d.isState(GS.GAME_EVENT_PROC));   // the first lesson's event tile lies where the player starts
+                Assert.True(pl.isActionLock("attack"));
+                Until(() => { Press(KeyCode.Return); return d.isState(GS.GAME_PROC); });   // its lines; the second one's trigger lifts the lock
+                Assert.False(pl.isActionLock("attack"));
+                Input.SetKey(KeyCode.RightArrow, true);     // lessons on (those past the charge lesson wait for its charged shot)
+                Until(() => { if (d.isState(GS.GAME_EVENT_PROC)) Press(KeyCode.Return); return p.transform.position.x > -2; });
                 Input.SetKey(KeyCode.Space, true); Frames(8); Input.SetKey(KeyCode.Space, false);   // over the enemy: its touch kills
                 Assert.True(p.transform.position.y > -1f);
                 Until(() => c.collisions.below);
@@ -179,6 +187,9 @@ namespace Tests.Game
         public void TheSpecialShotDefeatsAnEnemyForAStarAndTheOrbAndDoorClearTheStage()
         {
             Managers(); GameDirector.TutorialOn(false);
+            var asb = SingletonMonoBehaviour<AssetBundleMN>.Instance; asb._UseAssetBundle = true;     // the stage data out of its bundle, as the game reads it
+            asb.AssetLoad_00_Start(); Until(() => { System.Threading.Thread.Sleep(1); return asb.isOpenReadFinish(); }, 3000);
+            asb.AssetLoad_01_Start(); Until(() => { System.Threading.Thread.Sleep(1); return asb.isSecondReadFinish(); }, 3000);
             var d = Play();
             var enemy = d._enemys[0].GetComponent<EnemyActionE01>(); var p = d._player;
             Frames(60);                                     // the entrance's shadow clip ends
@@ -188,6 +199,8 @@ namespace Tests.Game
             Assert.Equal((1, 2), (GameDirector._StarCount, p.GetComponent<Player>().getBloodCount()));
             Until(() => enemy == null, 120);            // faded out and destroyed
             Assert.True(enemy == null);
+            Until(() => d.GetGameTimer() < 99f, 1300);     // past the attract demo's 20 seconds, play goes on
+            Assert.True(d.isState(GS.GAME_PROC));
 
             Input.SetKey(KeyCode.RightArrow, true);        // past the orb to the door
             Until(() => !d.isState(GS.GAME_PROC), 600);
@@ -198,6 +211,11 @@ namespace Tests.Game
             Assert.Equal(1, GameDirector._stageID);
             Assert.Equal(bonus + 100, GameDirector._gameScore);   // and a hundred a star
             Assert.True(d.isEnableReachStage(1, GameDirector.DIFF_ST.NORMAL));
+
+            d = Play(false);                                // the main scene the game loaded, now with 1-2's shipped data
+            Assert.Equal("Stage01_02", d.GetComponent<TileRebuilder>()._loadFileName);
+            Frames(60);                                     // the entrance's shadow clip ends: it stands on the ledge it starts on
+            Assert.Equal(-1.2f, d._player.transform.position.y, 3);
         }
 
         /// <summary>The main scene with another enemy on the stage's enemy tile; runs until play begins.</summary>
@@ -322,6 +340,47 @@ namespace Tests.Game
             Assert.Equal(8, GameDirector._ReachStageListE[2]);
             Assert.True(d.isEnableReachStage(19, GameDirector.DIFF_ST.EASY));
             Assert.False(d.isEnableReachStage(19, GameDirector.DIFF_ST.NORMAL));
+        }
+
+        /// <summary>The cabinet's idle title (its APMController up) at the attract cycle's first demo; runs until the demo plays.</summary>
+        static GameDirector Demo()
+        {
+            CabinetScene.ResetPlatform(); CabinetScene.Apm();
+            GameDirector._DemoPlayPhase = 1;                // past the cycle's ranking phase
+            var t = Title();
+            Until(() => t == null, 3000);                   // 36.5 s of idle title, then the demo's main scene
+            var d = Play(false);
+            Assert.True(GameDirector._DemoPlay);
+            Assert.Equal("Stage03_03", d.GetComponent<TileRebuilder>()._loadFileName);   // stage 18
+            return d;
+        }
+
+        [Fact]
+        public void TheAttractDemoPlaysItsFirstStageAndReturnsToTheTitleAfterItsTwentySeconds()
+        {
+            var d = Demo();
+            Until(() => !d.isState(GS.GAME_PROC), 1300);   // the player stands (no recorded input) until the demo's end
+            Assert.InRange(d.GetGameTimer(), 99.9f, 100.01f);   // 20 s of the stage's 120
+            Until(() => d == null, 300);
+            Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void StartDuringTheAttractDemoLeadsToPlay()
+        {
+            var d = Demo();
+            Control("tap start");
+            Until(() => d == null, 300);
+            var t = Title();                                // the title takes the start on to the login
+            Until(() => t.isState(GS.TITLE_APM_AIME_WAIT) && AimeCs.AimeProc.GetAimePhase() == AimeCs.AimeProc.MainLoopPhase.Polling, 300);
+            Assert.True(t.isState(GS.TITLE_APM_AIME_WAIT));
+            Control("tap start");                           // no card: a guest
+            Until(() => t.isState(GS.TITLE_APM_PLAY_BEGIN_WAIT), 300);
+            Control("coin 1"); Frames(10);
+            Press(KeyCode.Return);                          // OK
+            Until(() => t == null, 600);
+            Assert.True(GameDirector._apm.isPhase_GamePlay());
+            Assert.Equal("LilyStory", SceneManager.GetActiveScene().name);
         }
     }
 }
