@@ -182,6 +182,7 @@ public class DifficultySelectView : MonoBehaviour
 					if (!isIn)
 					{
 						_order = _DiffEnableRange - 1;
+						GameDirector._DifficultyLevel = GameDirector._DiffList[_DiffEnableList[_order]];
 					}
 				}
 				break;

@@ -205,13 +205,12 @@ public class UIresultControl : MonoBehaviour
 
 				_timer = 0;
 				_state++;
-				// Lives bonus check comes after the star check, so on the last stage with lives
-				// left it skips the star count-up.
+				// Stars count up first; state 10 then goes on to the lives bonus on the last stage.
 				if(isStarBonusEnable()) {
 					_countUpTimer = 0;
 					_state = 10;
 				}
-				if(_lifePoint > 0 && isLastStage()) {
+				else if(_lifePoint > 0 && isLastStage()) {
 					_lifePointScore = _lifePoint;
 					_effectiveScoreNum = 0;
 					_state = 20;

@@ -41,7 +41,7 @@ namespace Tests.Game
             GameDirector._saveData = null;
             Managers();
             Obj("EventSystem", null, typeof(EventSystem));
-            var menus = new GameObject[8]; var diffs = new GameObject[8];
+            var menus = new GameObject[8]; var diffs = new GameObject[8]; var conts = new GameObject[8];
             for (int l = 0; l < 8; l++)
             {
                 menus[l] = Obj("Menu", g =>
@@ -51,12 +51,14 @@ namespace Tests.Game
                 });
                 diffs[l] = Obj("Difficulty", g => { var v = g.AddComponent<DifficultySelectView>(); var t = Texts(2); v._DifficultyText = t[0]; v._SectionText = t[1]; });
                 diffs[l].SetActive(false);
+                conts[l] = new GameObject("ContinueStage"); conts[l].SetActive(false);      // woken by the Director
+                var c = conts[l].AddComponent<StageSelectView>(); var ct = Texts(3); c._place = ct[0]; c._text = ct[1]; c._WaitTimer = ct[2];
             }
             var cam = Obj("Camera");
             return Obj("Director", g =>
             {
                 var d = g.AddComponent<GameDirector>(); d._thisSceneID = 0; d._fade = Fade(); d._MainCamera = cam;
-                var s = g.AddComponent<UIselecter>(); s._mainMenuUI = menus; s._difficultyUI = diffs;
+                var s = g.AddComponent<UIselecter>(); s._mainMenuUI = menus; s._difficultyUI = diffs; s._continueUI = conts;
                 System.Func<Image> img = () => Obj("Img", null, typeof(Image)).GetComponent<Image>();
                 var ti = g.AddComponent<TitleInControl>(); ti._logo = img(); ti._fl00 = img(); ti._fl01 = img(); ti._fl02 = img(); ti._fl00All = img(); ti._fl10 = img(); ti._fl11 = img(); ti._fl12 = img(); ti._fl10All = img(); ti._mainLogo = Obj("Logo"); ti._effectLogo = Obj("Effect");
                 g.AddComponent<UIsound>();
@@ -99,7 +101,7 @@ namespace Tests.Game
             var result = new GameObject("Result"); result.SetActive(false);     // shown by the Director at a clear
             var rc = result.AddComponent<UIresultControl>(); var rt = Texts(9);
             rc._timerView = rt[0].gameObject; rc._timerBonus = rt[1].gameObject; rc._scoreView = rt[2].gameObject; rc._lifeText = rt[3].gameObject; rc._life = rt[4].gameObject; rc._lifeBonus = rt[5].gameObject; rc._extendScoreView = rt[6].gameObject; rc._StarCount = rt[7]; rc._StarScore = rt[8];
-            rc._parent = Obj("Panel"); rc._newRecord = Obj("New"); rc._hitAnyKey = Obj("HitAnyKey"); rc._treasureView = Obj("Treasure"); rc._treasureColorView = Obj("Color"); rc._umbleraColorView = Obj("Umbrella"); rc._StarUI = Obj("StarUI");
+            rc._parent = Obj("Panel"); rc._newRecord = Obj("New"); rc._hitAnyKey = Obj("HitAnyKey"); rc._treasureView = Obj("Treasure"); rc._treasureColorView = Obj("Color"); rc._umbleraColorView = Obj("Umbrella", null, typeof(Image)); Texts(1)[0].transform.SetParent(rc._umbleraColorView.transform); rc._ExColorIcons = new Sprite[7]; rc._StarUI = Obj("StarUI");
             return Obj("Director", g =>
             {
                 var d = g.AddComponent<GameDirector>(); d._thisSceneID = 1; d._stageLoadUpdate = true; d._fade = Fade(); d._fadeOver = Obj("FadeOver", null, typeof(Image), typeof(FadeScreenOver)).GetComponent<FadeScreenOver>();
@@ -216,6 +218,42 @@ namespace Tests.Game
             Assert.Equal("Stage01_02", d.GetComponent<TileRebuilder>()._loadFileName);
             Frames(60);                                     // the entrance's shadow clip ends: it stands on the ledge it starts on
             Assert.Equal(-1.2f, d._player.transform.position.y, 3);
+        }
+
+        [Fact]
+        public void TheLastStagesResultAddsTheStarsAndThenTheLives()
+        {
+            Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 31; GameDirector._gameScore = 1000;
+            var d = Play();
+            Frames(60); Press(KeyCode.Z); Press(KeyCode.C);  // the enemy, for a star
+            Until(() => GameDirector._StarCount == 1, 120);
+            Frames(120);
+            Input.SetKey(KeyCode.RightArrow, true);
+            Until(() => !d.isState(GS.GAME_PROC), 600);
+            Input.SetKey(KeyCode.RightArrow, false);
+            int bonus = (int)d.GetGameTimer() * 100;
+            var result = d._UI_set.GetComponent<UIselecter>().GetResultUI(0);
+            Assert.True(d.isState(GS.GAME_CLARE_PROC));
+            Until(() => d.isState(GS.GAME_RESULT)); Frames(1);
+            Until(() => result._hitAnyKey.activeSelf, 3000);
+            Assert.True(result._hitAnyKey.activeSelf);
+            Assert.Equal(1000 + bonus + 100 + 50000 * GameDirector._playerStock, GameDirector._gameScore);   // a hundred a star, then 50000 a life
+        }
+
+        [Fact]
+        public void ContinueWithEasyProgressOnlyStartsOnEasyAtTheSavedStage()
+        {
+            var save = new SaveManager(); save.SetUp();
+            save.GetSaveBlock().SetReachStage(new byte[] { 0x0F, 0, 0, 0, 0, 0, 0, 0 }, GameDirector.DIFF_ST.EASY);   // 1-1 to 1-4 on Easy
+            save.Save(); save.OnDestroyProc();
+            var t = Title();
+            Until(() => t.isState(GS.TITLE_PROC));
+            Press(KeyCode.Return);                          // "continue", where saved progress puts the cursor
+            Assert.True(t.isState(GS.TITLE_PROC_CONTINUE_LEVEL_WAIT));
+            Press(KeyCode.Return);                          // the only difficulty listed
+            Press(KeyCode.Return);                          // the furthest stage reached
+            Until(() => t == null);
+            Assert.Equal(("LilyMain", GameDirector.DIFF_ST.EASY, 3), (SceneManager.GetActiveScene().name, GameDirector._DifficultyLevel, GameDirector._stageID));
         }
 
         /// <summary>The main scene with another enemy on the stage's enemy tile; runs until play begins.</summary>
