@@ -227,7 +227,7 @@ namespace Tests.Game
             var d = Play();
             Frames(60); Press(KeyCode.Z); Press(KeyCode.C);  // the enemy, for a star
             Until(() => GameDirector._StarCount == 1, 120);
-            Frames(120);
+            Frames(120);                                    // it fades out of the way
             Input.SetKey(KeyCode.RightArrow, true);
             Until(() => !d.isState(GS.GAME_PROC), 600);
             Input.SetKey(KeyCode.RightArrow, false);
