@@ -69,8 +69,8 @@ public class TileRebuilder : MonoBehaviour
 
         int width = _tiles._stageInfo._width;
         int height = _tiles._stageInfo._height;
-        // Rows run from 1 while y1 < height, so the last table row (index height) is never placed.
-        for (int y1 = statsDataRow; y1 < height; y1++)
+        // Rows run from 1 to height: the last table row is the room's lowest (minY).
+        for (int y1 = statsDataRow; y1 <= height; y1++)
         {
             for (int x1 = 0; x1 < width; x1++)
             {
