@@ -10,7 +10,7 @@ using static Tests.Game.CabinetScene;
 
 namespace Tests.Game
 {
-    /// <summary>Jobs 11, 12 and 16: operator test mode, credits and play, cabinet notices.</summary>
+    /// <summary>Jobs 11, 12, 16, 25 and 26: operator test mode, credits and play, cabinet notices, the cloud client's sample, APMWorkTest.</summary>
     public class CabinetTests : EngineTest
     {
         public CabinetTests() { ResetPlatform(); }
@@ -375,6 +375,30 @@ namespace Tests.Game
             Restart();
             Assert.Equal(ApmDll.Backup.BackupRecordStatus.BrokenData, ApmDll.Backup.GetRecordStatus(0));
             Assert.Equal(0, APMLilinorSaveData.GetRecode()._GameLevel);
+        }
+
+        [Fact]
+        public void CloudSampleChecksTheServerAndDownloadsUser1000OrShowsEachError()
+        {
+            var s = Add<Sample>("Sample"); s.msgText = Add<Text>("msg");
+            Frames(1);
+            ABaaSGs.Instance.uploadUserData(0, false, "{\"user\":{\"user_id\":1000,\"name\":\"LILY\"}}", st => { }).MoveNext();   // user 1000's record on the server
+            s.pushButton(); // the scene's button
+            Frames(70);
+            Assert.Equal("サーバ死活確認：成功\nユーザデータの取得：成功\n{\"online\":0,\"user\":{\"user_id\":1000,\"name\":\"LILY\"}}", s.msgText.text);
+            Environment.SetEnvironmentVariable("ABAASGS_MODE", "down");
+            s.pushButton();
+            Frames(70);
+            Assert.Equal("サーバ死活確認：失敗\ncheckServer ERROR: return = LIBAPI_STATUS_ERROR_CONNECTION\nユーザデータの取得：失敗\ndownloadUserData ERROR: return = LIBAPI_STATUS_ERROR_CONNECTION\n", s.msgText.text);
+        }
+
+        [Fact]
+        public void WorkTestRunsTheSequenceAppInTestMode()
+        {
+            var w = Add<APMWorkTest>("APMWorkTest");
+            Frames(30);
+            var app = (ApmDemoPlayCs.App)typeof(APMWorkTest).GetField("_app", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(w);
+            Assert.Equal((ApmDemoPlayCs.App.Phase.IdleTestMode, true), (app.GetPhase(), app.IsRunning()));
         }
     }
 }

@@ -11,7 +11,7 @@ using GS = GameDirector.GAME_ST;
 
 namespace Tests.Game
 {
-    /// <summary>Jobs 20 and 23: the stage data the game ships, rebuilt into the stage's colliders, the rules play rests on, and the cabinet's attract demo.</summary>
+    /// <summary>Jobs 20, 23 and 24: the stage data the game ships, rebuilt into the stage's colliders, the rules play rests on, the cabinet's attract demo, and a room the stage tool writes, built back.</summary>
     public class PlayTests : EngineTest
     {
         public override void Dispose()
@@ -344,6 +344,29 @@ namespace Tests.Game
             Assert.Equal(new Vector3(-7, -3, 0), so._player.transform.position);
             Assert.Equal(new Vector3(3, -3, 0), Assert.Single(d._enemys).transform.position);
             Assert.Equal((new Vector3(5, -3, 0), new Vector3(9, -3, 0)), (so._orb.transform.position, so._ExitGate.transform.position));
+        }
+
+        [Fact]
+        public void TheStageToolWritesAPaintedRoomAndTheGameBuildsEveryBlockBack()
+        {
+            Managers(); GameDirector.TutorialOn(false);
+            var hard = new HashSet<Vector3Int>(); var obj = Tiles("obj", 3); var block = Tiles("hard", 1)[0];
+            for (int x = -6; x <= 5; x++) hard.Add(new Vector3Int(x, -5, 0));     // the floor: the room's lowest row
+            for (int y = -4; y <= 0; y++) { hard.Add(new Vector3Int(-6, y, 0)); hard.Add(new Vector3Int(5, y, 0)); }
+            Obj("Room", g =>                                // the tool's Tilemap, painted
+            {
+                var map = g.GetComponent<Tilemap>(); foreach (var c in hard) map.SetTile(c, block);
+                map.SetTile(new Vector3Int(0, -2, 0), Tiles("soft", 1)[0]); map.SetTile(new Vector3Int(-4, -3, 0), obj[0]); map.SetTile(new Vector3Int(1, -4, 0), obj[1]); map.SetTile(new Vector3Int(3, -4, 0), obj[2]);
+                g.AddComponent<TileAnaraize>()._outputFileName = "ToolRoom";
+            }, typeof(Tilemap));
+            var d = Main(); d._editMode = true; var r = d.GetComponent<TileRebuilder>(); r._loadFileName = "ToolRoom";   // edit mode builds the file named
+            Frames(1);
+            System.IO.File.Delete(Application.dataPath + "/Resources/st/ToolRoom.csv");
+            Assert.Equal(hard.Count, CountTiles(r._hardTarget));
+            Assert.All(hard, c => Assert.True(r._hardTarget.HasTile(c)));
+            Assert.Equal(1, CountTiles(r._softTarget)); Assert.True(r._softTarget.HasTile(new Vector3Int(0, -2, 0)));
+            var so = d.GetComponent<StageObjManager>();
+            Assert.Equal((new Vector3(-3, -4, 0), new Vector3(2, -4, 0), new Vector3(4, -4, 0)), (so._player.transform.position, so._orb.transform.position, so._ExitGate.transform.position));
         }
 
         static int CountTiles(Tilemap map) { var b = map.cellBounds; int n = 0; for (int y = b.yMin; y < b.yMax; y++) for (int x = b.xMin; x < b.xMax; x++) if (map.HasTile(new Vector3Int(x, y, 0))) n++; return n; }
