@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using TMPro;
@@ -395,10 +396,10 @@ namespace Tests.Game
         [Fact]
         public void WorkTestRunsTheSequenceAppInTestMode()
         {
-            var w = Add<APMWorkTest>("APMWorkTest");
-            Frames(30);
-            var app = (ApmDemoPlayCs.App)typeof(APMWorkTest).GetField("_app", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(w);
-            Assert.Equal((ApmDemoPlayCs.App.Phase.IdleTestMode, true), (app.GetPhase(), app.IsRunning()));
+            var log = new StringWriter(); var was = System.Console.Out; System.Console.SetOut(log);     // the app tells its phases in the log
+            try { Add<APMWorkTest>("APMWorkTest"); Frames(30); } finally { System.Console.SetOut(was); }
+            Assert.Contains("[ DaemonWait ] To [ IdleTestMode ]", log.ToString());
+            Assert.DoesNotContain("APP PHASE END", log.ToString());
         }
     }
 }
