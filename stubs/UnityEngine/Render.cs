@@ -95,9 +95,16 @@ namespace UnityEngine
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => Play(StringToHash(stateName), layer, normalizedTime);
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0) { states[Math.Max(layer, 0)] = (stateNameHash, float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime); playStart = Time.time; }
         float playStart;
-        // No controller: a played state is a one-second clip that ends (leaves for the empty entry state) when it has run.
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
-            states.TryGetValue(layerIndex, out var s) && s.time + (Time.time - playStart) * speed <= 1 ? new AnimatorStateInfo { hash = s.hash, time = s.time + (Time.time - playStart) * speed, len = 1 } : default;
+        // The transitions a scene's controller asset holds: the state an ended state moves on to.
+        public Dictionary<string, string> transitions { get; } = new Dictionary<string, string>();
+        // A played state is a one-second clip; when it has run it moves on by its transition, or without one ends (leaves for the empty entry state).
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            if (!states.TryGetValue(layerIndex, out var s)) return default;
+            int hash = s.hash; float time = s.time + (Time.time - playStart) * speed; string next;
+            while (time > 1 && (next = transitions.FirstOrDefault(t => StringToHash(t.Key) == hash).Value) != null) { hash = StringToHash(next); time -= 1; }
+            return time <= 1 ? new AnimatorStateInfo { hash = hash, time = time, len = 1 } : default;
+        }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
     }
 

@@ -16,7 +16,7 @@ namespace Tests.Game
     {
         public override void Dispose()
         {
-            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false); GameDirector._bossEventPlay = true; GameDirector._DemoPlay = GameDirector._DemoPlayStartButton = false; GameDirector._DemoPlayPhase = 0; CabinetScene.ResetPlatform();
+            GameDirector._gameScore = 0; GameDirector._playerStock = 2; GameDirector._stageID = GameDirector._stageOrder = GameDirector._StarCount = Player._abilityID = 0; GameDirector._DifficultyLevel = GameDirector.DIFF_ST.NORMAL; GameDirector.TutorialOn(false); GameDirector._bossEventPlay = true; GameDirector._DemoPlay = GameDirector._DemoPlayStartButton = false; GameDirector._DemoPlayPhase = 0; GameDirector._gameMode = GameDirector.GAME_MODE.SINGLE; CabinetScene.ResetPlatform();
             base.Dispose();
         }
 
@@ -331,6 +331,50 @@ namespace Tests.Game
             d.setState(GS.GAME_DEAD);
             Until(() => SceneManager.GetActiveScene().name != "LilyMain", 3000);
             Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void ThePauseMenusModeButtonBringsZashaInOnTheKeysAndSendsHerAway()
+        {
+            Managers(); GameDirector.TutorialOn(false);
+            var d = Play();
+            Obj("EventSystem", null, typeof(EventSystem));
+            var menu = new GameObject("Pause"); menu.SetActive(false);      // shown by the Director
+            var pc = menu.AddComponent<UIpauseControl>(); pc._parent = Obj("Panel"); pc._buttonList = new Button[5];
+            for (int i = 0; i < 5; i++) { int id = i; (pc._buttonList[i] = Obj("Button" + i, b => b.transform.SetParent(pc._parent.transform), typeof(Button)).GetComponent<Button>()).onClick.AddListener(() => pc.ButtonDown(id)); }
+            pc._buttonList[4].gameObject.AddComponent<ButtonTextIF>()._list = new[] { Obj("Single"), Obj("Multi") };
+            d._UI_set.GetComponent<UIselecter>()._pauseUI = new[] { menu, menu, menu, menu, menu, menu, menu, menu };
+            var cam = Obj("ZashaCamera", c => { var z = c.AddComponent<ZashaCamera>(); z._MainCamera = d._MainCamera.AddComponent<Camera>(); z._ViewImage = Obj("View"); z._light = Obj("Light"); }, typeof(Camera)).GetComponent<ZashaCamera>();
+            d._player2 = cam._target = Obj("Zasha", g =>     // wakes in single mode and puts itself away
+            {
+                g.layer = 8; Box(g, 1.5f, 1.4f); g.AddComponent<Controller2D>().collisionMask = 1;
+                var z = g.AddComponent<PlayerZasha>(); z._camera = cam;
+                System.Func<string, System.Type[], GameObject> part = (n, t) => { var o = Obj(n, null, t); o.transform.SetParent(g.transform); return o; };
+                z._DrawBody = part("DrawBody", new[] { typeof(SpriteRenderer), typeof(Animator) }); z._DrawBody.GetComponent<Animator>().transitions["call"] = "wait";   // its controller's
+                z._HitBody = part("HitBody", new System.Type[0]); z._WallBody = part("WallBody", new System.Type[0]);
+                z._AttackBody = part("AttackBody", new[] { typeof(Animator) }); Obj("Rush", null, typeof(ZashaRushCollision)).transform.SetParent(z._AttackBody.transform);
+                z._Shot = part("Shot", new[] { typeof(ZashaAttack) }); z._PlatFormer = part("PlatFormer", new[] { typeof(ZashaPlatform) });
+                z._blood = part("Blood", new[] { typeof(BloodPointerFreeManager) }).GetComponent<BloodPointerFreeManager>(); z._soul = part("Soul", new[] { typeof(ParticleSystem) }).GetComponent<ParticleSystem>();
+            });
+            var p = d._player.transform; var zt = d._player2.transform;
+
+            Press(KeyCode.Escape);
+            pc._buttonList[4].Select(); Press(KeyCode.Return);   // the cursor on the mode button ("Single")
+            Frames(5);
+            Assert.Equal((GameDirector.GAME_MODE.MULTI, true, true), (GameDirector._gameMode, d._player2.activeSelf, d.isState(GS.GAME_PROC)));
+            Frames(90);                                     // warps to the player and calls, then waits
+            Assert.Equal(p.position.x, zt.position.x, 3);
+            float zx = zt.position.x, px = p.position.x;
+            Input.SetKey(KeyCode.RightArrow, true); Frames(30); Input.SetKey(KeyCode.RightArrow, false);
+            Assert.True(zt.position.x > zx + 1 && p.position.x > px + 1);
+
+            Press(KeyCode.Escape); Press(KeyCode.Return);   // the cursor stays on the mode button
+            Frames(10);
+            Assert.Equal((GameDirector.GAME_MODE.SINGLE, false, true), (GameDirector._gameMode, d._player2.activeSelf, d.isState(GS.GAME_PROC)));
+            zx = zt.position.x; px = p.position.x;
+            Input.SetKey(KeyCode.LeftArrow, true); Frames(30); Input.SetKey(KeyCode.LeftArrow, false);
+            Assert.Equal(zx, zt.position.x);
+            Assert.True(p.position.x < px - 1);
         }
 
         [Fact]
