@@ -118,9 +118,10 @@ namespace Tests.Game
                 d._UI_battle = Obj("Battle"); d._IceEffect = Obj("Ice"); d._starUI = Obj("Star", s => s.AddComponent<UINumberSet>()._number = s.AddComponent<TextMeshProUGUI>(), typeof(ZoomAnimation)).GetComponent<UINumberSet>();
                 d._continue = Obj("Continue", c => { var v = c.AddComponent<ContinueView>(); var ct = Texts(3); v._Continue = ct[0]; v._ContinueNumber = ct[1]; v._GameOver = ct[2]; }); d._continue.SetActive(false);
                 var m = g.AddComponent<TileManager>();
-                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = Tiles("event", 19); m._material = new Material[5];
+                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 21); m._MapObj = new TileBase[0]; m._EventObj = Tiles("event", 19); m._material = new Material[5];
                 m._HardBlock2 = m._HardBlock3 = m._HardBlock4 = m._HardBlock5 = m._HardBlock; m._SoftBlock2 = m._SoftBlock3 = m._SoftBlock4 = m._SoftBlock5 = m._SoftBlock;
-                var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new[] { enemy }; so._orb = orb; so._ExitGate = door.gameObject; so._TreasureBox = box; so._orbSep = Obj("OrbSep"); so._AnotherGate = Obj("Another");
+                var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new GameObject[21]; so._enemys[0] = enemy; so._orb = orb; so._ExitGate = door.gameObject; so._TreasureBox = box; so._AnotherGate = Obj("Another");
+                so._orbSep = new GameObject("OrbSep"); so._orbSep.SetActive(false); so._orbSep.layer = 2; Box(so._orbSep, 1, 1, true, 0.5f); so._orbSep.AddComponent<Controller2DEN>().collisionMask = 1; so._orbSep.AddComponent<OrbSepControl>();   // shown by a boss's defeat
                 var r2 = g.AddComponent<TileRebuilder>();
                 r2._hardTarget = Obj("Hard", h => h.AddComponent<TilemapCollider2D>(), typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
                 r2._softTarget = player.GetComponent<Player>()._softTile = Obj("Soft", null, typeof(Tilemap), typeof(TilemapRenderer)).GetComponent<Tilemap>();
@@ -221,14 +222,28 @@ namespace Tests.Game
         }
 
         [Fact]
-        public void TheLastStagesResultAddsTheStarsAndThenTheLives()
+        public void TheLastStagesMedusaEntersFallsForTheOrbAndTheResultAddsTheStarsAndThenTheLives()
         {
             Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 31; GameDirector._gameScore = 1000;
-            var d = Play();
-            Frames(60); Press(KeyCode.Z); Press(KeyCode.C);  // the enemy, for a star
-            Until(() => GameDirector._StarCount == 1, 120);
-            Frames(120);                                    // it fades out of the way
-            Input.SetKey(KeyCode.RightArrow, true);
+            var medusa = Prefab("Medusa", typeof(Controller2DEN), typeof(EnemyActionB04)); medusa.tag = "Enemy";
+            GameObject Part(string n, params System.Type[] t) => Obj(n, g => g.transform.SetParent(medusa.transform), t);
+            var b = medusa.GetComponent<EnemyActionB04>(); b._life = 3;   // its inspector's life, shortened to one special shot
+            b._body = Part("Head", typeof(SpriteRenderer), typeof(Animator), typeof(EnemyHead)); b._sencer = Part("Sencer", typeof(BulletSencer)).GetComponent<BulletSencer>(); b._eyes = Part("Eyes", typeof(EyeTrailControl)).GetComponent<EyeTrailControl>();
+            b._tails = Part("Tail", typeof(TailControler)).GetComponent<TailControler>(); b._tails._body = b._body;
+            for (int i = 0; i < 40; i++) Obj("Block", null, typeof(SpriteRenderer)).transform.SetParent(b._tails.transform);   // the tail's segments
+            var d = PlayWith(medusa, 2, 4, g =>
+            {
+                Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
+                g.gameObject.AddComponent<EnemyObjectManager>()._objects = new[] { null, null, null, null, null, null, Prefab("Snake", typeof(EnemyBulletSnake)) };
+                var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 9); System.Array.Fill(ex._ExObject, Prefab("Statue"), 6, 3);
+            }, 19);
+            Assert.False(GameDirector._bossEventPlay);      // boss mode held GAME_READY_BOSS_EV until the Medusa's entrance ended
+            Assert.Equal("Medusa", d._UI_battle.GetComponentInChildren<TextMeshProUGUI>().text);
+            var sep = d.GetComponent<StageObjManager>()._orbSep;
+            Press(KeyCode.Z); Press(KeyCode.C);             // the special shot: a star, and the Medusa falls
+            Until(() => sep.activeSelf, 200);
+            Frames(150);                                    // its orb drops to the floor
+            Input.SetKey(KeyCode.RightArrow, true);         // through that orb to the room's orb and the door
             Until(() => !d.isState(GS.GAME_PROC), 600);
             Input.SetKey(KeyCode.RightArrow, false);
             int bonus = (int)d.GetGameTimer() * 100;
@@ -256,13 +271,13 @@ namespace Tests.Game
             Assert.Equal(("LilyMain", GameDirector.DIFF_ST.EASY, 3), (SceneManager.GetActiveScene().name, GameDirector._DifficultyLevel, GameDirector._stageID));
         }
 
-        /// <summary>The main scene with another enemy on the stage's enemy tile; runs until play begins.</summary>
-        static GameDirector PlayWith(GameObject enemy, float w, float h, System.Action<GameDirector> set)
+        /// <summary>The main scene with another enemy on the stage's enemy tile of the given type; runs until play begins.</summary>
+        static GameDirector PlayWith(GameObject enemy, float w, float h, System.Action<GameDirector> set, int type = 0)
         {
             SceneManager.LoadScene("LilyMain"); Frames(1);
             var d = Main(); set(d);
             enemy.layer = 9; Box(enemy, w, h, false, h / 2); enemy.GetComponent<Controller2DEN>().collisionMask = 1;
-            d.GetComponent<StageObjManager>()._enemys = new[] { enemy };
+            d.GetComponent<StageObjManager>()._enemys[type] = enemy;
             Until(() => d.isState(GS.GAME_PROC));
             return d;
         }
