@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -118,7 +119,7 @@ namespace Tests.Game
                 d._UI_battle = Obj("Battle"); d._IceEffect = Obj("Ice"); d._starUI = Obj("Star", s => s.AddComponent<UINumberSet>()._number = s.AddComponent<TextMeshProUGUI>(), typeof(ZoomAnimation)).GetComponent<UINumberSet>();
                 d._continue = Obj("Continue", c => { var v = c.AddComponent<ContinueView>(); var ct = Texts(3); v._Continue = ct[0]; v._ContinueNumber = ct[1]; v._GameOver = ct[2]; }); d._continue.SetActive(false);
                 var m = g.AddComponent<TileManager>();
-                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 1); m._MapObj = new TileBase[0]; m._EventObj = Tiles("event", 19); m._material = new Material[5];
+                m._StageObj = Tiles("obj", 8); m._HardBlock = Tiles("hard", 15); m._SoftBlock = Tiles("soft", 1); m._Enemys = Tiles("enemy", 21); m._MapObj = Tiles("map", 3); m._EventObj = Tiles("event", 19); m._material = new Material[5];
                 m._HardBlock2 = m._HardBlock3 = m._HardBlock4 = m._HardBlock5 = m._HardBlock; m._SoftBlock2 = m._SoftBlock3 = m._SoftBlock4 = m._SoftBlock5 = m._SoftBlock;
                 var so = g.AddComponent<StageObjManager>(); so._player = player; so._enemys = new[] { enemy }; so._orb = orb; so._ExitGate = door.gameObject; so._TreasureBox = box; so._orbSep = Obj("OrbSep"); so._AnotherGate = Obj("Another");
                 var r2 = g.AddComponent<TileRebuilder>();
@@ -344,6 +345,62 @@ namespace Tests.Game
             Assert.Equal(new Vector3(-7, -3, 0), so._player.transform.position);
             Assert.Equal(new Vector3(3, -3, 0), Assert.Single(d._enemys).transform.position);
             Assert.Equal((new Vector3(5, -3, 0), new Vector3(9, -3, 0)), (so._orb.transform.position, so._ExitGate.transform.position));
+        }
+
+        /// <summary>The stage enemies' and map objects' prefabs at their _enemys and _MapObj indexes (the walker's body, drawn by the children a class draws through), and the shots they take.</summary>
+        static void Kinds(GameDirector d)
+        {
+            System.Func<string, GameObject, System.Type, GameObject> part = (n, p, t) => { var g = Prefab(n, t); g.layer = 9; g.transform.SetParent(p.transform); return g; };
+            System.Func<System.Type, int, GameObject> kind = (c, n) =>
+            {
+                var e = Prefab(c.Name, typeof(Controller2DEN), c); e.tag = "Enemy"; e.layer = 9; Box(e, 0.8f, 1.6f, false, 0.8f);
+                var ctl = e.GetComponent<Controller2DEN>(); ctl.collisionMask = ctl.collisionMaskDown = 1;
+                if (n == 0) { e.AddComponent<SpriteRenderer>(); e.AddComponent<Animator>(); }
+                for (int i = 0; i < n; i++) part("Draw" + i, e, typeof(SpriteRenderer)).AddComponent<Animator>();
+                return e;
+            };
+            var so = d.GetStageObjManager();
+            var spider = kind(typeof(EnemyActionE08), 1); part("String", spider, typeof(LineRenderer)); spider.GetComponent<EnemyActionE08>()._StringTop = part("StringTop", spider, typeof(SpriteRenderer));
+            var mantis = kind(typeof(EnemyActionE07), 1); (mantis.GetComponent<EnemyActionE07>()._draw = mantis.transform.GetChild(0).gameObject).AddComponent<EnemyActionGate>();
+            var flyer = kind(typeof(EnemyActionE02), 0); flyer.GetComponent<EnemyActionE02>()._flying = true;
+            so._enemys = new[] { so._enemys[0], flyer, kind(typeof(EnemyActionE03), 0), kind(typeof(EnemyActionE04), 3), kind(typeof(EnemyActionE05), 0), spider, kind(typeof(EnemyActionE06), 1), mantis, kind(typeof(EnemyActionE09), 0), kind(typeof(EnemyActionG01), 2) };
+            so._MapObj = new GameObject[3];
+            for (int i = 0; i < 3; i++)
+            {
+                var m = so._MapObj[i] = Prefab("Map" + i, typeof(Controller2DEN), i < 2 ? typeof(MapObject) : typeof(MapObjectMBlock)); m.tag = "Enemy"; m.layer = 9; Box(m, 1, 1, true, 0.5f);
+                m.GetComponent<Controller2DEN>().collisionMask = 1; m.GetComponent<MapObject>()._mapObjectType = i;
+            }
+            var b = so._MapObj[2].GetComponent<MapObjectMBlock>(); b._PhisicsBody = part("Body", b.gameObject, typeof(BoxCollider2D)); b._WaitBody = part("Wait", b.gameObject, typeof(BoxCollider2D));
+            var o = d.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[16]; o[1] = Prefab("Shot", typeof(EnemyBullet)); o[15] = Prefab("Stone", typeof(EnemyBulletStone));
+        }
+
+        [Fact]
+        public void TheShippedRoomsPlaceEachEnemyClassOnItsMarkerTheMapObjectsAndTheTreasureBoxAndEachEnemyRuns()
+        {
+            var rooms = new (int stage, System.Type cls, int type, int race)[] { (2, typeof(EnemyActionE01), 0, 0), (3, typeof(EnemyActionE02), 1, 0), (4, typeof(EnemyActionE03), 2, 0), (5, typeof(EnemyActionE05), 4, 3),
+                (6, typeof(EnemyActionE06), 6, 0), (8, typeof(EnemyActionE04), 3, 2), (9, typeof(EnemyActionE07), 7, 0), (10, typeof(EnemyActionE08), 5, 0), (11, typeof(EnemyActionE09), 8, 0), (12, typeof(EnemyActionG01), 9, 1) };
+            var race = typeof(EnemyActionE01).GetField("_RaceType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);   // no reader: only the classes act on it
+            var log = new System.IO.StringWriter(); var outp = System.Console.Out; System.Console.SetOut(log);
+            try
+            {
+                Managers(); GameDirector.TutorialOn(false);
+                foreach (var (stage, cls, type, rt) in rooms)
+                {
+                    GameDirector._stageID = GameDirector._stageOrder = stage;
+                    SceneManager.LoadScene("LilyMain"); Frames(1);
+                    var d = Main(); Kinds(d); Frames(1);
+                    var e = Assert.Single(d._enemys).GetComponent<EnemyActionE01>();
+                    Assert.Equal((stage, cls, type, rt, new Vector3(3, -3, 0)), (stage, e.GetType(), e.GetTypeId(), (int)race.GetValue(e), e.transform.position));
+                    var box = d.GetStageObjManager()._TreasureBox; bool put = stage == 2 || stage == 12;
+                    Assert.Equal((put, put ? new Vector3(-9, -2, 0) : Vector3.zero), (box.transform.GetChild(0).gameObject.activeSelf, box.transform.position));
+                    var maps = Object.FindObjectsOfType<MapObject>().Select(m => (m.GetType(), m.GetObjectType(), m.transform.position));
+                    Assert.Equal(stage == 2 ? new[] { (typeof(MapObjectMBlock), 2, new Vector3(7, 0, 0)), (typeof(MapObject), 0, new Vector3(-2, -3, 0)), (typeof(MapObject), 1, new Vector3(0.5f, -3, 0)) } : new (System.Type, int, Vector3)[0], maps);   // a row of map object 0 is one
+                    Until(() => d.isState(GS.GAME_PROC)); Frames(360);
+                    if (stage == 12) Assert.NotNull(Object.FindObjectOfType<EnemyActionE08>());   // the generator on marker 1 spawns enemy 5
+                }
+            }
+            finally { System.Console.SetOut(outp); }
+            Assert.DoesNotContain("Exception", log.ToString());
         }
 
         static int CountTiles(Tilemap map) { var b = map.cellBounds; int n = 0; for (int y = b.yMin; y < b.yMax; y++) for (int x = b.xMin; x < b.xMax; x++) if (map.HasTile(new Vector3Int(x, y, 0))) n++; return n; }
