@@ -87,8 +87,8 @@ public class EnemyBullet : MonoBehaviour
         }
         _lifeTime -= Time.fixedDeltaTime;
         Vector3 pos = transform.position;
-        // Same play area as the thrown rock.
-        if (_lifeTime < 0.0f || pos.x < -15.0f || pos.x > 15.0f || pos.y < -3.0f || pos.y > 24.0f)
+        // The thrown rock's play area, down to the rooms' lowest row (ground waves run at y -4.4).
+        if (_lifeTime < 0.0f || pos.x < -15.0f || pos.x > 15.0f || pos.y < -5.0f || pos.y > 24.0f)
         {
             Destroy(gameObject);
             return true;
