@@ -50,7 +50,6 @@ public class ShowSeq03 : ShowSeqBase {
         break;
       case 2:
         phase00_proc();
-        // There is no case 3 or 4, so _seq goes straight from 2 to 5 when it is incremented.
         if (_time < 12.0f)
         {
           break;
@@ -62,7 +61,7 @@ public class ShowSeq03 : ShowSeqBase {
         {
           _director.AreaNamePut();
           _time = 0.0f;
-          _seq++;
+          _seq = 5;
         }
         break;
       case 5:

@@ -80,18 +80,21 @@ namespace Tests.Game
             Loader();
             var seen = Run("LilyStory", "LilyMain");
             Assert.Equal(new[] { "LilyStory", "LilyDemo00", "LilyMain" }, seen);
+            var named = new List<int>();                    // frames each area show holds its area name
             foreach (int stage in new[] { 8, 16, 24, 32 })
             {
-                GameDirector._stageID = stage;
-                Assert.Equal(new[] { "LilyShow", "LilyMain" }, Run("LilyShow", "LilyMain"));
+                GameDirector._stageID = stage; int n = 0;
+                Assert.Equal(new[] { "LilyShow", "LilyMain" }, Run("LilyShow", "LilyMain", () => n += GameObject.Find("Text0") ? 1 : 0));
+                named.Add(n);
             }
+            Assert.All(named, h => Assert.Equal(named[0], h));
             GameDirector._stageID = 0;
             Assert.Equal(new[] { "LilyEndStory", "LilyEnd00", "LilyEndCredit", "LityTitle" }, Run("LilyEndStory", "LityTitle"));
 
         }
 
-        /// <summary>Loads a scene and runs frames until the last one loads (at most 10 minutes); the scenes loaded on the way.</summary>
-        static List<string> Run(string first, string last)
+        /// <summary>Loads a scene and runs frames (each one followed by each) until the last one loads (at most 10 minutes); the scenes loaded on the way.</summary>
+        static List<string> Run(string first, string last, Action each = null)
         {
             var seen = new List<string>();
             UnityEngine.Events.UnityAction<Scene, LoadSceneMode> build = (s, m) => { seen.Add(s.name); if (Scenes.TryGetValue(s.name, out var b)) b(); };
@@ -99,7 +102,7 @@ namespace Tests.Game
             try
             {
                 SceneManager.LoadScene(first);
-                for (int i = 0; i < 36000 && (seen.Count == 0 || seen[^1] != last); i++) Frames(1);
+                for (int i = 0; i < 36000 && (seen.Count == 0 || seen[^1] != last); i++) { Frames(1); each?.Invoke(); }
             }
             finally { SceneManager.sceneLoaded -= build; }
             return seen;
