@@ -1134,8 +1134,7 @@ public class EnemyActionB04 : EnemyActionE01
 
     private void HeadShot()
     {
-        // Cleared every step and never set here. The laser's forced stop only happens if something
-        // else raises it.
+        // Cleared every step and set when the head takes damage, which stops the eye laser.
         _headShot = false;
 
         EnemyHead bodyInfo = _body.GetComponent<EnemyHead>();
@@ -1143,6 +1142,7 @@ public class EnemyActionB04 : EnemyActionE01
         int work = bodyInfo.GetDamage();
         if(work > 0)
         {
+            _headShot = true;
             bodyInfo.ResetDamage();
             // The head's damage count is shifted down by one to become the attack type. A count of
             // 1 gives type 0 (1 life); anything higher gives the 3-life hit.

@@ -541,8 +541,7 @@ public class EnemyActionB05 : EnemyActionE01
 			{
 				this._nextTriger = this.ATTACK_TRIGER_05;
 				this._CounterAttack = false;
-				// This returns before _beforLife is updated, so the same life drop is compared
-				// again next tick. That is harmless because the flag has already been cleared.
+				this._beforLife = this._life;
 				return;
 			}
 		}
@@ -823,9 +822,8 @@ public class EnemyActionB05 : EnemyActionE01
 		Vector3 position = this._director._player.transform.position;
 		Vector3 position2 = base.transform.position;
 		float num2 = 0f;
-		// This mixes player x with golem y. The resulting lead height grows by 1 per 4 units of
-		// that gap, plus 2.
-		float num3 = position.x - position2.y;
+		// The lead height grows by 1 per 4 units of the horizontal gap, plus 2.
+		float num3 = position.x - position2.x;
 		if (num3 < 0f)
 		{
 			num3 *= -1f;
@@ -1448,8 +1446,7 @@ public class EnemyActionB05 : EnemyActionE01
 		for (int i = 0; i < 100; i++)
 		{
 			int num = UnityEngine.Random.Range(0, 7);
-			// Event rubble uses slots 8–15 but starts at 9, so slot 8 is never spawned. The index
-			// range differs from RubbleSetUp.
+			// Event rubble uses slots 8–15, a range that differs from RubbleSetUp's.
 			int num2 = (UnityEngine.Random.Range(1, 6) + num) % 8;
 			int num3 = array[num];
 			array[num] = array[num2];
@@ -1463,7 +1460,7 @@ public class EnemyActionB05 : EnemyActionE01
 			float num5 = UnityEngine.Random.Range(0.75f, 1.75f) + (float)num4 * 1.5f + 3f;
 			this._rubbleX[i + 8] = num5;
 		}
-		this._rubbleCount = 9;
+		this._rubbleCount = 8;
 		this._rubbleTimer = 0f;
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -284,27 +285,49 @@ namespace Tests.Game
             Assert.Equal(3f, d._enemys[0].transform.position.x);
         }
 
-        [Fact]
-        public void TheSpecialShotHitsABossThroughItsHitBodyAndItsLifeFalls()
+        /// <summary>The golem (20 life) on the stage's enemy tile: its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
+        static GameDirector PlayGolem()
         {
-            Managers(); GameDirector.TutorialOn(false); GameDirector._bossEventPlay = false;    // a retry: the entrance event is over
+            Managers(); GameDirector.TutorialOn(false);
             var golem = Prefab("Golem", typeof(Controller2DEN), typeof(EnemyActionB05)); var b = golem.GetComponent<EnemyActionB05>(); b._life = 20;   // untagged: only its parts are hit
             Obj("Sprite", null, typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionGate)).transform.SetParent(golem.transform);
             System.Func<float, EnemyHitBody> part = y => Obj("Part", g => { g.tag = "Enemy"; g.layer = 9; Box(g, 2, 2, true, y); g.transform.SetParent(golem.transform); }, typeof(EnemyHitBody)).GetComponent<EnemyHitBody>();
             b._HitBodys = new[] { part(1), part(3) };
             var wave = Prefab("Wave", typeof(EnemyGanmaWave));   // its ground wave, sent while the shot flies wave.tag = "Enemy"; wave.layer = 9; Box(wave, 1.5f, 3, true);
-            var d = PlayWith(golem, 2, 3, g =>
+            return PlayWith(golem, 2, 3, g =>
             {
                 Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
-                var o = g.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[15]; o[14] = wave;
+                var o = g.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[15]; o[9] = Prefab("Lava", typeof(SpriteRenderer)); o[12] = Prefab("Rubble", typeof(SpriteRenderer)); o[14] = wave;
                 var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 14); ex._ExObject[13] = Prefab("Quake");
             });
-            Frames(60);                                     // the player's entrance
+        }
+
+        /// <summary>The clones of a prefab in the scene.</summary>
+        static int Clones(string name) => Object.FindObjectsOfType<SpriteRenderer>().Count(r => r.name == name + "(Clone)");
+
+        [Fact]
+        public void TheSpecialShotHitsABossThroughItsHitBodyItsLifeFallsAndItCountersOnce()
+        {
+            GameDirector._bossEventPlay = false;            // a retry: the entrance event is over
+            var d = PlayGolem();
+            Frames(150);                                    // the player's entrance and the golem's opening ground wave
             Press(KeyCode.Z); Press(KeyCode.C);
             var boss = d._enemys[0].GetComponent<EnemyActionB05>();
             Until(() => boss._life < 20, 120);
             Assert.Equal(17, boss._life);                   // the special shot costs three
             Assert.Equal(0, boss._HitBodys[0].GetDamage() + boss._HitBodys[1].GetDamage());   // read and cleared by the boss
+            Until(() => Clones("Lava") > 0, 120); Frames(60);  // past 18: its lava counterattack, then it walks again
+            boss._HitBodys[0].Damage(0, -1); Frames(120);   // a one-life hit on a part (as the bats make), past no multiple of three
+            Assert.Equal((16, 1), (boss._life, Clones("Lava")));
+        }
+
+        [Fact]
+        public void TheGolemsEntranceDropsAllEightRubblePieces()
+        {
+            var d = PlayGolem();                            // the golem waits above the room for the boss event
+            d.setState(GS.GAME_READY_BOSS_EV);              // as the Director does in a boss's room (the test room's enemy tile is no boss)
+            Until(() => d.isState(GS.GAME_PROC));
+            Assert.Equal(8, Clones("Rubble"));
         }
 
         [Fact]
