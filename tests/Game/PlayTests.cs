@@ -303,18 +303,18 @@ namespace Tests.Game
         /// <summary>The golem (20 life) on the stage's enemy tile: its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
         static GameDirector PlayGolem()
         {
-            Managers(); GameDirector.TutorialOn(false);
+            Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 39;   // the Forgotten Shrine
             var golem = Prefab("Golem", typeof(Controller2DEN), typeof(EnemyActionB05)); var b = golem.GetComponent<EnemyActionB05>(); b._life = 20;   // untagged: only its parts are hit
             Obj("Sprite", null, typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionGate)).transform.SetParent(golem.transform);
             System.Func<float, EnemyHitBody> part = y => Obj("Part", g => { g.tag = "Enemy"; g.layer = 9; Box(g, 2, 2, true, y); g.transform.SetParent(golem.transform); }, typeof(EnemyHitBody)).GetComponent<EnemyHitBody>();
             b._HitBodys = new[] { part(1), part(3) };
-            var wave = Prefab("Wave", typeof(EnemyGanmaWave));   // its ground wave, sent while the shot flies wave.tag = "Enemy"; wave.layer = 9; Box(wave, 1.5f, 3, true);
+            var wave = Prefab("Wave", typeof(EnemyGanmaWave));   // its ground wave
             return PlayWith(golem, 2, 3, g =>
             {
                 Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
                 var o = g.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[15]; o[9] = Prefab("Lava", typeof(SpriteRenderer)); o[12] = Prefab("Rubble", typeof(SpriteRenderer)); o[14] = wave;
                 var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 14); ex._ExObject[13] = Prefab("Quake");
-            });
+            }, 20);
         }
 
         /// <summary>The clones of a prefab in the scene.</summary>
@@ -339,9 +339,7 @@ namespace Tests.Game
         [Fact]
         public void TheGolemsEntranceDropsAllEightRubblePieces()
         {
-            var d = PlayGolem();                            // the golem waits above the room for the boss event
-            d.setState(GS.GAME_READY_BOSS_EV);              // as the Director does in a boss's room (the test room's enemy tile is no boss)
-            Until(() => d.isState(GS.GAME_PROC));
+            PlayGolem();                                    // its room's boss event: the golem's entrance, then play
             Assert.Equal(8, Clones("Rubble"));
         }
 
