@@ -300,6 +300,22 @@ namespace Tests.Game
             Assert.Equal(3f, d._enemys[0].transform.position.x);
         }
 
+        [Fact]
+        public void TheMinotaursGroundWaveRunsAlongItsRoomsFloor()
+        {
+            Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 7; GameDirector._bossEventPlay = false;   // a retry: the entrance event is over
+            PlayWith(Prefab("Minotaur", typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionB01)), 2, 3, g =>
+            {
+                Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
+                g.gameObject.AddComponent<EnemyObjectManager>()._objects = new[] { Prefab("Wave", typeof(EnemyBullet)) };   // its shock wave
+            }, 16);
+            Until(() => Object.FindObjectOfType<EnemyBullet>() != null, 300);   // four seconds into the fight, 0.4 below its feet
+            var shot = Object.FindObjectOfType<EnemyBullet>(); float x = shot.transform.position.x; Frames(10);
+            Assert.True(shot != null);
+            Assert.Equal(-4.4f, shot.transform.position.y, 3);
+            Assert.True((shot.transform.position.x - x) * shot.transform.localScale.x > 1);   // on along its heading
+        }
+
         /// <summary>The golem (20 life) on the stage's enemy tile: its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
         static GameDirector PlayGolem()
         {
