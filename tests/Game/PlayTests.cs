@@ -316,7 +316,7 @@ namespace Tests.Game
             Assert.True((shot.transform.position.x - x) * shot.transform.localScale.x > 1);   // on along its heading
         }
 
-        /// <summary>The golem (20 life) on the stage's enemy tile: its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
+        /// <summary>The golem (20 life) on its room's enemy tile (stage 39): its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
         static GameDirector PlayGolem()
         {
             Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 39;   // the Forgotten Shrine
