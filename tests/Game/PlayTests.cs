@@ -234,7 +234,7 @@ namespace Tests.Game
             for (int i = 0; i < 40; i++) Obj("Block", null, typeof(SpriteRenderer)).transform.SetParent(b._tails.transform);   // the tail's segments
             var d = PlayWith(medusa, 2, 4, g =>
             {
-                Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
+                BattleUI(g);
                 g.gameObject.AddComponent<EnemyObjectManager>()._objects = new[] { null, null, null, null, null, null, Prefab("Snake", typeof(EnemyBulletSnake)) };
                 var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 9); System.Array.Fill(ex._ExObject, Prefab("Statue"), 6, 3);
             }, 19);
@@ -272,6 +272,9 @@ namespace Tests.Game
             Assert.Equal(("LilyMain", GameDirector.DIFF_ST.EASY, 3), (SceneManager.GetActiveScene().name, GameDirector._DifficultyLevel, GameDirector._stageID));
         }
 
+        /// <summary>The battle UI a boss fills: its life gauge and its name.</summary>
+        static void BattleUI(GameDirector g) { Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform); }
+
         /// <summary>The main scene with another enemy on the stage's enemy tile of the given type; runs until play begins.</summary>
         static GameDirector PlayWith(GameObject enemy, float w, float h, System.Action<GameDirector> set, int type = 0)
         {
@@ -306,7 +309,7 @@ namespace Tests.Game
             Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 7; GameDirector._bossEventPlay = false;   // a retry: the entrance event is over
             PlayWith(Prefab("Minotaur", typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionB01)), 2, 3, g =>
             {
-                Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
+                BattleUI(g);
                 g.gameObject.AddComponent<EnemyObjectManager>()._objects = new[] { Prefab("Wave", typeof(EnemyBullet)) };   // its shock wave
             }, 16);
             Until(() => Object.FindObjectOfType<EnemyBullet>() != null, 300);   // four seconds into the fight, 0.4 below its feet
@@ -327,7 +330,7 @@ namespace Tests.Game
             var wave = Prefab("Wave", typeof(EnemyGanmaWave));   // its ground wave
             return PlayWith(golem, 2, 3, g =>
             {
-                Obj("Gage", null, typeof(Slider)).transform.SetParent(g._UI_battle.transform); Texts(1)[0].transform.SetParent(g._UI_battle.transform);
+                BattleUI(g);
                 var o = g.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[15]; o[9] = Prefab("Lava", typeof(SpriteRenderer)); o[12] = Prefab("Rubble", typeof(SpriteRenderer)); o[14] = wave;
                 var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 14); ex._ExObject[13] = Prefab("Quake");
             }, 20);
