@@ -85,20 +85,21 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<MonoBehaviour> Live() =>
-            GameObject.all.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
-        static void Broadcast(string name) { foreach (var b in Live().ToArray()) if (b.isActiveAndEnabled && !b.destroyed && b.started) Message(b, name); }
+        static IEnumerable<T> Live<T>() =>
+            GameObject.all.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.ToArray()).OfType<T>();
+        static void Broadcast(string name) { foreach (var b in Live<MonoBehaviour>().ToArray()) if (b.isActiveAndEnabled && !b.destroyed && b.started) Message(b, name); }
 
-        /// <summary>Runs one frame: Start, FixedUpdate (+triggers), Update, coroutines, LateUpdate, destroys, scene loads.</summary>
+        /// <summary>Runs one frame: Start, FixedUpdate (+triggers), Update, coroutines, clip keys, LateUpdate, destroys, scene loads.</summary>
         public static void Frame()
         {
             Time.Advance();
             Input.NextFrame();
-            foreach (var b in Live().ToArray()) if (b.isActiveAndEnabled && !b.started && !b.destroyed) { b.started = true; Message(b, "Start"); }
+            foreach (var b in Live<MonoBehaviour>().ToArray()) if (b.isActiveAndEnabled && !b.started && !b.destroyed) { b.started = true; Message(b, "Start"); }
             Broadcast("FixedUpdate");
             Physics2D.Simulate();
             Broadcast("Update");
             RunCoroutines(Ready);
+            foreach (var a in Live<Animator>().ToArray()) if (a.enabled && !a.destroyed) a.Animate();
             Broadcast("LateUpdate");
             AudioSource.Advance();
             foreach (var d in pendingDestroy.ToArray()) if (Time.time >= d.at) { pendingDestroy.Remove(d); if (d.obj) DestroyNow(d.obj); }

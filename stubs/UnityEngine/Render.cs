@@ -105,6 +105,19 @@ namespace UnityEngine
             while (time > 1 && (next = transitions.FirstOrDefault(t => StringToHash(t.Key) == hash).Value) != null) { hash = StringToHash(next); time -= 1; }
             return time <= 1 ? new AnimatorStateInfo { hash = hash, time = time, len = 1 } : default;
         }
+        // The bool keys a scene's clips hold: for a state, the field its clip keys and the part of its one-second clip in which the key is on.
+        public Dictionary<string, (string field, float from, float to)> keys { get; } = new Dictionary<string, (string, float, float)>();
+        // Run by the frame loop after Update: while a keyed state plays, its field on this object's components is on inside that part, off outside.
+        internal void Animate()
+        {
+            foreach (var k in keys)
+            {
+                var s = GetCurrentAnimatorStateInfo(0);
+                if (!s.IsName(k.Key)) continue;
+                bool on = s.normalizedTime >= k.Value.from && s.normalizedTime <= k.Value.to;
+                foreach (var c in gameObject.components.ToArray()) c.GetType().GetField(k.Value.field)?.SetValue(c, on);
+            }
+        }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[0];
     }
 

@@ -291,11 +291,9 @@ namespace Tests.Game
         {
             Managers(); GameDirector.TutorialOn(false);
             var shooter = Prefab("Shooter", typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionE03)); shooter.tag = "Enemy";
-            shooter.GetComponent<EnemyActionE03>()._direction = -1;
+            shooter.GetComponent<EnemyActionE03>()._direction = -1; shooter.GetComponent<Animator>().keys["attack"] = ("_attackTriger", 0.4f, 0.6f);   // its attack clip's key
             var shot = Prefab("Shot", typeof(SpriteRenderer), typeof(EnemyBullet)); shot.tag = "Enemy"; shot.layer = 9; Box(shot, 0.5f, 0.5f, true); shot.GetComponent<EnemyBullet>()._wallMask = 1;
             var d = PlayWith(shooter, 0.8f, 1.6f, g => g.gameObject.AddComponent<EnemyObjectManager>()._objects = new[] { null, shot });
-            Frames(60);                                     // the player's entrance
-            d._enemys[0].GetComponent<EnemyActionE03>()._attackTriger = true;   // the attack clip's key
             Until(() => !d.isState(GS.GAME_PROC), 300);
             Assert.True(d.isState(GS.GAME_DEAD_IN_WAIT));
             var bullet = Object.FindObjectOfType<EnemyBullet>();
@@ -320,6 +318,23 @@ namespace Tests.Game
         }
 
         /// <summary>The golem (20 life) on its room's enemy tile (stage 39): its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
+        [Fact]
+        public void TheHydrasEntranceBreathesOnItsClipsKeyBreaksItsWallAndPlayBegins()
+        {
+            Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 23;
+            var hydra = Prefab("Hydra", typeof(Controller2DEN), typeof(SpriteRenderer), typeof(Animator), typeof(EnemyActionB03)); hydra.tag = "Enemy";
+            hydra.GetComponent<Animator>().keys["attack1"] = ("_attackTriger", 0.4f, 0.6f);   // its breath clip's key
+            var d = PlayWith(hydra, 4, 6, g =>
+            {
+                BattleUI(g);
+                g.gameObject.AddComponent<EnemyObjectManager>()._objects = new[] { null, null, null, Prefab("Breath", typeof(SpriteRenderer), typeof(EnemyBulletBreath)) };
+                var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 10); ex._ExObject[9] = Prefab("Shard");
+            }, 18);
+            Assert.False(GameDirector._bossEventPlay);      // boss mode held GAME_READY_BOSS_EV until the Hydra's entrance ended
+            Assert.Null(d.GetComponent<TileRebuilder>()._softTarget.GetTile(new Vector3Int(-10, -4, 0)));   // its breath broke the wall it came in behind
+            Assert.Equal("Hydra", d._UI_battle.GetComponentInChildren<TextMeshProUGUI>().text);
+        }
+
         static GameDirector PlayGolem()
         {
             Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 39;   // the Forgotten Shrine
