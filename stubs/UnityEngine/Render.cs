@@ -110,10 +110,10 @@ namespace UnityEngine
         // Run by the frame loop after Update: while a keyed state plays, its field on this object's components is on inside that part, off outside.
         internal void Animate()
         {
-            foreach (var k in keys)
+            if (keys.Count == 0) return;
+            var s = GetCurrentAnimatorStateInfo(0);
+            foreach (var k in keys.Where(k => s.IsName(k.Key)))
             {
-                var s = GetCurrentAnimatorStateInfo(0);
-                if (!s.IsName(k.Key)) continue;
                 bool on = s.normalizedTime >= k.Value.from && s.normalizedTime <= k.Value.to;
                 foreach (var c in gameObject.components.ToArray()) c.GetType().GetField(k.Value.field)?.SetValue(c, on);
             }
