@@ -317,7 +317,6 @@ namespace Tests.Game
             Assert.True((shot.transform.position.x - x) * shot.transform.localScale.x > 1);   // on along its heading
         }
 
-        /// <summary>The golem (20 life) on its room's enemy tile (stage 39): its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
         [Fact]
         public void TheHydrasEntranceBreathesOnItsClipsKeyBreaksItsWallAndPlayBegins()
         {
@@ -335,6 +334,7 @@ namespace Tests.Game
             Assert.Equal("Hydra", d._UI_battle.GetComponentInChildren<TextMeshProUGUI>().text);
         }
 
+        /// <summary>The golem (20 life) on its room's enemy tile (stage 39): its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
         static GameDirector PlayGolem()
         {
             Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 39;   // the Forgotten Shrine
