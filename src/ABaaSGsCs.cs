@@ -15,6 +15,7 @@ public class ABaaSGsCs : MonoBehaviour
     static bool _works = false;
     static string _requestJson;
     static string _reciveJson;
+    bool _requesting = false;
 
     [System.Serializable]
     private struct ABaaSGsData
@@ -46,6 +47,16 @@ public class ABaaSGsCs : MonoBehaviour
     void Update()
     {
         Execute();
+    }
+
+    void OnDestroy()
+    {
+        // A download cut off by this component's destruction never calls back, so the busy flag
+        // it holds is released here.
+        if (_requesting)
+        {
+            _works = false;
+        }
     }
     public void pushButton() {
         StartCoroutine(executeSample());
@@ -175,10 +186,11 @@ public class ABaaSGsCs : MonoBehaviour
 
                     }
                 }
-                // _works is cleared only here, after _reciveJson is set, and that is what lets
-                // RequestSaveData accept the next request. If this callback never runs, every
-                // later request returns false.
+                // _works is cleared here, after _reciveJson is set, and that is what lets
+                // RequestSaveData accept the next request, or OnDestroy when this component is
+                // destroyed first.
                 _works = false;
+                _requesting = false;
             }));
 
     }
@@ -191,6 +203,7 @@ public class ABaaSGsCs : MonoBehaviour
         if (!_works) {
             _requestJson = z_requestJson;
             _works = true;
+            _requesting = true;
             StartCoroutine(UserRequest());
             return true;
         }
