@@ -59,6 +59,7 @@ public class APM_NameEntry: MonoBehaviour
 
     
     string  _Name = "";
+    string  _DefoultName = "";
     string  _NameOutPut = "";
     string  _NameUnder = "________________";
 
@@ -150,7 +151,7 @@ public class APM_NameEntry: MonoBehaviour
     //--------------------------------------------
     public void SetDefoultName(string z_name)
     {
-        _Name = z_name;
+        _DefoultName = z_name;
     }
     //---------------------------------------------
     void OpenInit()
@@ -163,7 +164,9 @@ public class APM_NameEntry: MonoBehaviour
         _MainObject.SetActive(true);
         _SeparateObject.SetActive(true);
         _SubObject.SetActive(false);
-        _Name = "";
+        // The default name is shown once; a later entry starts empty again.
+        _Name = _DefoultName;
+        _DefoultName = "";
 
         PutNameUpdate();
         // Keeps the cursor on one of the 16 slots. A full name puts it on slot 15, not past the
