@@ -19,7 +19,7 @@ public class APM_WordChecker : MonoBehaviour
         public bool     _inData;
     };
     /// <summary>
-    /// 32 slots, so input longer than 32 characters does not fit.
+    /// Starts with 32 slots and grows when longer input is checked.
     /// </summary>
     WBUF[] _WorkBuf = new WBUF[32];
     int[] _ids = new int[32];
@@ -85,6 +85,11 @@ public class APM_WordChecker : MonoBehaviour
 
     string CheckWordWork(string z_data)
     {
+        if (z_data.Length > _WorkBuf.Length)
+        {
+            _WorkBuf = new WBUF[z_data.Length];
+            _ids = new int[z_data.Length];
+        }
         WorkInit();
         DataIntoBuf(z_data);
         MakeWorkWord();
