@@ -384,7 +384,7 @@ public class AssetBundleMN : SingletonMonoBehaviour<AssetBundleMN>
     {
         if (!_UseAssetBundle)
         {
-            SceneManager.LoadScene("LityTitle", LoadSceneMode.Single);
+            SceneManager.LoadScene("LilyTitle", LoadSceneMode.Single);
         }
         else
         {

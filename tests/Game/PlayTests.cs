@@ -400,7 +400,7 @@ namespace Tests.Game
             GameDirector._playerStock = 0;
             d.setState(GS.GAME_DEAD);
             Until(() => SceneManager.GetActiveScene().name != "LilyMain", 3000);
-            Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
+            Assert.Equal("LilyTitle", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -593,7 +593,7 @@ namespace Tests.Game
             Until(() => !d.isState(GS.GAME_PROC), 1300);   // the player stands (no recorded input) until the demo's end
             Assert.InRange(d.GetGameTimer(), 99.9f, 100.01f);   // 20 s of the stage's 120
             Until(() => d == null, 300);
-            Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
+            Assert.Equal("LilyTitle", SceneManager.GetActiveScene().name);
         }
 
         [Fact]

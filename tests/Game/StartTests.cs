@@ -56,7 +56,7 @@ namespace Tests.Game
             {
                 logo.gameObject.SetActive(true);
                 // the bundles are read on a task: a frame takes a little real time
-                for (int i = 0; i < 3000 && SceneManager.GetActiveScene().name != "LityTitle"; i++)
+                for (int i = 0; i < 3000 && SceneManager.GetActiveScene().name != "LilyTitle"; i++)
                 {
                     Frames(1);
                     Thread.Sleep(1);
@@ -66,7 +66,7 @@ namespace Tests.Game
             {
                 SceneManager.sceneLoaded -= LoadScene;
             }
-            Assert.Equal("LityTitle", SceneManager.GetActiveScene().name);
+            Assert.Equal("LilyTitle", SceneManager.GetActiveScene().name);
         }
 
         [Fact]

@@ -89,7 +89,7 @@ namespace Tests.Game
             }
             Assert.All(named, h => Assert.Equal(named[0], h));
             GameDirector._stageID = 0;
-            Assert.Equal(new[] { "LilyEndStory", "LilyEnd00", "LilyEndCredit", "LityTitle" }, Run("LilyEndStory", "LityTitle"));
+            Assert.Equal(new[] { "LilyEndStory", "LilyEnd00", "LilyEndCredit", "LilyTitle" }, Run("LilyEndStory", "LilyTitle"));
 
         }
 
