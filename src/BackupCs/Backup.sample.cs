@@ -131,8 +131,7 @@ namespace BackupCs
         private static void SampleProc() {
             // Data領域インスタンス生成
             APMbackup.Data1 t_Data1 = new APMbackup.Data1();
-            // Data3 and Slot3 exist, but only Slot1 and Slot2 get memory here, so Slot3 keeps its
-            // default record.
+            // Data3 and Slot3 exist, and every slot up to Slot3 gets memory below.
             t_Data1.Dt = new DateTime();
             APMbackup.Data2 t_Data2 = new APMbackup.Data2();
             // データテーブル収容数設定
@@ -140,6 +139,7 @@ namespace BackupCs
             // バックアップ対象領域の指定
             MakeDataSlot((Int32)APMbackup.BackupIndex.Slot1, Marshal.SizeOf(typeof(APMbackup.Data1)));
             MakeDataSlot((Int32)APMbackup.BackupIndex.Slot2, Marshal.SizeOf(typeof(APMbackup.Data2)));
+            MakeDataSlot((Int32)APMbackup.BackupIndex.Slot3, Marshal.SizeOf(typeof(APMbackup.Data3)));
             // オープン
             RegistRecord();
             // Stop before reading slots if setup failed, since their memory holds nothing
