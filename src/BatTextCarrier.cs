@@ -72,7 +72,7 @@ public class BatTextCarrier : MonoBehaviour
         // 0.5, goalY 24, drop at t 0.5.
         float ty = (z_target.y - z_startPos.y ) / 24f;
         float goalY = ( 1f - Mathf.Abs(ty) ) * Mathf.Sign(ty) * 24f + z_target.y;
-        float goalX = z_startPos.x + (z_startPos.x - z_target.x) * (1f / ty);
+        float goalX = z_startPos.x + (z_target.x - z_startPos.x) * (1f / Mathf.Abs(ty));
 
         _targetTimer = z_time;
         _putTimer = Mathf.Abs(ty);
