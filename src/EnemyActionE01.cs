@@ -1159,7 +1159,7 @@ public class EnemyActionE01 : MonoBehaviour
     //
 
     public virtual bool suckAction(float z_stunTime){
-        if(_state!=EN_STATE.ST_SUCK){
+        if(_state!=EN_STATE.ST_SUCK && _state!=EN_STATE.ST_DEATH){
             if(_suckEnable == true){
                 _state = EN_STATE.ST_SUCK;
 
