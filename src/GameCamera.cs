@@ -13,6 +13,7 @@ public class GameCamera : MonoBehaviour {
 	private int		_shakeCount;		// 画面ブレシーケンス
 	private float	_shakeRange;		// 振動率
 	private float	_shakeRangeGain;	// 振動抑制率
+	private float	_shakeOffsetX;		// 横振動で加えている現在のずれ
 	//--------------------------------------------------
 	private int		_AutoSeq;			// カメラ自動移動シーケンス
 	private float	_AutoTimer;			// カメラ自動移動用タイマー
@@ -204,17 +205,23 @@ public class GameCamera : MonoBehaviour {
 					}
 				}
 				else {
+					cPos.x -= _shakeOffsetX;
 					if ((_shakeCount % 2) == 0)
 					{
-						cPos.x += _shakeRange;
+						_shakeOffsetX = _shakeRange;
 					}
 					else
 					{
-						cPos.x -= _shakeRange;
+						_shakeOffsetX = -_shakeRange;
 					}
+					cPos.x += _shakeOffsetX;
 				}
 				// 振幅を小さくして行く
 				_shakeRange -= _shakeRangeGain;
+				transform.position = cPos;
+			} else {
+				cPos.x -= _shakeOffsetX;
+				_shakeOffsetX = 0;
 				transform.position = cPos;
 			}
 		}
