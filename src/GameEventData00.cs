@@ -556,7 +556,9 @@ public class GameEventData00 : GameEventData
 		"You finish the stage by entering the door.",						//26
 		"“That orb looks suspicious.”",										//27
 		"If you touch an orb, the door will open.",							//28
-		"end data"															//29
+		"“This might be breakable too.”",									//29
+		"Hold upper direction and push Summon button to destroy objects above you.",	//30
+		"end data"															//31
 	};
 
 	/// <summary>
@@ -629,6 +631,8 @@ public class GameEventData00 : GameEventData
 		"进入打开的门就可以通关。",
 		"“那个宝珠很奇怪。”",
 		"触摸宝珠门就会打开。",
+		"“这里好像也能破坏呢。”",
+		"按着上方向的方向按键点击召唤按键也可以破坏上方的物体。",
 	};
 
 	private string[] _chi2 = new string[]
@@ -662,6 +666,8 @@ public class GameEventData00 : GameEventData
 		"進入打開的門就可以通關。",
 		"“那個寶珠很奇怪。”",
 		"觸摸寶珠門就會打開。",
+		"“這裏好像也能破壞呢。”",
+		"按著上方向的方向按鍵點擊召喚按鍵也可以破壞上方的物體。",
 	};
 
 	private string[] _kor = new string[]
@@ -695,6 +701,8 @@ public class GameEventData00 : GameEventData
 		"열린 문으로 들어가면 스테이지 클리어입니다.",
 		" 「저 오브가 수상해」",
 		"오브에 접촉하면 문이 열립니다.",
+		"「여기도 부술 수 있을 것 같아」",
+		"위쪽 방향키 버튼을 입력하면서 소환 버튼을 누르면 위쪽 오브젝트도 파괴할 수 있습니다.",
 	};
 
 	private string[] _spanish = new string[]
@@ -728,6 +736,8 @@ public class GameEventData00 : GameEventData
 		"Terminas el nivel entrando por la puerta.",
 		"\"Ese orbe parece sospechoso\".",
 		"Si tocas un orbe, la puerta se abrirá.",
+		"\"Esto también podría destruirlo\".",
+		"Mantén la dirección hacia arriba y presiona el botón Invocar para destruir objetos encima de ti.",
 		"end data"
 	};
 
@@ -762,6 +772,8 @@ public class GameEventData00 : GameEventData
 		"Du beendest die Etappe, indem du durch die Tür gehst.",
 		"„Diese Kugel sieht verdächtig aus.\"",
 		"Wenn du eine Kugel berührst, öffnet sich die Tür.",
+		"„Das hier könnte ich auch zerstören.\"",
+		"Halte die obere Richtung und drücke den Rufen-Button, um Gegenstände über dir zu zerstören.",
 		"end data"
 	};
 
@@ -796,6 +808,8 @@ public class GameEventData00 : GameEventData
 		"Vous finissez cette étape en passant la porte.",
 		"« Ce globe semble suspect. »",
 		"Si vous touchez un globe, la porte s'ouvrira.",
+		"« Je pourrais aussi détruire ça. »",
+		"Maintenez la direction supérieure et appuyez sur le bouton Invoquer pour détruire les objets au-dessus de vous.",
 		"end data"
 	};
 

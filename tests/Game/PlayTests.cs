@@ -188,6 +188,21 @@ namespace Tests.Game
         }
 
         [Fact]
+        public void EveryTutorialLineHasItsTextInEveryLanguage()
+        {
+            var data = new GameEventData00();
+            int language = GameDirector._language;
+            try
+            {
+                for (GameDirector._language = 0; GameDirector._language < 8; GameDirector._language++)
+                    for (int id = 0; id < 100; id++)
+                        for (int segment = 0; data.GetData(id, segment)._id != 100; segment++)
+                            Assert.NotEqual("end data", data.GetData(id, segment)._text);
+            }
+            finally { GameDirector._language = language; }
+        }
+
+        [Fact]
         public void TheSpecialShotDefeatsAnEnemyForAStarAndTheOrbAndDoorClearTheStage()
         {
             Managers(); GameDirector.TutorialOn(false);
