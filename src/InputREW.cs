@@ -637,7 +637,7 @@ public class InputREW
         {
             if (z_name == s._name)
             {
-                return s._name;
+                return s._symbol;
             }
         }
         return "---";
