@@ -171,7 +171,7 @@ public class InputUpdater : SingletonMonoBehaviour<InputUpdater>
                                             {
                                                 if( GameDirector._language == GameDirector.GameSkin.JPN ) { num = (int)GameDirector.GameSkin.USA; }    //jp->us
                                                 if( GameDirector._language == GameDirector.GameSkin.USA ) { num = (int)GameDirector.GameSkin.CHS; }    //us->cs
-                                                if( GameDirector._language == GameDirector.GameSkin.CHS ) { num = (int)GameDirector.GameSkin.USA; }    //cs->us
+                                                if( GameDirector._language == GameDirector.GameSkin.CHS ) { num = (int)GameDirector.GameSkin.CHT; }    //cs->ct
                                                 if( GameDirector._language == GameDirector.GameSkin.CHT ) { num = (int)GameDirector.GameSkin.KOR; }    //ct->ko
                                                 if( GameDirector._language == GameDirector.GameSkin.KOR ) { num = (int)GameDirector.GameSkin.POR; }    //ko->po
                                                 if( GameDirector._language == GameDirector.GameSkin.POR ) { num = (int)GameDirector.GameSkin.IND; }    //po->id
