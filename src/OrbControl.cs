@@ -37,10 +37,13 @@ public class OrbControl : MonoBehaviour
 	void Awake()
 	{
 		_orb	 = GetComponent<Animator>();
-		_glow	 = _top.GetComponent<SpriteGlowEffect>();
-		_glowOver=_top.transform.GetChild(0).gameObject.GetComponent<Light>();
-		_glowOver2=_top.transform.GetChild(1).gameObject.GetComponent<SpriteRenderer>();
-		_top.SetActive( false );
+		if( _top != null )
+		{
+			_glow	 = _top.GetComponent<SpriteGlowEffect>();
+			_glowOver=_top.transform.GetChild(0).gameObject.GetComponent<Light>();
+			_glowOver2=_top.transform.GetChild(1).gameObject.GetComponent<SpriteRenderer>();
+			_top.SetActive( false );
+		}
 	}
 	void Start()
 	{
@@ -50,7 +53,7 @@ public class OrbControl : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		if( _state == 1 )
+		if( _state == 1 && _glowOver != null )
 		{
 			OrbColorAnime();
 		}
