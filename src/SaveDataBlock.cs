@@ -415,6 +415,7 @@ public class SaveDataBlock
     public HI_KEYCONF_ST[] _keyBind = new HI_KEYCONF_ST[KEY_MAX];
 
 
+    [System.Serializable]
     public struct HI_SCORE_ST 
     {
         public string   _name;
@@ -425,6 +426,7 @@ public class SaveDataBlock
         public int      _umbrella;
     }
 
+    [System.Serializable]
     public struct HI_KEYCONF_ST 
     {
         public string   _input;
@@ -509,9 +511,9 @@ public class SaveDataBlock
             byte[] header   = System.BitConverter.GetBytes((int)DATA_TYPE_TAG.HI_SC_ID);
             byte[] id       = System.BitConverter.GetBytes(i);
 
-            // The prefix holds the string's character count while the payload is its UTF8 bytes;
+            // The prefix holds the UTF8 byte count of the payload;
             // the reader consumes exactly as many bytes as the prefix says.
-            byte[] name_size= System.BitConverter.GetBytes(_hiScore[i]._name.Length);
+            byte[] name_size= System.BitConverter.GetBytes(System.Text.Encoding.UTF8.GetByteCount(_hiScore[i]._name));
             byte[] name     = System.Text.Encoding.UTF8.GetBytes(_hiScore[i]._name);
 
             byte[] time     = System.BitConverter.GetBytes((float)_hiScore[i]._time);
