@@ -318,12 +318,13 @@ public class TileManager : SingletonMonoBehaviour<TileManager>
     }
 
     /// <summary>
-    /// Row 0 holds the header (width, height, minX, minY, maxX, maxY), so width must be at least 6
-    /// or the header writes throw.
+    /// Row 0 holds the header (width, height, minX, minY, maxX, maxY), so the table is at least 6
+    /// columns wide.
     /// </summary>
     public void WriteStageData(string z_name)
     {
-        _chipTbl = new int[_stageInfo._height + 1, _stageInfo._width];
+        int cols = Mathf.Max(_stageInfo._width, 6);
+        _chipTbl = new int[_stageInfo._height + 1, cols];
         _chipTbl[0, 0] = _stageInfo._width;
         _chipTbl[0, 1] = _stageInfo._height;
         _chipTbl[0, 2] = _stageInfo._minX;
@@ -339,7 +340,7 @@ public class TileManager : SingletonMonoBehaviour<TileManager>
             _chipTbl[y , x] = chip._id;
         }
         CSVReadWrite csv = new CSVReadWrite();
-        csv.csvSave(_chipTbl, _stageInfo._width, _stageInfo._height + 1, z_name);
+        csv.csvSave(_chipTbl, cols, _stageInfo._height + 1, z_name);
     }
 
     /// <summary>
