@@ -29,7 +29,7 @@ public class TreasureBoxControl : MonoBehaviour
     void Awake()
     {
         ForceInit();
-        _box.SetActive(false);
+        _box.SetActive(_state != BoxSTATE.INVISIBLE);
     }
 
 
