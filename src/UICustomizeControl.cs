@@ -338,7 +338,7 @@ public class UICustomizeControl : MonoBehaviour
     public void OpenSetUp()
     {
         // A saved EX colour that is no longer unlocked falls back to body 10.
-        if((GameDirector._playerBodyType >= 10) && (isExColorOn(GameDirector._playerBodyType - 10) == false))
+        if((GameDirector._playerBodyType >= 10) && (isExColorOn(GameDirector._playerBodyType - 10) == false) && (_director.isAllStageOn() == false))
         {
             GameDirector._playerBodyType = 10;
         }
@@ -428,7 +428,7 @@ public class UICustomizeControl : MonoBehaviour
             }
 
             // If the EX colour is locked, choose EX 0 and write it to the save block.
-            if(isExColorOn(excolor) == false){
+            if((isExColorOn(excolor) == false) && (_director.isAllStageOn() == false)){
                 _selectBodyID = 10;
                 excolor = 0;
                 SelectUpdate();
