@@ -57,6 +57,7 @@ public class UIkeyConfigs : MonoBehaviour
 
                         ButtonTextRefresh();
                         UIsound.SE_PullDown();
+                        _currentObj = null;
                     }
                 }else{
                     string btn = InputEX.inputButtonGet(_side);
@@ -69,6 +70,7 @@ public class UIkeyConfigs : MonoBehaviour
                         InputEX.SetButtonBind(_side, InputEX.GetNameFromID(getId), btn);
                         ButtonTextRefreshPad();
                         UIsound.SE_PullDown();
+                        _currentObj = null;
                     }
                 }
             }

@@ -173,6 +173,8 @@ namespace Tests.Game
             Key(KeyCode.K, "k");
             Assert.Equal("k", InputEX.GetBindKeyName(0, "Attack"));
             Assert.Equal("k", keys._buttons[0].transform.GetChild(1).GetComponent<TextMeshProUGUI>().text);
+            Key(KeyCode.L, "l");                                    // the rebind is over: the next key binds nothing
+            Assert.Equal("k", InputEX.GetBindKeyName(0, "Attack"));
             Click(keys.transform.Find("back").gameObject);
 
             // Pad: Jump becomes the cabinet's fifth button (JB02), which Special had, so Special takes Jump's.
