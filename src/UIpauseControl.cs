@@ -48,6 +48,10 @@ public class UIpauseControl : MonoBehaviour
 				_state = 0;
 			}
 			break;
+		case 3:
+			_parent.SetActive(false);
+			_state = 0;
+			break;
 		default:
 			break;
 		}
