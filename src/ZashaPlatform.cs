@@ -1,21 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// _onOverZasha is shared by every platform, so the last one to run FixedUpdate decides its value
-/// for that step.
+/// _onOverZasha is shared by every platform; it is true for a step if any platform has the player on it.
 /// </summary>
 public class ZashaPlatform : MonoBehaviour
 {
     static public bool _onOverZasha = false;
     bool _onflag = false;
+    static float _stepTime = -1f;
 
     void FixedUpdate()
     {
+        bool firstInStep = _stepTime != Time.fixedTime;
+        _stepTime = Time.fixedTime;
         if (_onflag)
         {
             _onOverZasha = true;
         }
-        else
+        else if (firstInStep)
         {
             _onOverZasha = false;
         }

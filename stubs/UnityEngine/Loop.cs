@@ -155,6 +155,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
+        public static float fixedTime => time;
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
