@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Console
 {
-    /// <summary>Jobs 1-7: the seven console programs, driven by typed keys and control-file lines.</summary>
+    /// <summary>The seven console programs, driven by typed keys and control-file lines.</summary>
     public class ConsoleTests
     {
         private const string Menu = "Press [Esc] key to exit.";

@@ -11,7 +11,7 @@ using static Tests.Game.CabinetScene;
 
 namespace Tests.Game
 {
-    /// <summary>Jobs 11, 12, 16, 25 and 26: operator test mode, credits and play, cabinet notices, the cloud client's sample, APMWorkTest.</summary>
+    /// <summary>Operator test mode, credits and play, cabinet notices, the cloud client's sample, APMWorkTest.</summary>
     public class CabinetTests : EngineTest
     {
         public CabinetTests() { ResetPlatform(); }

@@ -10,7 +10,7 @@ using static Tests.Game.CabinetScene;
 namespace Tests.Game
 {
     /// <summary>
-    /// Jobs 13-15: Aime login and access code, cloud save and ranking, name entry. A cabinet title scene
+    /// Aime login and access code, cloud save and ranking, name entry. A cabinet title scene
     /// (director, APM controller, cloud controller, Aime windows) as the scene holds it, driven through the
     /// platform stand-in's devices and the engine's keys.
     /// </summary>

@@ -12,7 +12,7 @@ using GS = GameDirector.GAME_ST;
 
 namespace Tests.Game
 {
-    /// <summary>Jobs 20, 23 and 24: the stage data the game ships, rebuilt into the stage's colliders, the rules play rests on, the cabinet's attract demo, and a room the stage tool writes, built back.</summary>
+    /// <summary>The stage data the game ships, rebuilt into the stage's colliders, the rules play rests on, the cabinet's attract demo, and a room the stage tool writes, built back.</summary>
     public class PlayTests : EngineTest
     {
         public override void Dispose()

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    /// <summary>Jobs 17, 18, 19 and 21: the save file, options and key config, achievements and customize, the death log.</summary>
+    /// <summary>The save file, options and key config, achievements and customize, the death log.</summary>
     public class ProgressTests : EngineTest
     {
         static readonly string Save = Path.Combine(Application.persistentDataPath, "SVdata.bin");
@@ -58,7 +58,7 @@ namespace Tests.Game
                 for (int i = 0; i < 8; i++) a._views[i] = Row("view" + i, a._plate.transform, 1);
             });
             var director = Build<GameDirector>("Director", d => d._thisSceneID = 0);
-            director.enabled = false;   // the title flow itself is job 20's
+            director.enabled = false;   // the title flow itself is PlayTests'
             Frames(2);
             return director;
         }

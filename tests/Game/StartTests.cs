@@ -32,7 +32,7 @@ namespace Tests.Game
         }
     }
 
-    /// <summary>Job 10: the logo and load scenes preload the bundles and the server ranking, then the title.</summary>
+    /// <summary>The logo and load scenes preload the bundles and the server ranking, then the title.</summary>
     public class PreloadTests : EngineTest
     {
         static void LoadScene(Scene scene, LoadSceneMode mode)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Game
 {
-    /// <summary>Job 22: the cut-scenes, each built as its scene holds it when the game loads the scene.</summary>
+    /// <summary>The cut-scenes, each built as its scene holds it when the game loads the scene.</summary>
     public class StoryTests : EngineTest
     {
         /// <summary>A scene object: inactive, its components added and set, then activated.</summary>
