@@ -872,14 +872,14 @@ public class APMController : SingletonMonoBehaviour<APMController>
                 _ABBaasSV_ConectCounter++;
             }
         }
-        if(_NetState == (int)0) {
+        if(_NetState == 0) {
             _ABBaasSV_ConectCounter = 0;
         }
         // While not OK, the wait is capped by the retry count: 20, 30, 40, 50, 60 s for counts 0
         // to 4. After that it is 60 s in game, or 120, 240, then 300 s outside a game. For
         // example, with a count of 2 a 300 s timer drops to 40 s. The cap only shortens the timer,
         // never lengthens it.
-        if (_NetState != (int)0) {
+        if (_NetState != 0) {
             float z_time = 300.0f;
 
             if (_ABBaasSV_ConectCounter == 0) {

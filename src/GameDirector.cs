@@ -124,8 +124,8 @@ public class GameDirector : MonoBehaviour {
 	private static GAME_ST _gameState = GAME_ST.BOOT;
 	private GAME_ST _nextState;
 	private GAME_ST _beforeState;
-	public static int _progressBrock = (int)0;
-	public static int _stageNoResv = (int)0;
+	public static int _progressBrock = 0;
+	public static int _stageNoResv = 0;
 	private int _stageMax = 32;
 	public static int _gameCount = 0;
 	public static int _gameScore = 0;
@@ -2914,10 +2914,10 @@ public class GameDirector : MonoBehaviour {
 	//---------------------
 	//	プログレス
 	public void ProgressBlocON(){
-		_progressBrock = (int)1;
+		_progressBrock = 1;
 	}
 	public void ProgressBlocOFF(){
-		_progressBrock = (int)0;
+		_progressBrock = 0;
 	}
 	//------------
 	//	ポーズ処理
