@@ -1125,7 +1125,7 @@ public class EnemyActionB05 : EnemyActionE01
 							this.SwordShot();
 							SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Heavyblow", 0);
 							this._localActionTime = 0.5f;
-							this._localActionCount = 10f;
+							this._localActionCount += 1f;
 						}
 						result = true;
 					}

@@ -381,7 +381,7 @@ public class TileManager : SingletonMonoBehaviour<TileManager>
 
     public void getDoorPos(ref int z_x, ref int z_y)
     {
-        getUniqObjectPos(1, ref z_x, ref z_y);
+        getUniqObjectPos(3, ref z_x, ref z_y);
     }
 
 

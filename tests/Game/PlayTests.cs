@@ -349,7 +349,7 @@ namespace Tests.Game
             Assert.Equal("Hydra", d._UI_battle.GetComponentInChildren<TextMeshProUGUI>().text);
         }
 
-        /// <summary>The golem (20 life) on its room's enemy tile (stage 39): its hit bodies, the lava, rubble and ground wave it sends, its battle UI; runs until play begins.</summary>
+        /// <summary>The golem (20 life) on its room's enemy tile (stage 39): its hit bodies, the lava, rubble, ground wave and dying sword it sends, its battle UI; runs until play begins.</summary>
         static GameDirector PlayGolem()
         {
             Managers(); GameDirector.TutorialOn(false); GameDirector._stageID = GameDirector._stageOrder = 39;   // the Forgotten Shrine
@@ -361,7 +361,7 @@ namespace Tests.Game
             return PlayWith(golem, 2, 3, g =>
             {
                 BattleUI(g);
-                var o = g.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[15]; o[9] = Prefab("Lava", typeof(SpriteRenderer)); o[12] = Prefab("Rubble", typeof(SpriteRenderer)); o[14] = wave;
+                var o = g.gameObject.AddComponent<EnemyObjectManager>()._objects = new GameObject[17]; o[9] = Prefab("Lava", typeof(SpriteRenderer)); o[12] = Prefab("Rubble", typeof(SpriteRenderer)); o[14] = wave; o[16] = Prefab("Vigor", typeof(EnemyBulletSwordVigor));
                 var ex = g.GetComponent<ExObjectManager>(); System.Array.Resize(ref ex._ExObject, 14); ex._ExObject[13] = Prefab("Quake");
             }, 20);
         }
@@ -383,6 +383,10 @@ namespace Tests.Game
             Until(() => Clones("Lava") > 0, 120); Frames(60);  // past 18: its lava counterattack, then it walks again
             boss._HitBodys[0].Damage(0, -1); Frames(120);   // a one-life hit on a part (as the bats make), past no multiple of three
             Assert.Equal((16, 1), (boss._life, Clones("Lava")));
+            boss._life = 1; boss._HitBodys[0].Damage(0, -1);   // the killing blow: dying, it throws its sword, then swings again
+            var anim = boss.GetComponentInChildren<Animator>();
+            Until(() => anim.GetCurrentAnimatorStateInfo(0).IsName("attack5b"), 300);
+            Assert.True(anim.GetCurrentAnimatorStateInfo(0).IsName("attack5b"));
         }
 
         [Fact]
@@ -542,6 +546,8 @@ namespace Tests.Game
                     var d = Main(); Kinds(d); Frames(1);
                     var e = Assert.Single(d._enemys).GetComponent<EnemyActionE01>();
                     Assert.Equal((stage, cls, type, rt, new Vector3(3, -3, 0)), (stage, e.GetType(), e.GetTypeId(), (int)race.GetValue(e), e.transform.position));
+                    int dx = 0, dy = 0; d.GetTileManager().getDoorPos(ref dx, ref dy); var gate = d.GetStageObjManager()._ExitGate.transform.position;
+                    Assert.Equal((gate.x, gate.y - 1), (dx, dy));   // the door's table cell, read as its ground row like the player's
                     var box = d.GetStageObjManager()._TreasureBox; bool put = stage == 2 || stage == 12;
                     Assert.Equal((put, put ? new Vector3(-9, -2, 0) : Vector3.zero), (box.transform.GetChild(0).gameObject.activeSelf, box.transform.position));
                     var maps = Object.FindObjectsOfType<MapObject>().Select(m => (m.GetType(), m.GetObjectType(), m.transform.position));
